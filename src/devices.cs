@@ -38,6 +38,9 @@ namespace AlmeNia
         public int dataExcluded;
         public int runningAverage;
         public Boolean isRepeated;
+        public float t50;
+        public float p;
+        public int tf;
 
 
     }

@@ -1,0 +1,13 @@
+// TEMPORARY skeleton so that the build compiles; replaced by the real form.
+using System;
+using System.Data;
+using System.Windows.Forms;
+
+namespace AlmeNia
+{
+    public class FrmReportMultiSelection : Form
+    {
+        public string caller;
+        public FrmReportMultiSelection() { Name = "FrmReportMultiSelection"; }
+    }
+}
