@@ -316,8 +316,8 @@ namespace AlmeNia
 
         public void tryQCRDeviceConnection()
         {
-        
-            
+            if (!new usbMMDevice().CheckIfPresentAndGetUSBDevicePath())
+                MessageBox.Show(Resources.NoDevicePresent, Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         protected override void Dispose(bool disposing)

@@ -2,6 +2,9 @@
 // The device is a folder named by the environment variable QCR_DEVICE: it is present while that
 // folder exists; the file "id" holds the device id (the QCR id of t_Couples) and the file
 // "readings" the sensor readings, one integer a line, handed out in order.
+// sample/ is such a folder (id QCR0001): a washing curve read every 100 ms, a few readings under
+// the trigger levels, a rise, then from the first reading at or above 150 a decay from 900 to 80
+// with t50 = 10 s and P = 3 (80 + 820 / (1 + (t / 10)^3), a little noise), 80 s long.
 using System;
 using System.Collections.Generic;
 using System.IO;
