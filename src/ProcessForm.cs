@@ -252,13 +252,13 @@ namespace AlmeNia
             tChart1.Series.Add(smoothSeries);
 
             txtInfo.Clear();
-            param.formatRichTextBoxText(Properties.Resources.LblProductName, param.getProcessTemplate.productName, Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.LblBatchName, param.getSetBatchName, Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.ColumnWashingName, steps.Rows[row][4].ToString(), Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.LblAlmeniaID, coupleName, Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.ColumnTrigger, step.getSetStepTriggerLevel.ToString(), Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.ColumnResolution, step.getSetStepSamplingInterval + " ms", Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.Columntf, (step.getSettf * 0.1) + " s", Color.Empty, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.LblProductName, param.getProcessTemplate.productName, Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.LblBatchName, param.getSetBatchName, Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.ColumnWashingName, steps.Rows[row][4].ToString(), Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.LblAlmeniaID, coupleName, Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.ColumnTrigger, step.getSetStepTriggerLevel.ToString(), Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.ColumnResolution, step.getSetStepSamplingInterval + " ms", Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.Columntf, (step.getSettf * 0.1) + " s", Color.DarkBlue, txtInfo);
 
             isWaittingForStartMeasure = true;
             lblState.Text = Properties.Resources.BtnReady_4;
@@ -384,7 +384,7 @@ namespace AlmeNia
                 step.getSetT99 = adjust.getSett99;
 
                 Line fitSeries = new Line();
-                fitSeries.Color = rawSeries.Color;
+                fitSeries.Color = Color.RoyalBlue;
                 fitSeries.LinePen.Width = 2;
                 tChart1.Series.Add(fitSeries);
                 foreach (PointF point in step.getCurveSmoothingValues)
@@ -404,9 +404,9 @@ namespace AlmeNia
             steps.Rows[currentRow][9] = Math.Round(step.getSetP, 2);
             steps.Rows[currentRow][11] = step.getSettf;
             gridParamFiller.fillColumnNext();
-            param.formatRichTextBoxText(Properties.Resources.Columnt50, Math.Round(step.getSett50, 1) + " s", Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.ColumnP, Math.Round(step.getSetP, 2).ToString(), Color.Empty, txtInfo);
-            param.formatRichTextBoxText(Properties.Resources.ColumnR, step.getSetRegression.ToString(), Color.Empty, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.Columnt50, Math.Round(step.getSett50, 1) + " s", Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.ColumnP, Math.Round(step.getSetP, 2).ToString(), Color.DarkBlue, txtInfo);
+            param.formatRichTextBoxText(Properties.Resources.ColumnR, step.getSetRegression.ToString(), Color.DarkBlue, txtInfo);
 
             if (param.getStepCurveData.TrueForAll(s => s.getSetIsEnd))
             {
