@@ -1,16 +1,227 @@
-// TEMPORARY skeleton so that the build compiles; replaced by the real form.
 using System;
 using System.Data;
 using System.Windows.Forms;
 
 namespace AlmeNia
 {
+    /// <summary>
+    /// Couples administration: each couple pairs an AlmeNia model name with a QCR device id. The
+    /// grid is filled by dataGrid ("couples administration"), whose row click writes refcouple,
+    /// oldAlmenia and the text boxes here, enables btnUpdate and disables btnAdd.
+    /// </summary>
     public class frmAlmeniaQCR : Form
     {
+        #region Properties
+
+        ParentForm parent;
+        dataGrid gridFiller;
         internal int refcouple;
-        internal Button btnUpdate = new Button(), btnAdd = new Button();
-        internal TextBox txtLLnnnn = new TextBox(), txtName = new TextBox();
         internal string oldAlmenia;
-        public frmAlmeniaQCR() { Name = "frmAlmeniaQCR"; }
+
+        internal System.Windows.Forms.DataGridView GridCouples;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Label lblAlmenia;
+        private System.Windows.Forms.Label lblQCR;
+        internal System.Windows.Forms.TextBox txtLLnnnn;
+        internal System.Windows.Forms.TextBox txtName;
+        internal System.Windows.Forms.Button btnAdd;
+        internal System.Windows.Forms.Button btnUpdate;
+        internal System.Windows.Forms.Button btnClear;
+
+        #endregion Properties
+
+        #region Default methods
+
+        public frmAlmeniaQCR()
+        {
+            InitializeComponent();
+        }
+
+        private void frmAlmeniaQCR_Load(object sender, EventArgs e)
+        {
+            this.parent = (ParentForm)this.MdiParent;
+            fillCouplesGrid();
+        }
+        #endregion Default methods
+
+        #region Data Grid fill
+
+        private void fillCouplesGrid()
+        {
+            if (gridFiller != null)
+            {
+                gridFiller.Dispose();
+            }
+            if (GridCouples.Rows.Count > 0)
+            {
+                this.GridCouples.Columns.Clear();
+            }
+            gridFiller = new dataGrid(parent);
+            this.gridFiller.setDataGrid("couples administration", GridCouples);
+            btnClear_Click(null, null);
+        }
+        #endregion Data Grid fill
+
+        #region button events
+
+        private bool mandatoryFields()
+        {
+            if (txtLLnnnn.Text.Trim() == "" || txtName.Text.Trim() == "")
+            {
+                MessageBox.Show(Properties.Resources.MandatoryFiels, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return false;
+            }
+            return true;
+        }
+
+        internal void btnAdd_Click(object sender, EventArgs e)
+        {
+            if (mandatoryFields() && parent.getDataBase.addCouple(txtLLnnnn.Text, txtName.Text))
+            {
+                parent.getDataBase.addAudit("Couple added: " + txtLLnnnn.Text + "-" + txtName.Text, parent.getParameters.getSetUserRef);
+                fillCouplesGrid();
+            }
+        }
+
+        internal void btnUpdate_Click(object sender, EventArgs e)
+        {
+            if (mandatoryFields() && parent.getDataBase.updateACouple(refcouple, txtLLnnnn.Text, txtName.Text))
+            {
+                parent.getDataBase.addAudit("Couple modified: " + oldAlmenia + " -> " + txtLLnnnn.Text + "-" + txtName.Text, parent.getParameters.getSetUserRef);
+                fillCouplesGrid();
+            }
+        }
+
+        /// <summary>
+        /// A row click disables Add; clearing the selection brings it back.
+        /// </summary>
+        private void btnClear_Click(object sender, EventArgs e)
+        {
+            refcouple = -1;
+            oldAlmenia = "";
+            txtLLnnnn.Text = "";
+            txtName.Text = "";
+            btnAdd.Enabled = true;
+            btnUpdate.Enabled = false;
+        }
+        #endregion button events
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.GridCouples = new System.Windows.Forms.DataGridView();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.lblAlmenia = new System.Windows.Forms.Label();
+            this.lblQCR = new System.Windows.Forms.Label();
+            this.txtLLnnnn = new System.Windows.Forms.TextBox();
+            this.txtName = new System.Windows.Forms.TextBox();
+            this.btnAdd = new System.Windows.Forms.Button();
+            this.btnUpdate = new System.Windows.Forms.Button();
+            this.btnClear = new System.Windows.Forms.Button();
+            ((System.ComponentModel.ISupportInitialize)(this.GridCouples)).BeginInit();
+            this.panel1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // GridCouples
+            // 
+            this.GridCouples.AllowUserToAddRows = false;
+            this.GridCouples.AllowUserToDeleteRows = false;
+            this.GridCouples.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.GridCouples.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.GridCouples.Name = "GridCouples";
+            this.GridCouples.ReadOnly = true;
+            this.GridCouples.TabIndex = 1;
+            // 
+            // panel1
+            // 
+            this.panel1.Controls.Add(this.lblAlmenia);
+            this.panel1.Controls.Add(this.lblQCR);
+            this.panel1.Controls.Add(this.txtLLnnnn);
+            this.panel1.Controls.Add(this.txtName);
+            this.panel1.Controls.Add(this.btnAdd);
+            this.panel1.Controls.Add(this.btnUpdate);
+            this.panel1.Controls.Add(this.btnClear);
+            this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panel1.Name = "panel1";
+            this.panel1.Size = new System.Drawing.Size(584, 100);
+            this.panel1.TabIndex = 0;
+            // 
+            // lblAlmenia
+            // 
+            this.lblAlmenia.Location = new System.Drawing.Point(12, 12);
+            this.lblAlmenia.Name = "lblAlmenia";
+            this.lblAlmenia.Size = new System.Drawing.Size(230, 20);
+            this.lblAlmenia.Text = Properties.Resources.CouplesQCRModel;
+            // 
+            // lblQCR
+            // 
+            this.lblQCR.Location = new System.Drawing.Point(252, 12);
+            this.lblQCR.Name = "lblQCR";
+            this.lblQCR.Size = new System.Drawing.Size(230, 20);
+            this.lblQCR.Text = Properties.Resources.CouplesQCRId;
+            // 
+            // txtLLnnnn
+            // 
+            this.txtLLnnnn.Location = new System.Drawing.Point(12, 35);
+            this.txtLLnnnn.Name = "txtLLnnnn";
+            this.txtLLnnnn.Size = new System.Drawing.Size(230, 20);
+            this.txtLLnnnn.TabIndex = 1;
+            // 
+            // txtName
+            // 
+            this.txtName.Location = new System.Drawing.Point(252, 35);
+            this.txtName.Name = "txtName";
+            this.txtName.Size = new System.Drawing.Size(230, 20);
+            this.txtName.TabIndex = 2;
+            // 
+            // btnAdd
+            // 
+            this.btnAdd.Location = new System.Drawing.Point(12, 65);
+            this.btnAdd.Name = "btnAdd";
+            this.btnAdd.Size = new System.Drawing.Size(150, 25);
+            this.btnAdd.TabIndex = 3;
+            this.btnAdd.Text = "Add";
+            this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
+            // 
+            // btnUpdate
+            // 
+            this.btnUpdate.Enabled = false;
+            this.btnUpdate.Location = new System.Drawing.Point(172, 65);
+            this.btnUpdate.Name = "btnUpdate";
+            this.btnUpdate.Size = new System.Drawing.Size(150, 25);
+            this.btnUpdate.TabIndex = 4;
+            this.btnUpdate.Text = "Update";
+            this.btnUpdate.Click += new System.EventHandler(this.btnUpdate_Click);
+            // 
+            // btnClear
+            // 
+            this.btnClear.Location = new System.Drawing.Point(332, 65);
+            this.btnClear.Name = "btnClear";
+            this.btnClear.Size = new System.Drawing.Size(150, 25);
+            this.btnClear.TabIndex = 5;
+            this.btnClear.Text = Properties.Resources.BtnClear;
+            this.btnClear.Click += new System.EventHandler(this.btnClear_Click);
+            // 
+            // frmAlmeniaQCR
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(584, 400);
+            this.Controls.Add(this.GridCouples);
+            this.Controls.Add(this.panel1);
+            this.Icon = Properties.Resources.almeniaIconR;
+            this.MaximizeBox = false;
+            this.Name = "frmAlmeniaQCR";
+            this.Text = "Devices";
+            this.Load += new System.EventHandler(this.frmAlmeniaQCR_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.GridCouples)).EndInit();
+            this.panel1.ResumeLayout(false);
+            this.panel1.PerformLayout();
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
     }
 }
