@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Xunit;
+
+namespace AlmeNia.Tests
+{
+    public class DatabaseTests
+    {
+        ddbbGestor gestorDDBB;
+
+        public DatabaseTests()
+        {
+            TestDatabase.recreate();
+            gestorDDBB = new ddbbGestor();
+        }
+
+        /// <summary>
+        /// Runs the program's code answering OK to each message box it shows, so that a test
+        /// neither hangs on one nor misses it; gives the captions of those shown.
+        /// </summary>
+        static List<string> answeringDialogs(Action action)
+        {
+            List<string> captions = new List<string>();
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                    {
+                        if (form.Modal)
+                        {
+                            captions.Add(form.Text);
+                            form.DialogResult = DialogResult.OK;
+                            break;
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return captions;
+        }
+
+        static string values(int stepId, int count, int interval)
+        {
+            string sql = "";
+            for (int i = 0; i < count; i++)
+            {
+                sql += "INSERT INTO t_Value (ProcessId, StepId, xValue, yValue) VALUES (1, " + stepId + ", " + (i * interval) + ", 500);";
+            }
+            return sql;
+        }
+
+        [Theory]
+        [InlineData(30, 0)]
+        [InlineData(31, 31)]
+        public void startClosesAnInterruptedStepDroppingItsValuesBelow31(int count, int countLeft)
+        {
+            TestDatabase.execute("INSERT INTO t_Process (UserRef, TemplateId, Lot) VALUES (1, 1, 'L1');"
+                + "INSERT INTO t_Steps (ProcessId, TemplateStepId, samplingRate) VALUES (1, 1, 1000);" + values(1, count, 1));
+
+            List<string> dialogs = answeringDialogs(delegate
+            {
+                using (SplashAlmeNia splash = new SplashAlmeNia())
+                {
+                    splash.ddbbConnection();
+                }
+            });
+
+            Assert.Empty(dialogs);
+            Assert.True((bool)gestorDDBB.selection("SELECT isEnd FROM t_Steps WHERE StepId = 1"));
+            Assert.Equal(countLeft, (int)gestorDDBB.selection("SELECT Count(*) FROM t_Value WHERE StepId = 1"));
+        }
+
+        [Fact]
+        public void startRevisesTheSamplingIntervalOfAStepFromItsValues()
+        {
+            // A finished step left at the old 100 ms whose values lie 3 s apart.
+            TestDatabase.execute("INSERT INTO t_Steps (ProcessId, TemplateStepId, isEnd, samplingRate) VALUES (1, 1, 1, 100);" + values(1, 8, 3));
+
+            List<string> dialogs = answeringDialogs(delegate
+            {
+                using (SplashAlmeNia splash = new SplashAlmeNia())
+                {
+                    splash.ddbbConnection();
+                }
+            });
+
+            Assert.Empty(dialogs);
+            Assert.Equal(3000, (int)gestorDDBB.selection("SELECT samplingRate FROM t_Steps WHERE StepId = 1"));
+            Assert.Equal(1, (int)gestorDDBB.selection("SELECT samplingRateRevisionDone FROM t_TimerMethod"));
+        }
+
+        [Fact]
+        public void getTableSchemaOfAMissingTableIsTheNotFoundTable()
+        {
+            string tableName = null;
+
+            Assert.Empty(answeringDialogs(delegate { tableName = gestorDDBB.getTableSchema("t_Missing").TableName; }));
+            Assert.Equal("NotFound", tableName);
+        }
+
+        [Fact]
+        public void addALotReadsBackTheNewProcessId()
+        {
+            TestDatabase.execute("INSERT INTO t_Process (UserRef, TemplateId, Lot) VALUES (1, 1, 'L1');");
+            ProcessParameters param = new ProcessParameters();
+            param.getProcessTemplate.templateId = 1;
+            param.getSetBatchName = "L2";
+            param.getSetUserRef = 1;
+            bool added = false;
+
+            Assert.Empty(answeringDialogs(delegate { added = gestorDDBB.addALot(param); }));
+            Assert.True(added);
+            Assert.Equal(2, param.getSetIdAlmeNiaProcess);
+        }
+
+        [Fact]
+        public void addATemplateReadsBackTheNewIdForItsSteps()
+        {
+            TestDatabase.execute("INSERT INTO t_ProcessTemplate (ProductName, LastUserMod, Steps) VALUES ('P1', 1, 1);");
+            ProcessParameters param = new ProcessParameters();
+            param.getSetUserRef = 1;
+            param.getProcessTemplate.productName = "P2";
+            param.getProcessTemplate.steps = 1;
+            StepTemplate step = new StepTemplate();
+            step.stepName = "Rinse";
+            step.stepNumber = 1;
+            step.almeniaId.Add("1");
+            param.getProcessTemplate.stepTemplateList.Add(step);
+            bool added = false;
+
+            // The only dialog is the question whether to register the template, answered OK.
+            Assert.Single(answeringDialogs(delegate { added = gestorDDBB.addATemplate(param); }));
+            Assert.True(added);
+            Assert.Equal(2, param.getProcessTemplate.templateId);
+            Assert.Equal(2, (int)gestorDDBB.selection("SELECT TemplateId FROM t_StepTemplate WHERE StepName = 'Rinse'"));
+        }
+
+        [Fact]
+        public void verifyLoginAcceptsTheAdministratorAndRefusesAWrongPassword()
+        {
+            int userRef = 0;
+            bool isAdm = false;
+            bool accepted = false;
+            bool refused = true;
+
+            Assert.Empty(answeringDialogs(delegate
+            {
+                accepted = gestorDDBB.verifyLogin("admin", "admin", ref userRef, ref isAdm);
+                refused = !gestorDDBB.verifyLogin("admin", "wrong", ref userRef, ref isAdm);
+            }));
+            Assert.True(accepted);
+            Assert.Equal(1, userRef);
+            Assert.True(isAdm);
+            Assert.True(refused);
+        }
+    }
+}
