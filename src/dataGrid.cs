@@ -330,7 +330,6 @@ namespace AlmeNia
             this.grid.Columns["Ref"].Visible = false;
             this.grid.Columns["Ref"].HeaderText = "Ref";
             this.grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["Ref"].Width = 0;
 
             this.grid.Columns[Properties.Resources.ColumnCouple].Visible = true;
             this.grid.Columns[Properties.Resources.ColumnCouple].HeaderText = Properties.Resources.CouplesQCRModel;
@@ -405,7 +404,6 @@ namespace AlmeNia
             this.grid.Columns["Ref"].Visible = false;
             this.grid.Columns["Ref"].HeaderText = "Ref";
             this.grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["Ref"].Width = 0;
 
             this.grid.Columns[Properties.Resources.ColumnUser].Visible = true;
             this.grid.Columns[Properties.Resources.ColumnUser].HeaderText = Properties.Resources.ColumnUser;
