@@ -1,0 +1,54 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace AlmeNia.Tests
+{
+    public class CoupleAdmTests
+    {
+        frmAlmeniaQCR form = new frmAlmeniaQCR();
+        ParentForm parent;
+
+        public CoupleAdmTests()
+        {
+            parent = AdmForms.open(form);
+        }
+
+        string[] gridCouples()
+        {
+            return ((DataTable)form.GridCouples.DataSource).Rows.Cast<DataRow>().Select(r => r[1] + "/" + r[2]).ToArray();
+        }
+
+        void add(string almenia, string qcr)
+        {
+            form.txtLLnnnn.Text = almenia;
+            form.txtName.Text = qcr;
+            form.btnAdd_Click(null, null);
+        }
+
+        [Fact]
+        public void coupleAddedThenChangedShowsInTheGrid()
+        {
+            AdmForms.answering(DialogResult.OK, () => add("AlmeNiaT", "QCR-1"));
+            Assert.Equal(new[] { "AlmeNiaT/QCR-1" }, gridCouples());
+
+            AdmForms.clickRow(form, form.GridCouples, "AlmeNiaT");
+            Assert.True(form.btnUpdate.Enabled && !form.btnAdd.Enabled);
+            form.txtName.Text = "QCR-2";
+            AdmForms.answering(DialogResult.OK, () => form.btnUpdate_Click(null, null));
+            Assert.Equal(new[] { "AlmeNiaT/QCR-2" }, gridCouples());
+            Assert.Equal(2, parent.getDataBase.countRows("LogId", "t_Logs WHERE UserId = 1"));
+        }
+
+        [Fact]
+        public void duplicateAndEmptyFieldAreRefused()
+        {
+            AdmForms.answering(DialogResult.OK, () => add("AlmeNiaT", "QCR-1"));
+            Assert.Equal(new[] { Properties.Resources.WarningCoupleExits, Properties.Resources.MandatoryFiels },
+                AdmForms.answering(DialogResult.OK, () => { add("AlmeNiaT", "QCR-1"); add("AlmeNiaS", ""); }));
+            Assert.Equal(new[] { "AlmeNiaT/QCR-1" }, gridCouples());
+            Assert.Equal(1, parent.getDataBase.countRows("coupleId", "t_Couples"));
+        }
+    }
+}
