@@ -672,9 +672,7 @@ namespace AlmeNia
         #region menú managment
         private void toolStripMenuItem2_Click(object sender, EventArgs e)
         {
-            // The same item toggles between Login and Logout by its text. The designer text
-            // "&Login" does not match "Login", so the first click does nothing until the text is
-            // set elsewhere.
+            // The same item toggles between Login and Logout by its text.
             if (toolStripMenuItem2.Text == "Login") //Both have the menu tool strip item on top: for logout the text is changed to login
             {
                 login = new passwordForm();
@@ -697,6 +695,7 @@ namespace AlmeNia
                             childForm.Dispose();
                         }
                         toolStripMenuItem2.Text = "Login";
+                        ddbb.addAudit("Logout: " + parameters.getSetUserName, parameters.getSetUserRef);
                         getOpenProcess.Visible = false;
                         getMenuProcess[0].Visible = false;
                         toolStripMenuItem1.Visible = false;
@@ -879,7 +878,7 @@ namespace AlmeNia
             this.toolStripMenuItem2.Name = "toolStripMenuItem2";
             this.toolStripMenuItem2.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L)));
             this.toolStripMenuItem2.Size = new System.Drawing.Size(222, 22);
-            this.toolStripMenuItem2.Text = "&Login";
+            this.toolStripMenuItem2.Text = "Login";
             this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
             // 
             // toolStripSeparator1
