@@ -239,9 +239,11 @@ namespace AlmeNia
                     // column 14 does not reach dataGridView1_CellValueChanged or the database.
                     grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
                     grid.CellValueChanged -= dataGridView1_CellValueChanged;
+                    grid.CellContentClick -= dataGridView1_CellContentClick;
                     fillCurvesFromTemplateSelected();
                     grid.CellValueChanged += dataGridView1_CellValueChanged;
                     grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
+                    grid.CellContentClick += dataGridView1_CellContentClick;
                     break;
                 case "curves params":
                     gridKind = kind;
@@ -1218,12 +1220,10 @@ namespace AlmeNia
             this.grid.Columns["Ref"].Visible = false;
             this.grid.Columns["Ref"].HeaderText = "Ref";
             this.grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["Ref"].Width = 0;
 
             this.grid.Columns["CoupleId"].Visible = false;
             this.grid.Columns["CoupleId"].HeaderText = "CoupleId";
             this.grid.Columns["CoupleId"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["CoupleId"].Width = 0;
 
             this.grid.Columns[Properties.Resources.ColumnWashingNum].Visible = true;
             this.grid.Columns[Properties.Resources.ColumnWashingNum].HeaderText = Properties.Resources.ColumnWashingNum;
@@ -1269,17 +1269,14 @@ namespace AlmeNia
             this.grid.Columns["tf_aux"].Visible = false;
             this.grid.Columns["tf_aux"].HeaderText = "tf_aux";
             this.grid.Columns["tf_aux"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["tf_aux"].Width = 0;
 
             this.grid.Columns["dataRate"].Visible = false;
             this.grid.Columns["dataRate"].HeaderText = "Sampling_period";
             this.grid.Columns["dataRate"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["dataRate"].Width = 0;
 
             this.grid.Columns["triggerLevel"].Visible = false;
             this.grid.Columns["triggerLevel"].HeaderText = "Trigger";
             this.grid.Columns["triggerLevel"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["triggerLevel"].Width = 0;
 
             // For a new template the wash names are editable and tf is not. For a stored template
             // the names are locked, and tf opens per row only where t50 or P is nonzero.
@@ -1536,7 +1533,6 @@ namespace AlmeNia
             this.grid.Columns["Ref"].Visible = false;
             this.grid.Columns["Ref"].HeaderText = "Ref";
             this.grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["Ref"].Width = 0;
 
             this.grid.Columns[Properties.Resources.ColumnName].Visible = true;
             this.grid.Columns[Properties.Resources.ColumnName].HeaderText = Properties.Resources.ColumnName;
@@ -1573,13 +1569,11 @@ namespace AlmeNia
 
             this.grid.Columns["userRef"].Visible = false;
             this.grid.Columns["userRef"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["userRef"].Width = 0;
 
             this.grid.Columns["lastDateModification"].Visible = false;
             this.grid.Columns["lastDateModification"].HeaderText = "lastDateModification";
             this.grid.Columns["lastDateModification"].SortMode = DataGridViewColumnSortMode.Automatic;
             this.grid.Columns["lastDateModification"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            this.grid.Columns["lastDateModification"].Width = 0;
         }
         /// <summary>
         /// Column positions: 0 Ref, 1 CoupleId, 2 wash number, 3 name, 4 couple, 5 and 6
@@ -2718,6 +2712,19 @@ namespace AlmeNia
                     {
 
                     }
+            }
+        }
+
+        /// <summary>
+        /// Mono raises no CurrentCellDirtyStateChanged, so a click that changed the include check
+        /// cell is marked dirty and committed here.
+        /// </summary>
+        private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex == 14 && !grid.CurrentCell.EditedFormattedValue.Equals(grid.CurrentCell.Value))
+            {
+                dirty = true;
+                grid.EndEdit();
             }
         }
 
