@@ -93,6 +93,10 @@ namespace AlmeNia
             // needs one entry per blank row.
             if (this.refSelected == -1)
             {
+                // dataGrid opens the couple cells of a new template in a read-only column; .NET
+                // then opens the column, Mono keeps the cells read-only, so it is opened here.
+                if (this.gridSteps.Columns.Contains(Properties.Resources.ColumnCouple))
+                    this.gridSteps.Columns[Properties.Resources.ColumnCouple].ReadOnly = false;
                 this.fillStepTemplateList();
             }
         }
@@ -113,29 +117,16 @@ namespace AlmeNia
         }
 
         /// <summary>
-        /// Rebuilds the template's step list from the steps grid, one step per row.
+        /// One blank step per row of a new template, with the defaults of the blank rows.
         /// </summary>
         private void fillStepTemplateList()
         {
             List<StepTemplate> stepTemplateList = this.parent.getParameters.getProcessTemplate.stepTemplateList;
             stepTemplateList.Clear();
-            DataTable table = (DataTable)this.gridSteps.DataSource;
-            for (int i = 0; table != null && i < table.Rows.Count; i++)
+            for (int i = 0; i < this.gridSteps.Rows.Count; i++)
             {
-                DataGridViewRow row = this.gridSteps.Rows[i];
                 StepTemplate step = new StepTemplate();
-                // New rows carry -1; updateATemplate inserts the steps whose id is 0.
-                step.stepId = Math.Max((int)table.Rows[i]["Ref"], 0);
-                // A stored step keeps its stored couples; a changed couple is written by
-                // gridSteps_CellValueChanged.
-                step.almeniaId = this.parent.getDataBase.stringToArray(this.refSelected == -1 ?
-                    row.Cells[Properties.Resources.ColumnCouple].Value.ToString() : table.Rows[i]["CoupleId"].ToString());
-                step.stepNumber = (short)table.Rows[i][Properties.Resources.ColumnWashingNum];
-                step.stepName = table.Rows[i][Properties.Resources.ColumnWashingName].ToString().Trim();
-                step.templateId = this.refSelected;
-                step.tf = (int)(float)table.Rows[i][Properties.Resources.Columntf];
-                step.samplingRate = (int)row.Cells["samplingRate"].Value;
-                step.triggerLevel = (int)row.Cells["trigger"].Value;
+                step.stepNumber = i + 1;
                 stepTemplateList.Add(step);
             }
         }
@@ -178,15 +169,16 @@ namespace AlmeNia
         }
 
         /// <summary>
-        /// A couple picked for a stored step is written at once to that step.
+        /// A couple picked for a stored step is written at once to that step. dataGrid keeps the
+        /// picked couple in the step list (the cell holds what the combo shows).
         /// </summary>
         private void gridSteps_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (!this.isFilling && this.refSelected > -1 && e.RowIndex > -1 && this.gridSteps.Columns[e.ColumnIndex].Name == Properties.Resources.ColumnCouple)
             {
-                string couple = this.gridSteps.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                string couple = this.parent.getDataBase.arrayToString(this.parent.getParameters.getProcessTemplate.stepTemplateList[e.RowIndex].almeniaId);
                 DataRow row = ((DataTable)this.gridSteps.DataSource).Rows[e.RowIndex];
-                if (couple != "-1" && couple != "" && couple != row["CoupleId"].ToString())
+                if (couple != row["CoupleId"].ToString())
                 {
                     this.parent.getDataBase.updateStepTemplateCoupleValue((int)row["Ref"], int.Parse(this.parent.getDataBase.stringToArray(couple)[0].ToString()));
                     row["CoupleId"] = couple;
@@ -211,21 +203,22 @@ namespace AlmeNia
 
         /// <summary>
         /// Product name, number of steps, and a name and a couple for every step are mandatory;
-        /// step names must differ.
+        /// step names must differ. The names typed in the grid go into the step list, which
+        /// dataGrid keeps with the picked couples, sampling periods and triggers.
         /// </summary>
         private bool checkTemplateFields()
         {
             DataTable table = (DataTable)this.gridSteps.DataSource;
+            List<StepTemplate> stepTemplateList = this.parent.getParameters.getProcessTemplate.stepTemplateList;
             bool filled = this.txtName.Text.Trim() != "" && this.txtSteps.Text != "" && table != null && table.Rows.Count > 0;
             bool coupled = true;
-            List<string> names = new List<string>();
             for (int i = 0; filled && i < table.Rows.Count; i++)
             {
-                string couple = this.gridSteps.Rows[i].Cells[Properties.Resources.ColumnCouple].Value.ToString();
-                names.Add(table.Rows[i][Properties.Resources.ColumnWashingName].ToString().Trim());
-                filled = names[i] != "";
-                coupled = coupled && couple != "-1" && couple != "";
+                stepTemplateList[i].stepName = table.Rows[i][Properties.Resources.ColumnWashingName].ToString().Trim();
+                filled = stepTemplateList[i].stepName != "";
+                coupled = coupled && stepTemplateList[i].almeniaId.Count > 0 && !stepTemplateList[i].almeniaId.Contains("-1");
             }
+            List<string> names = stepTemplateList.Select(x => x.stepName).ToList();
             string warning = null;
             if (!this.txtSteps.Text.All(char.IsDigit))
                 warning = Properties.Resources.WarningOnlyDigits;
@@ -252,7 +245,6 @@ namespace AlmeNia
                 template.productName = this.txtName.Text.Trim();
                 template.steps = int.Parse(this.txtSteps.Text);
                 template.lastUserModId = parameters.getSetUserRef;
-                this.fillStepTemplateList();
 
                 bool isNew = this.refSelected == -1;
                 if (isNew ? this.parent.getDataBase.addATemplate(parameters) : this.parent.getDataBase.updateATemplate(parameters))
