@@ -1526,7 +1526,8 @@ namespace AlmeNia
 
                     dt.Rows.Add(dr);
                     
-                    StepCurveData aux = stepCurveData[i];
+                    StepCurveData aux = new StepCurveData();
+                    stepCurveData.Add(aux);
                     aux.getSetStepId = -1;
                     aux.getSetWash = int.Parse(steps.Rows[i]["stepNumber"].ToString());
                     aux.getSett50 = 0;
