@@ -466,9 +466,12 @@ namespace AlmeNia
                 return;
             }
             tChart1.Zoom.Undo();
+            // Written through File as frmProcesses does, so that the path maps as the report's does
             Bitmap bit = tChart1.Bitmap;
-            bit.Save(Application.StartupPath + "\\plot.jpeg", ImageFormat.Jpeg);
+            System.IO.MemoryStream mStream = new System.IO.MemoryStream();
+            bit.Save(mStream, ImageFormat.Jpeg);
             bit.Dispose();
+            System.IO.File.WriteAllBytes(Application.StartupPath + "\\plot.jpeg", mStream.ToArray());
             FrmReportMultiSelection frm = new FrmReportMultiSelection();
             frm.caller = this.Name;
             parent.openForm(frm);
