@@ -1,13 +1,64 @@
-// TEMPORARY skeleton so that the build compiles; replaced by the real form.
 using System;
-using System.Data;
 using System.Windows.Forms;
 
 namespace AlmeNia
 {
+    /// <summary>
+    /// Report window opened by Print: it builds AlmeniaReport.html for the calling form through
+    /// conceppgReport and shows it in a web browser.
+    /// </summary>
     public class FrmReportMultiSelection : Form
     {
+        /// <summary>
+        /// Name of the MDI child that asks for the report; it selects the tables and style sheet.
+        /// </summary>
         public string caller;
-        public FrmReportMultiSelection() { Name = "FrmReportMultiSelection"; }
+        conceppgReport report;
+        internal System.Windows.Forms.WebBrowser webBrowserReport;
+
+        public FrmReportMultiSelection()
+        {
+            InitializeComponent();
+            caller = "";
+        }
+
+        private void FrmReportMultiSelection_Load(object sender, EventArgs e)
+        {
+            report = new conceppgReport();
+            report.setOwner((ParentForm)this.MdiParent);
+            report.myCaller = caller;
+            report.createHTMLDocument();
+            this.webBrowserReport.Navigate(report.getHtmlFullPath);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.webBrowserReport = new System.Windows.Forms.WebBrowser();
+            this.SuspendLayout();
+            // 
+            // webBrowserReport
+            // 
+            this.webBrowserReport.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.webBrowserReport.Location = new System.Drawing.Point(0, 0);
+            this.webBrowserReport.Name = "webBrowserReport";
+            this.webBrowserReport.Size = new System.Drawing.Size(800, 600);
+            this.webBrowserReport.TabIndex = 0;
+            // 
+            // FrmReportMultiSelection
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(800, 600);
+            this.Controls.Add(this.webBrowserReport);
+            this.Name = "FrmReportMultiSelection";
+            this.Text = "Report";
+            this.Load += new System.EventHandler(this.FrmReportMultiSelection_Load);
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
     }
 }

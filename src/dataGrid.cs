@@ -2513,7 +2513,7 @@ namespace AlmeNia
             {
                 if (grid.CurrentRow != null)
                 {
-                    frmCurveMultiSelection child = (frmCurveMultiSelection)getChild();
+                    frmCurveMultiSelection child = getChild() as frmCurveMultiSelection;
                     if (child != null)
                     {
                         if (int.Parse(grid.Rows[grid.CurrentRow.Index].Cells[Properties.Resources.Columntf].Value.ToString()) > 0)
