@@ -28,6 +28,12 @@ namespace AlmeNia
             report.setOwner((ParentForm)this.MdiParent);
             report.myCaller = caller;
             report.createHTMLDocument();
+            // The browser is made here, not in InitializeComponent: under Mono, disposing a
+            // WebBrowser makes Navigate throw in those made before, and openForm disposes the
+            // previous report window after this one is made.
+            this.webBrowserReport = new System.Windows.Forms.WebBrowser();
+            this.webBrowserReport.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.Controls.Add(this.webBrowserReport);
             this.webBrowserReport.Navigate(report.getHtmlFullPath);
         }
 
@@ -35,23 +41,13 @@ namespace AlmeNia
 
         private void InitializeComponent()
         {
-            this.webBrowserReport = new System.Windows.Forms.WebBrowser();
             this.SuspendLayout();
-            // 
-            // webBrowserReport
-            // 
-            this.webBrowserReport.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.webBrowserReport.Location = new System.Drawing.Point(0, 0);
-            this.webBrowserReport.Name = "webBrowserReport";
-            this.webBrowserReport.Size = new System.Drawing.Size(800, 600);
-            this.webBrowserReport.TabIndex = 0;
             // 
             // FrmReportMultiSelection
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(800, 600);
-            this.Controls.Add(this.webBrowserReport);
             this.Name = "FrmReportMultiSelection";
             this.Text = "Report";
             this.Load += new System.EventHandler(this.FrmReportMultiSelection_Load);

@@ -730,7 +730,7 @@ namespace AlmeNia
             this.grid.Columns[Properties.Resources.ColumnPlotColor].HeaderText = Properties.Resources.ColumnPlotColor;
             this.grid.Columns[Properties.Resources.ColumnPlotColor].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             this.grid.Columns[Properties.Resources.ColumnPlotColor].DisplayIndex = 7;
-            this.grid.Columns[Properties.Resources.ColumnPlotColor].Width = (int)(grid.Width * 0.005);
+            this.grid.Columns[Properties.Resources.ColumnPlotColor].Width = Math.Max((int)(grid.Width * 0.005), this.grid.Columns[Properties.Resources.ColumnPlotColor].MinimumWidth);
             this.grid.Columns[Properties.Resources.ColumnPlotColor].ReadOnly = true;
             this.grid.Columns[Properties.Resources.ColumnPlotColor].SortMode = DataGridViewColumnSortMode.NotSortable;
 

@@ -1111,6 +1111,7 @@ namespace AlmeNia
             this.GridGenData.Dock = System.Windows.Forms.DockStyle.Fill;
             this.GridGenData.Location = new System.Drawing.Point(3, 3);
             this.GridGenData.Name = "GridGenData";
+            this.GridGenData.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.GridGenData.Size = new System.Drawing.Size(500, 130);
             this.GridGenData.TabIndex = 24;
             this.GridGenData.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.GridGenData_ColumnHeaderMouseClick);
