@@ -30,13 +30,13 @@ namespace AlmeNia.Tests
         [Fact]
         public void coupleAddedThenChangedShowsInTheGrid()
         {
-            AdmForms.answering(DialogResult.OK, () => add("AlmeNiaT", "QCR-1"));
+            TestDialogs.answering(() => add("AlmeNiaT", "QCR-1"));
             Assert.Equal(new[] { "AlmeNiaT/QCR-1" }, gridCouples());
 
             AdmForms.clickRow(form, form.GridCouples, "AlmeNiaT");
             Assert.True(form.btnUpdate.Enabled && !form.btnAdd.Enabled);
             form.txtName.Text = "QCR-2";
-            AdmForms.answering(DialogResult.OK, () => form.btnUpdate_Click(null, null));
+            TestDialogs.answering(() => form.btnUpdate_Click(null, null));
             Assert.Equal(new[] { "AlmeNiaT/QCR-2" }, gridCouples());
             Assert.Equal(2, parent.getDataBase.countRows("LogId", "t_Logs WHERE UserId = 1"));
         }
@@ -44,9 +44,9 @@ namespace AlmeNia.Tests
         [Fact]
         public void duplicateAndEmptyFieldAreRefused()
         {
-            AdmForms.answering(DialogResult.OK, () => add("AlmeNiaT", "QCR-1"));
+            TestDialogs.answering(() => add("AlmeNiaT", "QCR-1"));
             Assert.Equal(new[] { Properties.Resources.WarningCoupleExits, Properties.Resources.MandatoryFiels },
-                AdmForms.answering(DialogResult.OK, () => { add("AlmeNiaT", "QCR-1"); add("AlmeNiaS", ""); }));
+                TestDialogs.answering(() => { add("AlmeNiaT", "QCR-1"); add("AlmeNiaS", ""); }));
             Assert.Equal(new[] { "AlmeNiaT/QCR-1" }, gridCouples());
             Assert.Equal(1, parent.getDataBase.countRows("coupleId", "t_Couples"));
         }

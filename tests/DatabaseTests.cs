@@ -15,33 +15,6 @@ namespace AlmeNia.Tests
             gestorDDBB = new ddbbGestor();
         }
 
-        /// <summary>
-        /// Runs the program's code answering OK to each message box it shows, so that a test
-        /// neither hangs on one nor misses it; gives the captions of those shown.
-        /// </summary>
-        static List<string> answeringDialogs(Action action)
-        {
-            List<string> captions = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form form in Application.OpenForms)
-                    {
-                        if (form.Modal)
-                        {
-                            captions.Add(form.Text);
-                            form.DialogResult = DialogResult.OK;
-                            break;
-                        }
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return captions;
-        }
-
         static string values(int stepId, int count, int interval)
         {
             string sql = "";
@@ -60,7 +33,7 @@ namespace AlmeNia.Tests
             TestDatabase.execute("INSERT INTO t_Process (UserRef, TemplateId, Lot) VALUES (1, 1, 'L1');"
                 + "INSERT INTO t_Steps (ProcessId, TemplateStepId, samplingRate) VALUES (1, 1, 1000);" + values(1, count, 1));
 
-            List<string> dialogs = answeringDialogs(delegate
+            List<string> dialogs = TestDialogs.answering(delegate
             {
                 using (SplashAlmeNia splash = new SplashAlmeNia())
                 {
@@ -79,7 +52,7 @@ namespace AlmeNia.Tests
             // A finished step left at the old 100 ms whose values lie 3 s apart.
             TestDatabase.execute("INSERT INTO t_Steps (ProcessId, TemplateStepId, isEnd, samplingRate) VALUES (1, 1, 1, 100);" + values(1, 8, 3));
 
-            List<string> dialogs = answeringDialogs(delegate
+            List<string> dialogs = TestDialogs.answering(delegate
             {
                 using (SplashAlmeNia splash = new SplashAlmeNia())
                 {
@@ -97,7 +70,7 @@ namespace AlmeNia.Tests
         {
             string tableName = null;
 
-            Assert.Empty(answeringDialogs(delegate { tableName = gestorDDBB.getTableSchema("t_Missing").TableName; }));
+            Assert.Empty(TestDialogs.answering(delegate { tableName = gestorDDBB.getTableSchema("t_Missing").TableName; }));
             Assert.Equal("NotFound", tableName);
         }
 
@@ -111,7 +84,7 @@ namespace AlmeNia.Tests
             param.getSetUserRef = 1;
             bool added = false;
 
-            Assert.Empty(answeringDialogs(delegate { added = gestorDDBB.addALot(param); }));
+            Assert.Empty(TestDialogs.answering(delegate { added = gestorDDBB.addALot(param); }));
             Assert.True(added);
             Assert.Equal(2, param.getSetIdAlmeNiaProcess);
         }
@@ -132,7 +105,7 @@ namespace AlmeNia.Tests
             bool added = false;
 
             // The only dialog is the question whether to register the template, answered OK.
-            Assert.Single(answeringDialogs(delegate { added = gestorDDBB.addATemplate(param); }));
+            Assert.Single(TestDialogs.answering(delegate { added = gestorDDBB.addATemplate(param); }));
             Assert.True(added);
             Assert.Equal(2, param.getProcessTemplate.templateId);
             Assert.Equal(2, (int)gestorDDBB.selection("SELECT TemplateId FROM t_StepTemplate WHERE StepName = 'Rinse'"));
@@ -146,7 +119,7 @@ namespace AlmeNia.Tests
             bool accepted = false;
             bool refused = true;
 
-            Assert.Empty(answeringDialogs(delegate
+            Assert.Empty(TestDialogs.answering(delegate
             {
                 accepted = gestorDDBB.verifyLogin("admin", "admin", ref userRef, ref isAdm);
                 refused = !gestorDDBB.verifyLogin("admin", "wrong", ref userRef, ref isAdm);

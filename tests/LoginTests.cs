@@ -10,28 +10,6 @@ namespace AlmeNia.Tests
     public class LoginTests
     {
         /// <summary>
-        /// Runs the action, closing each message box it shows; returns their texts
-        /// </summary>
-        internal static List<string> answerMessages(Action action)
-        {
-            List<string> texts = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return texts;
-        }
-
-        /// <summary>
         /// Opens passwordForm in the parent as the Login item does and presses OK with the pair
         /// </summary>
         internal static passwordForm login(ParentForm parent, string user, string password)
@@ -79,13 +57,13 @@ namespace AlmeNia.Tests
             parent.Show();
             passwordForm form = null;
 
-            Assert.Equal(new[] { Properties.Resources.WrongPassUser }, answerMessages(() => form = login(parent, "admin", "wrong")));
+            Assert.Equal(new[] { Properties.Resources.WrongPassUser }, TestDialogs.answering(() => form = login(parent, "admin", "wrong")));
             Assert.False(form.IsDisposed || menusShown(parent));
             Assert.Equal(0, parent.getParameters.getSetUserRef);
             Assert.Equal("Login", parent.getStripMenuItem.Text);
 
             // Refused before the database is asked: a query would answer with WrongPassUser
-            Assert.Equal(new[] { Properties.Resources.ErrorUserPass }, answerMessages(() => login(parent, "admin", "")));
+            Assert.Equal(new[] { Properties.Resources.ErrorUserPass }, TestDialogs.answering(() => login(parent, "admin", "")));
         }
     }
 }

@@ -29,32 +29,6 @@ namespace AlmeNia.Tests
             Environment.SetEnvironmentVariable("QCR_DEVICE", null);
         }
 
-        /// <summary>
-        /// Runs the action answering each message box shown; gives their texts
-        /// </summary>
-        static List<string> answeringDialogs(Action action)
-        {
-            List<string> texts = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form form in Application.OpenForms)
-                    {
-                        if (form.Modal)
-                        {
-                            texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                            form.DialogResult = DialogResult.Yes;
-                            break;
-                        }
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return texts;
-        }
-
         static void clickTemplate(ProcessForm form)
         {
             form.GridGenData.CurrentCell = form.GridGenData.Rows[0].Cells[1];
@@ -104,7 +78,7 @@ namespace AlmeNia.Tests
             form.readDevice();
             Assert.True(form.isWaittingForStartMeasure);
 
-            answeringDialogs(() => { while (form.timerMeasure.Enabled) form.readDevice(); });
+            TestDialogs.answering(() => { while (form.timerMeasure.Enabled) form.readDevice(); });
 
             ddbbGestor ddbb = parent.getDataBase;
             Assert.False(form.isWaittingForStartMeasure);
@@ -113,7 +87,7 @@ namespace AlmeNia.Tests
             Assert.InRange((double)ddbb.selection("SELECT t50 FROM t_Steps WHERE isEnd = 1"), 7.6, 8.4);
             Assert.InRange((double)ddbb.selection("SELECT P FROM t_Steps WHERE isEnd = 1"), 2.2, 2.8);
             // The next step is ticked, and shown again when the lot is chosen anew
-            Assert.Empty(answeringDialogs(() => { clickTemplate(form); form.cmbLots.SelectedIndex = 1; }));
+            Assert.Empty(TestDialogs.answering(() => { clickTemplate(form); form.cmbLots.SelectedIndex = 1; }));
             Assert.True(form.gridParams.Rows[0].ReadOnly);
             Assert.True((bool)form.gridParams.Rows[1].Cells[10].Value);
         }
@@ -123,7 +97,7 @@ namespace AlmeNia.Tests
         {
             ProcessForm form = openNewLot("QCR0002", washingCurve());
 
-            List<string> messages = answeringDialogs(() => form.btnStart.PerformClick());
+            List<string> messages = TestDialogs.answering(() => form.btnStart.PerformClick());
 
             Assert.Equal(new[] { Properties.Resources.NoDevicePresent }, messages);
             Assert.False(form.isWaittingForStartMeasure);

@@ -22,7 +22,7 @@ namespace AlmeNia.Tests
             frmProcessParameters form = open(parent);
             form.txtSampling.Text = "250";
             form.txtTrigger.Text = "45";
-            Assert.Equal(new[] { Properties.Resources.MMProcessParametersChange }, LoginTests.answerMessages(() => form.btnChange.PerformClick()));
+            Assert.Equal(new[] { Properties.Resources.MMProcessParametersChange }, TestDialogs.answering(() => form.btnChange.PerformClick()));
 
             parent.getParameters.getSetSamplingRate = 0;
             parent.getProcessParameters();
@@ -40,7 +40,7 @@ namespace AlmeNia.Tests
             frmProcessParameters form = open(parent);
             string level = form.txtTrigger.Text;
             form.txtTrigger.Text = "-45";
-            Assert.Equal(new[] { Properties.Resources.WarningOnlyDigits }, LoginTests.answerMessages(() => form.btnChange.PerformClick()));
+            Assert.Equal(new[] { Properties.Resources.WarningOnlyDigits }, TestDialogs.answering(() => form.btnChange.PerformClick()));
 
             Assert.Equal(level, open(parent).txtTrigger.Text);
         }

@@ -24,28 +24,6 @@ namespace AlmeNia.Tests
         }
 
         /// <summary>
-        /// Runs the action answering OK to each message box it shows; returns their texts.
-        /// </summary>
-        internal static List<string> answeringDialogs(Action action)
-        {
-            List<string> texts = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                        box.DialogResult = DialogResult.OK;
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return texts;
-        }
-
-        /// <summary>
         /// Clicks a cell of a grid as the user does: the cell becomes current and the mouse is
         /// released on the grid.
         /// </summary>
@@ -75,7 +53,7 @@ namespace AlmeNia.Tests
         public void aTemplateIsCreatedReopenedAndItsStepTfChanged()
         {
             writeNewTemplate("Soap");
-            Assert.Equal(new[] { Properties.Resources.QuestionTemplateBeRegister }, answeringDialogs(() => form.btnSave.PerformClick()));
+            Assert.Equal(new[] { Properties.Resources.QuestionTemplateBeRegister }, TestDialogs.answering(() => form.btnSave.PerformClick()));
 
             Assert.Equal(1, form.GridTemplates.Rows.Count);
             Assert.Equal(2L, Convert.ToInt64(parent.getDataBase.selection("SELECT Count(*) FROM t_StepTemplate WHERE TemplateId = 1")));
@@ -103,7 +81,7 @@ namespace AlmeNia.Tests
         public void aTemplateWithoutProductNameIsRefused()
         {
             writeNewTemplate("");
-            Assert.Equal(new[] { Properties.Resources.MandatoryTemplateFieds }, answeringDialogs(() => form.btnSave.PerformClick()));
+            Assert.Equal(new[] { Properties.Resources.MandatoryTemplateFieds }, TestDialogs.answering(() => form.btnSave.PerformClick()));
             Assert.Equal(0L, Convert.ToInt64(parent.getDataBase.selection("SELECT Count(*) FROM t_ProcessTemplate")));
         }
     }

@@ -48,7 +48,7 @@ namespace AlmeNia.Tests
             // The user clicks the include cell of the first curve.
             form.gridWashCurves.CurrentCell = form.gridWashCurves.Rows[0].Cells[14];
             form.gridWashCurves.BeginEdit(false);
-            ProcessTemplateTests.answeringDialogs(() => typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+            TestDialogs.answering(() => typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(form.gridWashCurves, new object[] { new DataGridViewCellEventArgs(14, 0) }));
 
             Assert.Equal(true, parent.getDataBase.selection("SELECT isTemplate FROM t_Steps WHERE StepId = 1"));

@@ -24,33 +24,6 @@ namespace AlmeNia.Tests
         }
 
         /// <summary>
-        /// Runs the action answering each message box (MessageBox.Show is modal) with the given
-        /// answer from a timer; returns the texts shown.
-        /// </summary>
-        internal static List<string> answering(DialogResult answer, Action action)
-        {
-            List<string> texts = new List<string>();
-            using (Timer timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms)
-                    {
-                        if (box.Modal && box.DialogResult == DialogResult.None)
-                        {
-                            texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                            box.DialogResult = answer;
-                            break;
-                        }
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return texts;
-        }
-
-        /// <summary>
         /// Makes the row whose column 1 holds the text current and raises the grid's MouseUp in
         /// the form's dataGrid, as a click on it does.
         /// </summary>
@@ -94,18 +67,18 @@ namespace AlmeNia.Tests
         public void userAddedChangedAndDeletedLogsInAccordingly()
         {
             fill("ana", "pw1", 1);
-            Assert.Single(AdmForms.answering(DialogResult.OK, () => form.btnNew_Click(null, null)));
+            Assert.Single(TestDialogs.answering(() => form.btnNew_Click(null, null)));
             Assert.True(logsIn("ana", "pw1"));
 
             AdmForms.clickRow(form, form.GridUsers, "ana");
             Assert.True(form.btnUpdate.Enabled && form.btnDelete.Enabled);
             fill("bea", "pw2", 1);
-            Assert.Single(AdmForms.answering(DialogResult.OK, () => form.btnUpdate_Click(null, null)));
+            Assert.Single(TestDialogs.answering(() => form.btnUpdate_Click(null, null)));
             Assert.True(logsIn("bea", "pw2"));
             Assert.False(logsIn("ana", "pw1"));
 
             AdmForms.clickRow(form, form.GridUsers, "bea");
-            Assert.Single(AdmForms.answering(DialogResult.OK, () => form.btnDelete_Click(null, null)));
+            Assert.Single(TestDialogs.answering(() => form.btnDelete_Click(null, null)));
             Assert.False(logsIn("bea", "pw2"));
             Assert.Equal(1, form.nUsers);
             Assert.False(form.btnUpdate.Enabled || form.btnDelete.Enabled);
@@ -116,7 +89,7 @@ namespace AlmeNia.Tests
         public void emptyFieldIsRefused()
         {
             fill("carl", " ", 1);
-            Assert.Equal(new[] { Properties.Resources.MandatoryFiels }, AdmForms.answering(DialogResult.OK, () => form.btnNew_Click(null, null)));
+            Assert.Equal(new[] { Properties.Resources.MandatoryFiels }, TestDialogs.answering(() => form.btnNew_Click(null, null)));
             Assert.Equal(1, parent.getDataBase.countRows("UserRef", "t_User"));
         }
 
@@ -125,14 +98,14 @@ namespace AlmeNia.Tests
         {
             // A second administrator can be deleted; once deleted it no longer counts.
             fill("boss", "pw", 0);
-            AdmForms.answering(DialogResult.OK, () => form.btnNew_Click(null, null));
+            TestDialogs.answering(() => form.btnNew_Click(null, null));
             AdmForms.clickRow(form, form.GridUsers, "boss");
-            AdmForms.answering(DialogResult.OK, () => form.btnDelete_Click(null, null));
+            TestDialogs.answering(() => form.btnDelete_Click(null, null));
             Assert.False(logsIn("boss", "pw", true));
 
             AdmForms.clickRow(form, form.GridUsers, "admin");
             form.cmbUserK.SelectedIndex = 1;
-            List<string> texts = AdmForms.answering(DialogResult.OK, () => { form.btnUpdate_Click(null, null); form.btnDelete_Click(null, null); });
+            List<string> texts = TestDialogs.answering(() => { form.btnUpdate_Click(null, null); form.btnDelete_Click(null, null); });
             Assert.Equal(new[] { Properties.Resources.LastAdmUser, Properties.Resources.LastAdmUser }, texts);
             Assert.True(logsIn("admin", "admin", true));
         }
