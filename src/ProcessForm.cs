@@ -310,7 +310,8 @@ namespace AlmeNia
                 PointF point = currentStep.getCurveSmoothingValues[smoothed];
                 smoothSeries.Add(point.X, point.Y);
             }
-            if (parent.getParameters.setFinalTf(currentStep.getCurveValues.Count, currentStep.getSetStepSamplingInterval) >= currentStep.getSettf)
+            // A step whose template has no tf yet (a new template) runs until the operator ends it
+            if (currentStep.getSettf > 0 && parent.getParameters.setFinalTf(currentStep.getCurveValues.Count, currentStep.getSetStepSamplingInterval) >= currentStep.getSettf)
             {
                 timerMeasure.Stop();
                 MessageBox.Show(Properties.Resources.WarningTfReached, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
