@@ -151,6 +151,50 @@ namespace AlmeNia
         }
 
         /// <summary>
+        /// A combo pick is committed at once, as dataGrid does on CurrentCellDirtyStateChanged,
+        /// which Mono never raises. Mono also opens the combo at the entry whose label is the
+        /// cell's value, which a sampling period's label ("200 ms") is not: the combo is set to
+        /// the cell's value.
+        /// </summary>
+        private void gridSteps_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            ComboBox combo = e.Control as ComboBox;
+            if (combo != null)
+            {
+                if (this.gridSteps.CurrentCell.Value is int)
+                    combo.SelectedValue = this.gridSteps.CurrentCell.Value;
+                combo.SelectionChangeCommitted -= gridCombo_SelectionChangeCommitted;
+                combo.SelectionChangeCommitted += gridCombo_SelectionChangeCommitted;
+            }
+        }
+
+        private void gridCombo_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            this.gridSteps.CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
+
+        /// <summary>
+        /// Mono parses a cell before CellValidating and takes a combo's shown text as what to
+        /// parse, so a sampling period ("100 ms") or a tf with letters fails, and the grid keeps
+        /// the cell. The combo's pick, already in the step list dataGrid keeps, goes into the cell
+        /// and the edit ends; a tf gets the warning gridSteps_CellValidating gives on .NET.
+        /// </summary>
+        private void gridSteps_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            ComboBox combo = this.gridSteps.EditingControl as ComboBox;
+            if (combo != null)
+            {
+                object picked = combo.SelectedValue;
+                this.gridSteps.CancelEdit();
+                this.gridSteps[e.ColumnIndex, e.RowIndex].Value = picked;
+            }
+            else if (this.gridSteps.Columns[e.ColumnIndex].Name == Properties.Resources.Columntf)
+            {
+                MessageBox.Show(Properties.Resources.WarningOnlyDigits, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+
+        /// <summary>
         /// A tf typed on a stored step is written at once; tf_aux keeps the value last stored.
         /// </summary>
         private void gridSteps_CellEndEdit(object sender, DataGridViewCellEventArgs e)
@@ -429,6 +473,8 @@ namespace AlmeNia
             this.gridSteps.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.gridSteps_CellValidating);
             this.gridSteps.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.gridSteps_CellEndEdit);
             this.gridSteps.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.gridSteps_CellValueChanged);
+            this.gridSteps.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.gridSteps_EditingControlShowing);
+            this.gridSteps.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.gridSteps_DataError);
             // 
             // lblName
             // 

@@ -69,12 +69,34 @@ namespace AlmeNia.Tests
 
             form.gridSteps.CurrentCell = form.gridSteps.Rows[0].Cells[Properties.Resources.Columntf];
             form.gridSteps.BeginEdit(true);
+            form.gridSteps.EditingControl.Text = "4x";
+            Assert.Equal(new[] { Properties.Resources.WarningOnlyDigits }, TestDialogs.answering(() => form.gridSteps.EndEdit()));
+            Assert.True(form.gridSteps.IsCurrentCellInEditMode);
             form.gridSteps.EditingControl.Text = "12";
             form.gridSteps.EndEdit();
 
             click(form.GridTemplates, 0, Properties.Resources.ColumnName);
             Assert.Equal(12f, form.gridSteps.Rows[0].Cells[Properties.Resources.Columntf].Value);
             Assert.Equal(120, parent.getDataBase.selection("SELECT tf FROM t_StepTemplate WHERE TemplateStepId = 1"));
+        }
+
+        [Fact]
+        public void aSamplingPeriodPickedInTheGridLetsTheUserMoveOnAndIsSaved()
+        {
+            writeNewTemplate("Soap");
+            // The user picks 100 ms (entry 0) in step 1's combo, then clicks step 2's device.
+            form.gridSteps.CurrentCell = form.gridSteps.Rows[0].Cells["samplingRate"];
+            form.gridSteps.BeginEdit(false);
+            ComboBox combo = (ComboBox)form.gridSteps.EditingControl;
+            combo.SelectedIndex = 0;
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+            form.gridSteps.CurrentCell = form.gridSteps.Rows[1].Cells[Properties.Resources.ColumnCouple];
+            Assert.Equal(1, form.gridSteps.CurrentCell.RowIndex);
+            Assert.Equal(100, form.gridSteps.Rows[0].Cells["samplingRate"].Value);
+
+            Assert.Equal(new[] { Properties.Resources.QuestionTemplateBeRegister }, TestDialogs.answering(() => form.btnSave.PerformClick()));
+            Assert.Equal(100, parent.getDataBase.selection("SELECT sampleRate FROM t_StepTemplate WHERE StepNumber = 1"));
+            Assert.Equal(200, parent.getDataBase.selection("SELECT sampleRate FROM t_StepTemplate WHERE StepNumber = 2"));
         }
 
         [Fact]
