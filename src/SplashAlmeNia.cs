@@ -256,12 +256,12 @@ namespace AlmeNia
             {
                 gestorDDBB.executeNonQuery("CREATE TABLE t_TimerMethod (isThread BYTE);");
                 object lastTimerStep = gestorDDBB.selection("SELECT StepId FROM t_Value WHERE DataId = (SELECT MIN(DataId) AS firstId FROM t_Value)");
-                // Seed value: if value rows span several steps (first step 3, last step 7),
-                // isThread is 0. A single step gives 1, and so does an empty t_Value. If the last
-                // step id is lower than the first, no row is inserted.
+                // Seed value: if value rows span several steps (first step 3, last step 7, or
+                // the other way round), isThread is 0. A single step gives 1, and so does an
+                // empty t_Value.
                 if (lastStepID != null && lastTimerStep != null)
                 {
-                    if ((int)lastStepID > (int)lastTimerStep)
+                    if ((int)lastStepID != (int)lastTimerStep)
                     {
                         gestorDDBB.executeNonQuery("INSERT INTO t_TimerMethod (isThread) VALUES (0);");
                     }

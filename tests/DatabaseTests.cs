@@ -25,6 +25,20 @@ namespace AlmeNia.Tests
             return sql;
         }
 
+        /// <summary>
+        /// Runs the start's database work as Program.Main does; returns the texts of the boxes shown
+        /// </summary>
+        static List<string> start()
+        {
+            return TestDialogs.answering(delegate
+            {
+                using (SplashAlmeNia splash = new SplashAlmeNia())
+                {
+                    splash.ddbbConnection();
+                }
+            });
+        }
+
         [Theory]
         [InlineData(30, 0)]
         [InlineData(31, 31)]
@@ -33,15 +47,7 @@ namespace AlmeNia.Tests
             TestDatabase.execute("INSERT INTO t_Process (UserRef, TemplateId, Lot) VALUES (1, 1, 'L1');"
                 + "INSERT INTO t_Steps (ProcessId, TemplateStepId, samplingRate) VALUES (1, 1, 1000);" + values(1, count, 1));
 
-            List<string> dialogs = TestDialogs.answering(delegate
-            {
-                using (SplashAlmeNia splash = new SplashAlmeNia())
-                {
-                    splash.ddbbConnection();
-                }
-            });
-
-            Assert.Empty(dialogs);
+            Assert.Empty(start());
             Assert.True((bool)gestorDDBB.selection("SELECT isEnd FROM t_Steps WHERE StepId = 1"));
             Assert.Equal(countLeft, (int)gestorDDBB.selection("SELECT Count(*) FROM t_Value WHERE StepId = 1"));
         }
@@ -52,17 +58,19 @@ namespace AlmeNia.Tests
             // A finished step left at the old 100 ms whose values lie 3 s apart.
             TestDatabase.execute("INSERT INTO t_Steps (ProcessId, TemplateStepId, isEnd, samplingRate) VALUES (1, 1, 1, 100);" + values(1, 8, 3));
 
-            List<string> dialogs = TestDialogs.answering(delegate
-            {
-                using (SplashAlmeNia splash = new SplashAlmeNia())
-                {
-                    splash.ddbbConnection();
-                }
-            });
-
-            Assert.Empty(dialogs);
+            Assert.Empty(start());
             Assert.Equal(3000, (int)gestorDDBB.selection("SELECT samplingRate FROM t_Steps WHERE StepId = 1"));
             Assert.Equal(1, (int)gestorDDBB.selection("SELECT samplingRateRevisionDone FROM t_TimerMethod"));
+        }
+
+        [Fact]
+        public void startWithoutTheTimerTableSeedsItWhenTheNewestValueIsOfAnEarlierStep()
+        {
+            TestDatabase.execute("DROP TABLE t_TimerMethod;"
+                + "INSERT INTO t_Steps (ProcessId, TemplateStepId, isEnd) VALUES (1, 1, 1), (1, 1, 1);" + values(2, 1, 1) + values(1, 1, 1));
+
+            Assert.Empty(start());
+            Assert.Equal(0, Convert.ToInt32(gestorDDBB.selection("SELECT isThread FROM t_TimerMethod")));
         }
 
         [Fact]
