@@ -5160,6 +5160,7 @@ namespace AlmeNia
                 {
                     myTrans.Rollback();
                     result = false;
+                    return result;
                 }
 
             }

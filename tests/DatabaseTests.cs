@@ -74,6 +74,19 @@ namespace AlmeNia.Tests
         }
 
         [Fact]
+        public void deleteProcesCancelledKeepsTheProcessAndItsValues()
+        {
+            // The process table as deleteProces knows it, keyed by RegID
+            TestDatabase.execute("ALTER TABLE t_Process ADD COLUMN RegID INT; INSERT INTO t_Process (RegID, Lot) VALUES (1, 'L1');" + values(1, 2, 1));
+            bool deleted = true;
+
+            Assert.Single(TestDialogs.answering(() => deleted = gestorDDBB.deleteProces(1), DialogResult.Cancel));
+            Assert.False(deleted);
+            Assert.Equal(1, (int)gestorDDBB.selection("SELECT Count(*) FROM t_Process"));
+            Assert.Equal(2, (int)gestorDDBB.selection("SELECT Count(*) FROM t_Value"));
+        }
+
+        [Fact]
         public void getTableSchemaOfAMissingTableIsTheNotFoundTable()
         {
             string tableName = null;
