@@ -3719,7 +3719,7 @@ namespace AlmeNia
                     
                     foreach (StepTemplate st in staTemp)
                     {
-                        foreach (string sId in st.almeniaId)
+                        foreach (object sId in st.almeniaId)
                         {
                             if (st.stepId == 0)
                             {

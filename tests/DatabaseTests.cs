@@ -133,6 +133,32 @@ namespace AlmeNia.Tests
         }
 
         [Fact]
+        public void updateATemplateLoadedFromTheDatabaseInsertsItsNewStep()
+        {
+            TestDatabase.execute("INSERT INTO t_ProcessTemplate (ProductName, LastUserMod, Steps) VALUES ('P1', 1, 1);"
+                + "INSERT INTO t_StepTemplate (TemplateId, CoupleId, StepName, StepNumber) VALUES (1, 1, 'Rinse', 1);");
+            ProcessParameters param = new ProcessParameters();
+            param.getProcessTemplate.templateId = 1;
+            param.getProcessTemplate.productName = "P1";
+            param.getProcessTemplate.steps = 2;
+            // The stored step with its couple id as an int, as the database gives it, and a new step
+            foreach (int stepId in new[] { 1, 0 })
+            {
+                StepTemplate step = new StepTemplate();
+                step.stepId = stepId;
+                step.stepNumber = 2 - stepId;
+                step.stepName = "Wash " + step.stepNumber;
+                step.almeniaId.Add(1);
+                param.getProcessTemplate.stepTemplateList.Add(step);
+            }
+            bool updated = false;
+
+            Assert.Single(TestDialogs.answering(delegate { updated = gestorDDBB.updateATemplate(param); }));
+            Assert.True(updated);
+            Assert.Equal(1, (int)gestorDDBB.selection("SELECT CoupleId FROM t_StepTemplate WHERE StepName = 'Wash 2'"));
+        }
+
+        [Fact]
         public void verifyLoginAcceptsTheAdministratorAndRefusesAWrongPassword()
         {
             int userRef = 0;
