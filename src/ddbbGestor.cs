@@ -2141,7 +2141,7 @@ namespace AlmeNia
                         {
                             sumaT50 += (float)myDataReader.GetDouble(0);
                             sumaP += (float)myDataReader.GetDouble(1);
-                            sumaTf += myDataReader.GetInt16(2);
+                            sumaTf += myDataReader.GetInt32(2);
                             widget++;
                         }
                     }

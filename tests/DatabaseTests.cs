@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Xunit;
@@ -156,6 +157,21 @@ namespace AlmeNia.Tests
             Assert.Single(TestDialogs.answering(delegate { updated = gestorDDBB.updateATemplate(param); }));
             Assert.True(updated);
             Assert.Equal(1, (int)gestorDDBB.selection("SELECT CoupleId FROM t_StepTemplate WHERE StepName = 'Wash 2'"));
+        }
+
+        [Fact]
+        public void statisticsAverageTheReferenceCurvesOfATemplateStep()
+        {
+            TestDatabase.execute("INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('A', 'Q1'), ('B', 'Q2');"
+                + "INSERT INTO t_StepTemplate (TemplateId, CoupleId, StepName, StepNumber) VALUES (1, 1, 'Rinse', 1);"
+                + "INSERT INTO t_Steps (ProcessId, TemplateStepId, isTemplate, t50, P, tf) VALUES (1, 1, 1, 10, 3, 300), (1, 1, 1, 20, 5, 500);");
+            ArrayList ofStep = null;
+
+            Assert.Empty(TestDialogs.answering(delegate
+            {
+                ofStep = gestorDDBB.calculateCurveParametersStatistics(1);
+            }));
+            Assert.Equal(new object[] { 15.0, 4.0, 400 }, ofStep.ToArray());
         }
 
         [Fact]
