@@ -2030,7 +2030,9 @@ namespace AlmeNia
                 }
                 else
                 {
-                    aList = this.calculateCurveParametersStatistics(templateID);
+                    aList.Add(0);
+                    aList.Add(0);
+                    aList.Add(0);
                 }
             }
             catch (Exception e)

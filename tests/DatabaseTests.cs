@@ -166,12 +166,16 @@ namespace AlmeNia.Tests
                 + "INSERT INTO t_StepTemplate (TemplateId, CoupleId, StepName, StepNumber) VALUES (1, 1, 'Rinse', 1);"
                 + "INSERT INTO t_Steps (ProcessId, TemplateStepId, isTemplate, t50, P, tf) VALUES (1, 1, 1, 10, 3, 300), (1, 1, 1, 20, 5, 500);");
             ArrayList ofStep = null;
+            ArrayList ofModelB = null;
 
             Assert.Empty(TestDialogs.answering(delegate
             {
                 ofStep = gestorDDBB.calculateCurveParametersStatistics(1);
+                ofModelB = gestorDDBB.calculateCurveParametersStatistics(2, 1, 1);
             }));
             Assert.Equal(new object[] { 15.0, 4.0, 400 }, ofStep.ToArray());
+            // The template has no step 1 for model B, so there is nothing to average
+            Assert.Equal(new object[] { 0, 0, 0 }, ofModelB.ToArray());
         }
 
         [Fact]
