@@ -86,6 +86,18 @@ namespace AlmeNia.Tests
         }
 
         [Fact]
+        public void userMadeAdministratorKeepingNameAndPassword()
+        {
+            fill("ana", "pw1", 1);
+            TestDialogs.answering(() => form.btnNew_Click(null, null));
+
+            AdmForms.clickRow(form, form.GridUsers, "ana");
+            form.cmbUserK.SelectedIndex = 0;
+            Assert.Equal(new[] { Properties.Resources.QuestionUserBeModified + "(ana)" }, TestDialogs.answering(() => form.btnUpdate_Click(null, null)));
+            Assert.True(logsIn("ana", "pw1", true));
+        }
+
+        [Fact]
         public void emptyFieldIsRefused()
         {
             fill("carl", " ", 1);
