@@ -3967,7 +3967,7 @@ namespace AlmeNia
             bool result = false;
             try
             {
-                if (!userExits(val_1, val_2, @ref))
+                if (!userExits(val_1, @ref))
                 {
                     query = "UPDATE t_User SET UserName = ?, PassW = ?, IsAdm = ? WHERE UserRef = ?";
                     this.openDDBB_NQ(query);
@@ -4228,26 +4228,22 @@ namespace AlmeNia
         /// <param name="usern">
         /// Nom de l'usuari
         /// </param>
-        /// <param name="passw">
-        /// PassWord de l'usuari
-        /// </param>
         /// <param name="userRef">
         /// Referència de l'usuari que es modifica, que no es compta (0 per a un usuari nou)
         /// </param>
         /// <returns>
         /// Si ja existeix o no.
         /// </returns>
-        private bool userExits(string usern, string passw, int userRef)
+        private bool userExits(string usern, int userRef)
         {
 
             string query = null;
             bool result = false;
             try
             {
-                query = "SELECT * FROM t_User WHERE UserName =? AND PassW =? AND Active=1 AND UserRef <> ?";
+                query = "SELECT * FROM t_User WHERE UserName =? AND Active=1 AND UserRef <> ?";
                 this.openDDBB_NQ_W(query);
                 myCommand.Parameters.AddWithValue("UserName", usern ?? "");
-                myCommand.Parameters.AddWithValue("PassW", passw ?? "");
                 myCommand.Parameters.AddWithValue("UserRef", userRef);
                 myDataReader = myCommand.ExecuteReader();
 
@@ -4334,7 +4330,7 @@ namespace AlmeNia
             int sqlResult = 0;
             var res = System.Windows.Forms.DialogResult.None;
             bool result = false;
-            if (!userExits(usern, passw, 0))
+            if (!userExits(usern, 0))
             {
                 try
                 {
