@@ -109,6 +109,8 @@ namespace AlmeNia
             }
 
             isTable = false;
+            dbSchemaTable = gestorDDBB.getTableSchema("t_StepTemplate");
+            columnSchema = dbSchemaTable.Columns["ColumnName"];
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "triggerLevel")
