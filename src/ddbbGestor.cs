@@ -372,6 +372,10 @@ namespace AlmeNia
             {
                 samplingRate = 30000;
             }
+            else
+            {
+                return;
+            }
 
             try
             {
