@@ -284,8 +284,11 @@ namespace AlmeNia
                                     int dif = (int)((second - first) * 1000);
                                     if ((dif > 160) && (dif < 36000))
                                     {
-                                        
+                                        // The update opens its own connection in myConnection; the
+                                        // reader's is put back so that it is closed below.
+                                        OleDbConnection readerConnection = myConnection;
                                         this.updateSamplingRate(reference, dif);
+                                        myConnection = readerConnection;
                                     }
                                    
                                 }
