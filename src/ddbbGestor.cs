@@ -478,6 +478,7 @@ namespace AlmeNia
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, null);
+                result = false;
             }
             finally
             {
