@@ -4313,7 +4313,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return true;
+            return false;
 
 
 
