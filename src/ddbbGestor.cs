@@ -284,8 +284,11 @@ namespace AlmeNia
                                     int dif = (int)((second - first) * 1000);
                                     if ((dif > 160) && (dif < 36000))
                                     {
-                                        
+                                        // The update opens its own connection in myConnection; the
+                                        // reader's is put back so that it is closed below.
+                                        OleDbConnection readerConnection = myConnection;
                                         this.updateSamplingRate(reference, dif);
+                                        myConnection = readerConnection;
                                     }
                                    
                                 }
@@ -371,6 +374,10 @@ namespace AlmeNia
             else if ((dif > 24000) && (dif < 36000))
             {
                 samplingRate = 30000;
+            }
+            else
+            {
+                return;
             }
 
             try
@@ -471,6 +478,7 @@ namespace AlmeNia
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, null);
+                result = false;
             }
             finally
             {
@@ -2030,7 +2038,9 @@ namespace AlmeNia
                 }
                 else
                 {
-                    aList = this.calculateCurveParametersStatistics(templateID);
+                    aList.Add(0);
+                    aList.Add(0);
+                    aList.Add(0);
                 }
             }
             catch (Exception e)
@@ -2141,7 +2151,7 @@ namespace AlmeNia
                         {
                             sumaT50 += (float)myDataReader.GetDouble(0);
                             sumaP += (float)myDataReader.GetDouble(1);
-                            sumaTf += myDataReader.GetInt16(2);
+                            sumaTf += myDataReader.GetInt32(2);
                             widget++;
                         }
                     }
@@ -3719,7 +3729,7 @@ namespace AlmeNia
                     
                     foreach (StepTemplate st in staTemp)
                     {
-                        foreach (string sId in st.almeniaId)
+                        foreach (object sId in st.almeniaId)
                         {
                             if (st.stepId == 0)
                             {
@@ -3965,7 +3975,7 @@ namespace AlmeNia
             bool result = false;
             try
             {
-                if (!userExits(val_1, val_2))
+                if (!userExits(val_1, @ref))
                 {
                     query = "UPDATE t_User SET UserName = ?, PassW = ?, IsAdm = ? WHERE UserRef = ?";
                     this.openDDBB_NQ(query);
@@ -4226,23 +4236,23 @@ namespace AlmeNia
         /// <param name="usern">
         /// Nom de l'usuari
         /// </param>
-        /// <param name="passw">
-        /// PassWord de l'usuari
+        /// <param name="userRef">
+        /// Referència de l'usuari que es modifica, que no es compta (0 per a un usuari nou)
         /// </param>
         /// <returns>
         /// Si ja existeix o no.
         /// </returns>
-        private bool userExits(string usern, string passw)
+        private bool userExits(string usern, int userRef)
         {
 
             string query = null;
             bool result = false;
             try
             {
-                query = "SELECT * FROM t_User WHERE UserName =? AND PassW =? AND Active=1";
+                query = "SELECT * FROM t_User WHERE UserName =? AND Active=1 AND UserRef <> ?";
                 this.openDDBB_NQ_W(query);
                 myCommand.Parameters.AddWithValue("UserName", usern ?? "");
-                myCommand.Parameters.AddWithValue("PassW", passw ?? "");
+                myCommand.Parameters.AddWithValue("UserRef", userRef);
                 myDataReader = myCommand.ExecuteReader();
 
                 if (myDataReader.HasRows)
@@ -4303,7 +4313,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return true;
+            return false;
 
 
 
@@ -4328,7 +4338,7 @@ namespace AlmeNia
             int sqlResult = 0;
             var res = System.Windows.Forms.DialogResult.None;
             bool result = false;
-            if (!userExits(usern, passw))
+            if (!userExits(usern, 0))
             {
                 try
                 {
@@ -5160,6 +5170,7 @@ namespace AlmeNia
                 {
                     myTrans.Rollback();
                     result = false;
+                    return result;
                 }
 
             }
