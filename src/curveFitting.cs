@@ -848,8 +848,9 @@ namespace AlmeNia
             double suma2 = 0.00; //sum increasing by dv position 0 about pos 1& 2, dt position in position 0 about pos 1 & 3 and
             double suma3 = 0.0; //sum increasing by dt position 1 about pos 1 & 2, dp position in position 2 about pos 1 & 4
             double suma4 = 0.0; //sum increasing by dp position 0 about position 1 & 3
-            double suma5 = 0.0; //sum= 0 for abcisse
+            double suma5 = 0.0; //sum half a trial step down the slope, abscissa 1
             double suma8 = 0.0; //sum increasing by dp position 3
+            double suma6 = 0.0; //sum a whole trial step down the slope, abscissa 2
             double[,] valores = new double[4, 4]; //matrix values to store
             double val1 = 0; //value temporal val1
             // Each row of valores raises exactly one parameter by its trial step. The rows are v1,
@@ -908,6 +909,8 @@ namespace AlmeNia
             {
                 suma8 += Math.Pow(yValues[n] - lastSigmoidValues[n].Y, 2);
             }
+            // The last trial raised p; it is put back, so all four hold their current values again.
+            pobs = (float)valores[2, 3];
 
 
             //SUMATORIA REFINADA Y COMPLETA... todas las distancias se calculan haciendo pitagoras. son las funciones de las dif que se tratan
@@ -923,30 +926,44 @@ namespace AlmeNia
 
             val1 = suma1;
 
-            // The curve still holds the last trial row, the one with p raised, so suma5 is
-            // measured there.
+            // suma5 is measured half a trial step down the slope from the current values (val1,
+            // abscissa 0), suma6 a whole one: abscissae 1 and 2 count half trial steps.
+            v1 = (float)(v1 + (difs[0] * dv / 2));
+            v2 = (float)(v2 + (difs[1] * dv / 2));
+            t50obs = (float)(t50obs + (difs[2] * dt / 2));
+            pobs = (float)(pobs + (difs[3] * dp / 2));
             fitCurve();//suma sigmoidal f(v1,v2,t50,p)
 
             for (int n = 0; n < tlim; n++)
             {
                 suma5 += Math.Pow(yValues[n] - lastSigmoidValues[n].Y, 2);
             }
+            v1 = (float)(v1 + (difs[0] * dv / 2));
+            v2 = (float)(v2 + (difs[1] * dv / 2));
+            t50obs = (float)(t50obs + (difs[2] * dt / 2));
+            pobs = (float)(pobs + (difs[3] * dp / 2));
+            fitCurve();
+            for (int n = 0; n < tlim; n++)
+            {
+                suma6 += Math.Pow(yValues[n] - lastSigmoidValues[n].Y, 2);
+            }
 
             // This is the determinant of the matrix of rows [x², x, 1] for x = 0, 1, 2, which
             // equals -2. Cramer's rule then gives a parabola through the three residual sums.
             double det = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
             // dArea is the quadratic coefficient of that parabola, and dt250 is its linear one.
-            double dArea = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma3, 2, 1 } }) / det;
-            double dt250 = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma3, 1 } }) / det;
+            double dArea = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma6, 2, 1 } }) / det;
+            double dt250 = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma6, 1 } }) / det;
             // m0 = -b / 2a is the vertex of the parabola, the step length with the lowest residual
             // along the downhill direction.
             double m0 = -dt250 / 2 / dArea;
 
-            // Each parameter moves by m0 times its gradient share times half its trial step.
-            v1 = (float)(v1 + (m0 * difs[0] * dv / 2));
-            v2 = (float)(v2 + (m0 * difs[1] * dv / 2));
-            t50obs = (float)(t50obs + (m0 * difs[2] * dt / 2));
-            pobs = (float)(pobs + (m0 * difs[3] * dp / 2));
+            // Each parameter moves from its current value (the trial rows that leave it unchanged)
+            // by m0 times its gradient share times half its trial step.
+            v1 = (float)(valores[1, 0] + (m0 * difs[0] * dv / 2));
+            v2 = (float)(valores[0, 1] + (m0 * difs[1] * dv / 2));
+            t50obs = (float)(valores[0, 2] + (m0 * difs[2] * dt / 2));
+            pobs = (float)(valores[0, 3] + (m0 * difs[3] * dp / 2));
 
             // A NaN half-way time or shape is replaced by 0 so later powers and divisions receive
             // a number.

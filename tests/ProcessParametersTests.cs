@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using Xunit;
@@ -43,6 +45,38 @@ namespace AlmeNia.Tests
             Assert.Equal(new[] { Properties.Resources.WarningOnlyDigits }, TestDialogs.answering(() => form.btnChange.PerformClick()));
 
             Assert.Equal(level, open(parent).txtTrigger.Text);
+        }
+
+        /// <summary>
+        /// 300 points, 0.1 s apart, falling from 1000 to 200 with the given t50 and P
+        /// </summary>
+        static List<PointF> sigmoid(double t50, double p)
+        {
+            List<PointF> points = new List<PointF>();
+            for (int i = 0; i < 300; i++)
+            {
+                points.Add(new PointF(i * 0.1f, (float)(200 + 800 / (1 + Math.Pow(i * 0.1 / t50, p)))));
+            }
+            return points;
+        }
+
+        static curveFitting fitter(List<PointF> points)
+        {
+            curveFitting fit = new curveFitting();
+            fit.calculeFactorTimeToDataNumber();
+            fit.stepValues = points;
+            return fit;
+        }
+
+        [Fact]
+        public void LeastSquaresFindT50AndPOfASigmoid()
+        {
+            curveFitting fit = fitter(sigmoid(10, 3));
+
+            fit.analizeData();
+
+            Assert.InRange(fit.t50obs, 9.8, 10.2);
+            Assert.InRange(fit.pobs, 2.8, 3.2);
         }
     }
 }
