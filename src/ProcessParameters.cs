@@ -432,7 +432,7 @@ namespace AlmeNia
 
         /// <summary>
         /// Centred moving average over the whole raw curve with window 2*factor+1, seeded by the
-        /// first window's mean if no smoothed point exists yet.
+        /// first window's mean; it replaces the smoothed points the step held (live or earlier).
         /// </summary>
         internal void smoothingAllRawData(ref StepCurveData currentStep)
         {
@@ -453,6 +453,8 @@ namespace AlmeNia
 
             //Hasta acá tengo en lista el promedio de los primeros usados de acuerdo al factor.
 
+            // The smoothing starts again from the first window, so from an empty list.
+            currentStep.getCurveSmoothingValues = new List<PointF>();
             if (currentStep.getCurveSmoothingValues.Count == 0)
             {
                 float value = 0;

@@ -78,5 +78,20 @@ namespace AlmeNia.Tests
             Assert.InRange(fit.t50obs, 9.8, 10.2);
             Assert.InRange(fit.pobs, 2.8, 3.2);
         }
+
+        [Fact]
+        public void SmoothingAStepAgainGivesTheSameCurve()
+        {
+            ProcessParameters parameters = new ProcessParameters();
+            StepCurveData step = new StepCurveData();
+            step.getCurveValues = sigmoid(10, 3);
+            step.getSetStepRunnigAverageFactor = 2;
+            parameters.smoothingAllRawData(ref step);
+            List<PointF> once = new List<PointF>(step.getCurveSmoothingValues);
+
+            parameters.smoothingAllRawData(ref step);
+
+            Assert.Equal(once, step.getCurveSmoothingValues);
+        }
     }
 }
