@@ -192,7 +192,7 @@ namespace AlmeNia
         public curveFitting()
         {
             // Every field must be reset here before any fitting, because analizeData adds onto v1
-            // and vm instead of assigning them.
+            // and vm instead of assigning them (the drawing overload resets them itself).
             iniValues();
         }
 
@@ -551,6 +551,9 @@ namespace AlmeNia
         {
             int limit = 0;
             int indTarget = 0;
+            // The analysis starts from the step values alone, so a second call draws the same curve.
+            xValues.Clear(); yValues.Clear();
+            v1 = vm = 0;
             for (int i = excluded; i < stepValues.Count - excluded; i++)
             {
                 xValues.Add(stepValues[i].X);

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using Steema.TeeChart;
+using Steema.TeeChart.Styles;
 using Xunit;
 
 namespace AlmeNia.Tests
@@ -77,6 +79,22 @@ namespace AlmeNia.Tests
 
             Assert.InRange(fit.t50obs, 9.8, 10.2);
             Assert.InRange(fit.pobs, 2.8, 3.2);
+        }
+
+        [Fact]
+        public void DrawingTheAnalysisAgainDrawsTheSameCurve()
+        {
+            curveFitting fit = fitter(sigmoid(10, 3));
+            fit.t50wait = 10;
+            fit.pwait = 3;
+            TChart chart = new TChart();
+            chart.Series.Add(new Line());
+            fit.analizeData(false, ref chart, 0);
+            List<PointF> once = new List<PointF>(fit.lastSigmoidValues);
+
+            fit.analizeData(false, ref chart, 0);
+
+            Assert.Equal(once, fit.lastSigmoidValues);
         }
 
         [Fact]
