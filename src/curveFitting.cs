@@ -363,8 +363,12 @@ namespace AlmeNia
             if (index >= listPoints.Count)
             {
                 // If the computed index runs past the data, the first sample whose time reaches
-                // the target is used instead. If none does, FindIndex returns -1.
+                // the target is used instead. If none does, the last sample is.
                 index = listPoints.FindIndex(x => x.X >= (int)t50wait); //try to find a value with X value similar
+                if (index < 0)
+                {
+                    index = listPoints.Count - 1;
+                }
             }
             // This is the intercept at x = 0 of the regression line, used as the starting level.
             prom = ((sumy * sumx2) - (sumx * sumxy)) / ((mm * sumx2) - Math.Pow(sumx, 2));

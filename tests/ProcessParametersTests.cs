@@ -98,6 +98,19 @@ namespace AlmeNia.Tests
         }
 
         [Fact]
+        public void PreviewLevelsWithATargetBeyondTheCurveAreTakenAtItsEnd()
+        {
+            List<PointF> curve = sigmoid(10, 3);
+            curveFitting fit = fitter(curve);
+            fit.t50wait = 40;
+
+            double diff = fit.calculeDiff(curve, true);
+
+            // The start level and the lower level lie either side of the last sample
+            Assert.Equal(curve[299].Y, fit.getSetVmin + diff / 2, 2);
+        }
+
+        [Fact]
         public void SmoothingAStepAgainGivesTheSameCurve()
         {
             ProcessParameters parameters = new ProcessParameters();
