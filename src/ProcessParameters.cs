@@ -489,9 +489,12 @@ namespace AlmeNia
                 list.RemoveAt(0);
 
                 count++;
-                list.Add(currentStep.getCurveValues[count]);
+                if (count < currentStep.getCurveValues.Count)
+                {
+                    list.Add(currentStep.getCurveValues[count]);
+                }
 
-            } while (count < currentStep.getCurveValues.Count - 1);
+            } while (count < currentStep.getCurveValues.Count);
         }
 
         /// <summary>
