@@ -357,12 +357,12 @@ namespace AlmeNia
                 {
                     parentDDBBGestor.updateStepsViniVfinalValues(pStepCurveData);
                 }
+            }
 
-                // Inside the branch where theresEnough[0] is true, so this message is never shown.
-                if (!theresEnough[0])
-                {
-                    MessageBox.Show(Properties.Resources.WarningInsuficientData, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                }
+            // A curve with points, but too few of them to smooth and fit, is told to the user.
+            if (!theresEnough[0] && pStepCurveData.getCurveValues.Count > 0)
+            {
+                MessageBox.Show(Properties.Resources.WarningInsuficientData, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return theresEnough[1];
         }
