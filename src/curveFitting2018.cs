@@ -370,10 +370,10 @@ namespace AlmeNia
             v2 = v2temp;
             t50obs = t50obstemp;
             pobs = pobstemp;
-            v1 = (float)(v1 + supportcSum * supportArray[0] * dv / 2);
-            v2 = (float)(v2 + supportcSum * supportArray[1] * dv / 2);
-            t50obs = (float)(t50obs + supportcSum * supportArray[2] * dt / 2);
-            pobs = (float)(pobs + supportcSum * supportArray[3] * dp / 2);
+            v1 = (float)(v1 + supportcSum * supportArray[0] * dv);
+            v2 = (float)(v2 + supportcSum * supportArray[1] * dv);
+            t50obs = (float)(t50obs + supportcSum * supportArray[2] * dt);
+            pobs = (float)(pobs + supportcSum * supportArray[3] * dp);
             if (float.IsNaN(t50obs))
                 t50obs = 0;
             if (float.IsNaN(pobs))
