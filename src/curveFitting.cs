@@ -500,7 +500,7 @@ namespace AlmeNia
             v1 /= mm;
             //Calcule v2 index points
             int i2 = limit - mm;
-            int j = limit + mm;
+            int j = limit + mm + 1;
             if (i2 < 0)
             {
                 i2 = 0;
@@ -604,7 +604,7 @@ namespace AlmeNia
             v1 /= mm;
             //Calcule v2 index points
             int i2 = limit - mm;
-            int j = limit + mm;
+            int j = limit + mm + 1;
             if (i2 < 0)
             {
                 i2 = 0;
