@@ -468,7 +468,7 @@ namespace AlmeNia
             }
             else
             { indTarget = (int)(t50wait * timeToDataNumber) + mm; } //getting limit
-            if (indTarget > xValues.Count)
+            if (indTarget >= xValues.Count)
             {
                 // The index is clamped to the last sample so the loops below stay in range.
                 indTarget = xValues.Count - 1;
@@ -572,7 +572,7 @@ namespace AlmeNia
             { indTarget = (int)(t50wait * timeToDataNumber) + mm; } //getting limit
             if (pwait == 0)
             { pwait = 2; }
-            if (indTarget > xValues.Count)
+            if (indTarget >= xValues.Count)
             {
                 indTarget = xValues.Count - 1;
             }
