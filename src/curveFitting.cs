@@ -419,11 +419,9 @@ namespace AlmeNia
         {
             
             double diff = 0.0;
-            // The index is taken from the previous t50wait, before the new form value is parsed on
-            // the next line.
-            int index = (int)(t50wait * timeToDataNumber) + mm;
             t50wait = float.Parse(parameters[0].ToString());
             pwait = float.Parse(parameters[1].ToString());
+            int index = (int)(t50wait * timeToDataNumber) + mm;
             diff = calculeDiff(curveData.getCurveSmoothingValues, true);
             // Without a final time, the range scales with the resolution lookup. Otherwise it
             // scales with Tf converted into samples.
