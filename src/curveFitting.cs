@@ -982,9 +982,9 @@ namespace AlmeNia
             }
 
 
-            // This block runs only if a NaN is still present after the replacements above. In that
-            // case v1 and v2 fall back to the observed extremes.
-            if (float.IsNaN(t50obs) || (float.IsNaN(pobs)))
+            // A half-way time or shape that was NaN, now 0, makes v1 and v2 fall back to the
+            // observed extremes.
+            if (t50obs == 0 || pobs == 0)
             {
                 getRealMaxAndMin();
                 v1 = getMaxValue();
