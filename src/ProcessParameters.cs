@@ -357,12 +357,12 @@ namespace AlmeNia
                 {
                     parentDDBBGestor.updateStepsViniVfinalValues(pStepCurveData);
                 }
+            }
 
-                // Inside the branch where theresEnough[0] is true, so this message is never shown.
-                if (!theresEnough[0])
-                {
-                    MessageBox.Show(Properties.Resources.WarningInsuficientData, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                }
+            // A curve with points, but too few of them to smooth and fit, is told to the user.
+            if (!theresEnough[0] && pStepCurveData.getCurveValues.Count > 0)
+            {
+                MessageBox.Show(Properties.Resources.WarningInsuficientData, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             return theresEnough[1];
         }
@@ -432,7 +432,7 @@ namespace AlmeNia
 
         /// <summary>
         /// Centred moving average over the whole raw curve with window 2*factor+1, seeded by the
-        /// first window's mean if no smoothed point exists yet.
+        /// first window's mean; it replaces the smoothed points the step held (live or earlier).
         /// </summary>
         internal void smoothingAllRawData(ref StepCurveData currentStep)
         {
@@ -453,6 +453,8 @@ namespace AlmeNia
 
             //Hasta acá tengo en lista el promedio de los primeros usados de acuerdo al factor.
 
+            // The smoothing starts again from the first window, so from an empty list.
+            currentStep.getCurveSmoothingValues = new List<PointF>();
             if (currentStep.getCurveSmoothingValues.Count == 0)
             {
                 float value = 0;
@@ -487,9 +489,12 @@ namespace AlmeNia
                 list.RemoveAt(0);
 
                 count++;
-                list.Add(currentStep.getCurveValues[count]);
+                if (count < currentStep.getCurveValues.Count)
+                {
+                    list.Add(currentStep.getCurveValues[count]);
+                }
 
-            } while (count < currentStep.getCurveValues.Count - 1);
+            } while (count < currentStep.getCurveValues.Count);
         }
 
         /// <summary>

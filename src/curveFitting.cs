@@ -192,7 +192,7 @@ namespace AlmeNia
         public curveFitting()
         {
             // Every field must be reset here before any fitting, because analizeData adds onto v1
-            // and vm instead of assigning them.
+            // and vm instead of assigning them (the drawing overload resets them itself).
             iniValues();
         }
 
@@ -363,8 +363,12 @@ namespace AlmeNia
             if (index >= listPoints.Count)
             {
                 // If the computed index runs past the data, the first sample whose time reaches
-                // the target is used instead. If none does, FindIndex returns -1.
+                // the target is used instead. If none does, the last sample is.
                 index = listPoints.FindIndex(x => x.X >= (int)t50wait); //try to find a value with X value similar
+                if (index < 0)
+                {
+                    index = listPoints.Count - 1;
+                }
             }
             // This is the intercept at x = 0 of the regression line, used as the starting level.
             prom = ((sumy * sumx2) - (sumx * sumxy)) / ((mm * sumx2) - Math.Pow(sumx, 2));
@@ -415,11 +419,9 @@ namespace AlmeNia
         {
             
             double diff = 0.0;
-            // The index is taken from the previous t50wait, before the new form value is parsed on
-            // the next line.
-            int index = (int)(t50wait * timeToDataNumber) + mm;
             t50wait = float.Parse(parameters[0].ToString());
             pwait = float.Parse(parameters[1].ToString());
+            int index = (int)(t50wait * timeToDataNumber) + mm;
             diff = calculeDiff(curveData.getCurveSmoothingValues, true);
             // Without a final time, the range scales with the resolution lookup. Otherwise it
             // scales with Tf converted into samples.
@@ -464,7 +466,7 @@ namespace AlmeNia
             }
             else
             { indTarget = (int)(t50wait * timeToDataNumber) + mm; } //getting limit
-            if (indTarget > xValues.Count)
+            if (indTarget >= xValues.Count)
             {
                 // The index is clamped to the last sample so the loops below stay in range.
                 indTarget = xValues.Count - 1;
@@ -496,7 +498,7 @@ namespace AlmeNia
             v1 /= mm;
             //Calcule v2 index points
             int i2 = limit - mm;
-            int j = limit + mm;
+            int j = limit + mm + 1;
             if (i2 < 0)
             {
                 i2 = 0;
@@ -551,6 +553,9 @@ namespace AlmeNia
         {
             int limit = 0;
             int indTarget = 0;
+            // The analysis starts from the step values alone, so a second call draws the same curve.
+            xValues.Clear(); yValues.Clear();
+            v1 = vm = 0;
             for (int i = excluded; i < stepValues.Count - excluded; i++)
             {
                 xValues.Add(stepValues[i].X);
@@ -565,7 +570,7 @@ namespace AlmeNia
             { indTarget = (int)(t50wait * timeToDataNumber) + mm; } //getting limit
             if (pwait == 0)
             { pwait = 2; }
-            if (indTarget > xValues.Count)
+            if (indTarget >= xValues.Count)
             {
                 indTarget = xValues.Count - 1;
             }
@@ -597,7 +602,7 @@ namespace AlmeNia
             v1 /= mm;
             //Calcule v2 index points
             int i2 = limit - mm;
-            int j = limit + mm;
+            int j = limit + mm + 1;
             if (i2 < 0)
             {
                 i2 = 0;
@@ -848,8 +853,9 @@ namespace AlmeNia
             double suma2 = 0.00; //sum increasing by dv position 0 about pos 1& 2, dt position in position 0 about pos 1 & 3 and
             double suma3 = 0.0; //sum increasing by dt position 1 about pos 1 & 2, dp position in position 2 about pos 1 & 4
             double suma4 = 0.0; //sum increasing by dp position 0 about position 1 & 3
-            double suma5 = 0.0; //sum= 0 for abcisse
+            double suma5 = 0.0; //sum half a trial step down the slope, abscissa 1
             double suma8 = 0.0; //sum increasing by dp position 3
+            double suma6 = 0.0; //sum a whole trial step down the slope, abscissa 2
             double[,] valores = new double[4, 4]; //matrix values to store
             double val1 = 0; //value temporal val1
             // Each row of valores raises exactly one parameter by its trial step. The rows are v1,
@@ -908,6 +914,8 @@ namespace AlmeNia
             {
                 suma8 += Math.Pow(yValues[n] - lastSigmoidValues[n].Y, 2);
             }
+            // The last trial raised p; it is put back, so all four hold their current values again.
+            pobs = (float)valores[2, 3];
 
 
             //SUMATORIA REFINADA Y COMPLETA... todas las distancias se calculan haciendo pitagoras. son las funciones de las dif que se tratan
@@ -923,30 +931,44 @@ namespace AlmeNia
 
             val1 = suma1;
 
-            // The curve still holds the last trial row, the one with p raised, so suma5 is
-            // measured there.
+            // suma5 is measured half a trial step down the slope from the current values (val1,
+            // abscissa 0), suma6 a whole one: abscissae 1 and 2 count half trial steps.
+            v1 = (float)(v1 + (difs[0] * dv / 2));
+            v2 = (float)(v2 + (difs[1] * dv / 2));
+            t50obs = (float)(t50obs + (difs[2] * dt / 2));
+            pobs = (float)(pobs + (difs[3] * dp / 2));
             fitCurve();//suma sigmoidal f(v1,v2,t50,p)
 
             for (int n = 0; n < tlim; n++)
             {
                 suma5 += Math.Pow(yValues[n] - lastSigmoidValues[n].Y, 2);
             }
+            v1 = (float)(v1 + (difs[0] * dv / 2));
+            v2 = (float)(v2 + (difs[1] * dv / 2));
+            t50obs = (float)(t50obs + (difs[2] * dt / 2));
+            pobs = (float)(pobs + (difs[3] * dp / 2));
+            fitCurve();
+            for (int n = 0; n < tlim; n++)
+            {
+                suma6 += Math.Pow(yValues[n] - lastSigmoidValues[n].Y, 2);
+            }
 
             // This is the determinant of the matrix of rows [x², x, 1] for x = 0, 1, 2, which
             // equals -2. Cramer's rule then gives a parabola through the three residual sums.
             double det = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
             // dArea is the quadratic coefficient of that parabola, and dt250 is its linear one.
-            double dArea = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma3, 2, 1 } }) / det;
-            double dt250 = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma3, 1 } }) / det;
+            double dArea = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma6, 2, 1 } }) / det;
+            double dt250 = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma6, 1 } }) / det;
             // m0 = -b / 2a is the vertex of the parabola, the step length with the lowest residual
             // along the downhill direction.
             double m0 = -dt250 / 2 / dArea;
 
-            // Each parameter moves by m0 times its gradient share times half its trial step.
-            v1 = (float)(v1 + (m0 * difs[0] * dv / 2));
-            v2 = (float)(v2 + (m0 * difs[1] * dv / 2));
-            t50obs = (float)(t50obs + (m0 * difs[2] * dt / 2));
-            pobs = (float)(pobs + (m0 * difs[3] * dp / 2));
+            // Each parameter moves from its current value (the trial rows that leave it unchanged)
+            // by m0 times its gradient share times half its trial step.
+            v1 = (float)(valores[1, 0] + (m0 * difs[0] * dv / 2));
+            v2 = (float)(valores[0, 1] + (m0 * difs[1] * dv / 2));
+            t50obs = (float)(valores[0, 2] + (m0 * difs[2] * dt / 2));
+            pobs = (float)(valores[0, 3] + (m0 * difs[3] * dp / 2));
 
             // A NaN half-way time or shape is replaced by 0 so later powers and divisions receive
             // a number.
@@ -960,9 +982,9 @@ namespace AlmeNia
             }
 
 
-            // This block runs only if a NaN is still present after the replacements above. In that
-            // case v1 and v2 fall back to the observed extremes.
-            if (float.IsNaN(t50obs) || (float.IsNaN(pobs)))
+            // A half-way time or shape that was NaN, now 0, makes v1 and v2 fall back to the
+            // observed extremes.
+            if (t50obs == 0 || pobs == 0)
             {
                 getRealMaxAndMin();
                 v1 = getMaxValue();
