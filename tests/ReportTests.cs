@@ -44,10 +44,10 @@ namespace AlmeNia.Tests
         /// <summary>
         /// Logs in, opens Retrieve Data from its menu item and clicks the process's product cell
         /// </summary>
-        static frmProcesses retrieveDataWithTheProcessSelected(out ParentForm parent)
+        static frmProcesses retrieveDataWithTheProcessSelected(out ParentForm parent, string moreRows = "")
         {
             TestDatabase.recreate();
-            TestDatabase.execute(measuredProcess);
+            TestDatabase.execute(measuredProcess + moreRows);
             parent = new ParentForm();
             parent.Show();
             LoginTests.login(parent, "admin", "admin");
@@ -76,6 +76,82 @@ namespace AlmeNia.Tests
             Assert.Contains("<td>61.3</td>", html);
             Assert.Contains("<td>92.7</td>", html);
             Assert.Contains("plot.jpeg", html);
+        }
+
+        /// <summary>
+        /// Clicks Export and saves under the file's name in the file dialog; returns the lines written
+        /// </summary>
+        static string[] export(Form form, string file)
+        {
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            FileDialog dialog = (FileDialog)form.GetType().GetFields(flags).Single(f => f.FieldType == typeof(SaveFileDialog)).GetValue(form);
+            File.Delete(file);
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    timer.Stop();
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dialog)).Text = file;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", flags).GetValue(dialog)).PerformClick();
+                };
+                timer.Start();
+                ((IDataVisualizationActions)form).btnExportData_Click(null, EventArgs.Empty);
+            }
+            return File.ReadAllLines(file);
+        }
+
+        /// <summary>
+        /// 300 readings of the first step, 0.1 s apart, falling from 1000 to 200 (t50 6 s, P 3)
+        /// </summary>
+        static string firstStepReadings()
+        {
+            string sql = "";
+            for (int i = 0; i < 300; i++)
+                sql += "INSERT INTO t_Value (ProcessId, StepId, xValue, yValue) VALUES (1, 1, " + i * 0.1 + ", " + (200 + 800 / (1 + Math.Pow(i * 0.1 / 6, 3))) + ");";
+            return sql;
+        }
+
+        /// <summary>
+        /// Each smoothed and normalized value of the step stands in its columns of the export, the
+        /// last ones too
+        /// </summary>
+        static void assertSmoothedColumns(StepCurveData step, string[] lines)
+        {
+            string[][] rows = lines.SkipWhile(l => !l.StartsWith(Properties.Resources.labelXaxis)).Skip(1).Select(l => l.Split('\t')).ToArray();
+            Assert.NotEmpty(step.getCurveSmoothingValues);
+            Assert.Equal(step.getCurveSmoothingValues.Select(p => p.Y.ToString()), rows.Select(r => r[2]).Where(c => c != ""));
+            Assert.Equal(step.getCurveNormalizedSmoothingValues.Select(p => p.Y.ToString()), rows.Select(r => r[3]).Where(c => c != ""));
+        }
+
+        /// <summary>
+        /// Adds in Curves Multi Selection, as the user does, the first step of each of the first
+        /// lots of the first product
+        /// </summary>
+        static void addLots(frmCurveMultiSelection form, int lots)
+        {
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            Func<string, object> control = name => typeof(frmCurveMultiSelection).GetField(name, flags).GetValue(form);
+            ((ListBox)control("checkedLBProducts")).SelectedIndex = 0;
+            for (int i = 0; i < lots; i++)
+            {
+                ((ListBox)control("checkLBLots")).SelectedIndex = i;
+                ((ListBox)control("checkLBSteps")).SelectedIndex = 0;
+                ((Button)control("btnAdd")).PerformClick();
+            }
+        }
+
+        [Fact]
+        public void ExportWritesEverySmoothedPointOfARunningAverageStep()
+        {
+            ParentForm parent;
+            frmProcesses form = retrieveDataWithTheProcessSelected(out parent, "UPDATE t_StepTemplate SET runningDataNumber = 2;" + firstStepReadings());
+            string file = Path.Combine(Path.GetTempPath(), "almenia-export.xls");
+            assertSmoothedColumns(parent.getParameters.getStepCurveData[0], export(form, file));
+
+            ((IDataVisualizationActions)form).btnGoToMultiselection_Click(null, EventArgs.Empty);
+            frmCurveMultiSelection multiselection = (frmCurveMultiSelection)parent.MdiChildren.Single(f => f.Name == "frmCurveMultiSelection");
+            addLots(multiselection, 1);
+            assertSmoothedColumns(multiselection.selectionList[0].getStepCurveData[0], export(multiselection, file));
         }
 
         [Fact]

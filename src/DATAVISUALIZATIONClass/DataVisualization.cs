@@ -602,14 +602,14 @@ namespace DATAVISUALIZATIONClass
                             // that factor; with factor 3, rows 0 to 2 get an empty cell and row 3
                             // writes smoothed point 0, keeping each smoothed value on the same row
                             // as the raw point it is centred on.
-                            if ((scd.getCurveSmoothingValues.Count > 0) && (index < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
                             // Normalized smoothed values follow the same offset as the smoothed
                             // ones, so both rely on being the raw curve minus the averaging edge
                             // at the start.
-                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveNormalizedSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
@@ -645,11 +645,11 @@ namespace DATAVISUALIZATIONClass
                                 linea += scd.getCurveValues[index].X + "\t" + scd.getCurveValues[index].Y + "\t";
                             else
                                 linea += spaces;
-                            if ((scd.getCurveSmoothingValues.Count > 0) && (index < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
-                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveNormalizedSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
