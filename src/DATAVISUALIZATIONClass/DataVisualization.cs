@@ -551,10 +551,8 @@ namespace DATAVISUALIZATIONClass
                             {
                                 if (steps.getSetStepId == column0)
                                 {
-                                    // Unlike the other exports this row writes 2k+1 even when the
-                                    // factor is zero, so a curve without smoothing shows a running
-                                    // average of 1 here.
-                                    linea += "Running average:" + (steps.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
+                                    // Same 2k+1 rule as the other exports, zero marking no smoothing.
+                                    linea += "Running average:" + (steps.getSetStepRunnigAverageFactor == 0 ? 0 : steps.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
                                     break;
                                 }
                             }
