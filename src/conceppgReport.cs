@@ -125,10 +125,11 @@ namespace AlmeNia {
             htmFullPath = path + M_REPORT_HTML_OUT;
             // The output always goes to the same file name in the startup folder, so each report
             // replaces the previous one.
-            writer = new XmlTextWriter(htmFullPath, System.Text.Encoding.UTF8);
-            xform.Transform(mob, null, writer, null);
+            using (writer = new XmlTextWriter(htmFullPath, System.Text.Encoding.UTF8)) {
+               xform.Transform(mob, null, writer, null);
 
-            writer.Close();
+               writer.Close();
+            }
          }
             catch (XsltCompileException) {
          }
