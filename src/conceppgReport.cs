@@ -118,7 +118,7 @@ namespace AlmeNia {
             testpath = setTemplatePath();
 
             // With no path the transform is left unloaded, and the Transform call below then
-            // throws into the silent catch.
+            // throws into the catch.
             if (testpath != "")
                xform.Load(testpath);
 
@@ -131,9 +131,14 @@ namespace AlmeNia {
                writer.Close();
             }
          }
-            catch (XsltCompileException) {
+            // A failed report is told and leaves no path, so no empty or broken file is shown.
+            catch (XsltCompileException e) {
+               htmFullPath = "";
+               MessageBox.Show(e.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
          }
-            catch (Exception) {
+            catch (Exception e) {
+               htmFullPath = "";
+               MessageBox.Show(e.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
          }
       }
 
