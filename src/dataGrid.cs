@@ -742,9 +742,9 @@ namespace AlmeNia
             this.grid.Columns["Std"].Width = (int)(grid.Width * 0.075);
         }
         /// <summary>
-        /// Paints the plot-colour cell of each included row with plotColors[row index]. Excluded
-        /// rows fall back to the control colour. Table row i and grid row i must refer to the same
-        /// record, so the grid must not be sorted.
+        /// Paints the plot-colour cell of each included row with plotColors[row index], the list
+        /// starting again after its 100 entries. Excluded rows fall back to the control colour.
+        /// Table row i and grid row i must refer to the same record, so the grid must not be sorted.
         /// </summary>
         internal void addColorColumnAtCurveMultiselection()
         {
@@ -754,7 +754,7 @@ namespace AlmeNia
             {
                 if (Boolean.Parse(table.Rows[i]["Std"].ToString()))
                 {
-                    this.grid.Rows[i].Cells[Properties.Resources.ColumnPlotColor].Style.BackColor = plotColors[i];
+                    this.grid.Rows[i].Cells[Properties.Resources.ColumnPlotColor].Style.BackColor = plotColors[i % plotColors.Length];
                 }
                 else
                     this.grid.Rows[i].Cells[Properties.Resources.ColumnPlotColor].Style.BackColor = Control.DefaultBackColor;
