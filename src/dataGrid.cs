@@ -30,7 +30,7 @@ namespace AlmeNia
         /// <summary>
         /// Each row takes the colour at its own row index. Row 0 gets the first entry, row 5 the
         /// sixth, and so on, so a curve keeps its colour only while its row keeps the same
-        /// position. The list has 100 entries.
+        /// position. The list has 100 entries; the curve grids start it again at row 100.
         /// </summary>
         internal Color[] plotColors = {
                                           Color.FromArgb(223,103,100),
@@ -933,7 +933,8 @@ namespace AlmeNia
         }
         /// <summary>
         /// An unbound text column used only for its back colour. Column 14 is the include check
-        /// column, and rows checked there get plotColors[i] in column 15.
+        /// column, and rows checked there get plotColors[i] in column 15, the list starting again
+        /// after its 100 entries.
         /// </summary>
         private void addColorColumn()
         {
@@ -952,7 +953,7 @@ namespace AlmeNia
             for (int i = 0; i < table.Rows.Count; i++)
             {
                 if (Boolean.Parse(grid.Rows[i].Cells[14].Value.ToString()))
-                    grid.Rows[i].Cells[15].Style.BackColor = plotColors[i];
+                    grid.Rows[i].Cells[15].Style.BackColor = plotColors[i % plotColors.Length];
             }
         }
         private void addCheckBoxColumn(int displayIndex)
