@@ -881,7 +881,7 @@ namespace AlmeNia
             IniPlot();
             if (checkBoxHide.Checked)
             {
-                checkBoxHide.CheckState = CheckState.Checked;
+                checkBoxHide.CheckState = CheckState.Unchecked;
             }
 
         }
