@@ -180,6 +180,7 @@ namespace AlmeNia
         public void setDataGrid(String kind, DataGridView gridtofill)
         {
             grid = gridtofill;
+            grid.ClientSizeChanged -= GridGenData_ClientSizeChanged;
             grid.ClientSizeChanged += GridGenData_ClientSizeChanged;
             switch (kind)
             {
