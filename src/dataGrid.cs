@@ -238,10 +238,12 @@ namespace AlmeNia
                     gridKind = kind;
                     // These handlers stay off during the fill. That way setCheckState writing
                     // column 14 does not reach dataGridView1_CellValueChanged or the database.
+                    grid.MouseUp -= GridGenData_MouseUp;
                     grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
                     grid.CellValueChanged -= dataGridView1_CellValueChanged;
                     grid.CellContentClick -= dataGridView1_CellContentClick;
                     fillCurvesFromTemplateSelected();
+                    grid.MouseUp += GridGenData_MouseUp;
                     grid.CellValueChanged += dataGridView1_CellValueChanged;
                     grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
                     grid.CellContentClick += dataGridView1_CellContentClick;
