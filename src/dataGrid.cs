@@ -1469,7 +1469,7 @@ namespace AlmeNia
             column.Width = (int)(grid.Width * 0.15);
             column.FlatStyle = FlatStyle.Flat;
 
-            if (this.refSelected == 1)
+            if (this.refSelected == -1)
             { 
                  column.ReadOnly = false;
             }

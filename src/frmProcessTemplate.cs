@@ -93,8 +93,7 @@ namespace AlmeNia
             // needs one entry per blank row.
             if (this.refSelected == -1)
             {
-                // dataGrid opens the couple cells of a new template in a read-only column; .NET
-                // then opens the column, Mono keeps the cells read-only, so it is opened here.
+                // A new template's couples are picked in the grid, so its couple column is open.
                 if (this.gridSteps.Columns.Contains(Properties.Resources.ColumnCouple))
                     this.gridSteps.Columns[Properties.Resources.ColumnCouple].ReadOnly = false;
                 this.fillStepTemplateList();
