@@ -778,8 +778,8 @@ namespace AlmeNia
         #endregion menú managment
 
         /// <summary>
-        /// Backs up the database and disposes only when no process is running or waiting. Otherwise
-        /// disposal is skipped and a message is shown.
+        /// Backs up the database only when no process is running or waiting, otherwise shows a
+        /// message; the form and its components are disposed either way.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -807,16 +807,16 @@ namespace AlmeNia
                 #region backup
                 createDataBaseBackUp();
                 #endregion backup
-                if (disposing && (components != null))
-                {
-                    components.Dispose();
-                }
-                base.Dispose(disposing);
             }
             else  //A process is going to be executed, with waitingStartMeasure true, or it is detected a current process
             {
                 MessageBox.Show(Properties.Resources.InformationProcessRunning, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         #region item generete code
