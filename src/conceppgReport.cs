@@ -118,21 +118,27 @@ namespace AlmeNia {
             testpath = setTemplatePath();
 
             // With no path the transform is left unloaded, and the Transform call below then
-            // throws into the silent catch.
+            // throws into the catch.
             if (testpath != "")
                xform.Load(testpath);
 
             htmFullPath = path + M_REPORT_HTML_OUT;
             // The output always goes to the same file name in the startup folder, so each report
             // replaces the previous one.
-            writer = new XmlTextWriter(htmFullPath, System.Text.Encoding.UTF8);
-            xform.Transform(mob, null, writer, null);
+            using (writer = new XmlTextWriter(htmFullPath, System.Text.Encoding.UTF8)) {
+               xform.Transform(mob, null, writer, null);
 
-            writer.Close();
+               writer.Close();
+            }
          }
-            catch (XsltCompileException) {
+            // A failed report is told and leaves no path, so no empty or broken file is shown.
+            catch (XsltCompileException e) {
+               htmFullPath = "";
+               MessageBox.Show(e.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
          }
-            catch (Exception) {
+            catch (Exception e) {
+               htmFullPath = "";
+               MessageBox.Show(e.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
          }
       }
 

@@ -30,7 +30,7 @@ namespace AlmeNia
         /// <summary>
         /// Each row takes the colour at its own row index. Row 0 gets the first entry, row 5 the
         /// sixth, and so on, so a curve keeps its colour only while its row keeps the same
-        /// position. The list has 100 entries.
+        /// position. The list has 100 entries; the curve grids start it again at row 100.
         /// </summary>
         internal Color[] plotColors = {
                                           Color.FromArgb(223,103,100),
@@ -180,6 +180,7 @@ namespace AlmeNia
         public void setDataGrid(String kind, DataGridView gridtofill)
         {
             grid = gridtofill;
+            grid.ClientSizeChanged -= GridGenData_ClientSizeChanged;
             grid.ClientSizeChanged += GridGenData_ClientSizeChanged;
             switch (kind)
             {
@@ -237,10 +238,12 @@ namespace AlmeNia
                     gridKind = kind;
                     // These handlers stay off during the fill. That way setCheckState writing
                     // column 14 does not reach dataGridView1_CellValueChanged or the database.
+                    grid.MouseUp -= GridGenData_MouseUp;
                     grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
                     grid.CellValueChanged -= dataGridView1_CellValueChanged;
                     grid.CellContentClick -= dataGridView1_CellContentClick;
                     fillCurvesFromTemplateSelected();
+                    grid.MouseUp += GridGenData_MouseUp;
                     grid.CellValueChanged += dataGridView1_CellValueChanged;
                     grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
                     grid.CellContentClick += dataGridView1_CellContentClick;
@@ -742,9 +745,9 @@ namespace AlmeNia
             this.grid.Columns["Std"].Width = (int)(grid.Width * 0.075);
         }
         /// <summary>
-        /// Paints the plot-colour cell of each included row with plotColors[row index]. Excluded
-        /// rows fall back to the control colour. Table row i and grid row i must refer to the same
-        /// record, so the grid must not be sorted.
+        /// Paints the plot-colour cell of each included row with plotColors[row index], the list
+        /// starting again after its 100 entries. Excluded rows fall back to the control colour.
+        /// Table row i and grid row i must refer to the same record, so the grid must not be sorted.
         /// </summary>
         internal void addColorColumnAtCurveMultiselection()
         {
@@ -754,7 +757,7 @@ namespace AlmeNia
             {
                 if (Boolean.Parse(table.Rows[i]["Std"].ToString()))
                 {
-                    this.grid.Rows[i].Cells[Properties.Resources.ColumnPlotColor].Style.BackColor = plotColors[i];
+                    this.grid.Rows[i].Cells[Properties.Resources.ColumnPlotColor].Style.BackColor = plotColors[i % plotColors.Length];
                 }
                 else
                     this.grid.Rows[i].Cells[Properties.Resources.ColumnPlotColor].Style.BackColor = Control.DefaultBackColor;
@@ -933,7 +936,8 @@ namespace AlmeNia
         }
         /// <summary>
         /// An unbound text column used only for its back colour. Column 14 is the include check
-        /// column, and rows checked there get plotColors[i] in column 15.
+        /// column, and rows checked there get plotColors[i] in column 15, the list starting again
+        /// after its 100 entries.
         /// </summary>
         private void addColorColumn()
         {
@@ -952,7 +956,7 @@ namespace AlmeNia
             for (int i = 0; i < table.Rows.Count; i++)
             {
                 if (Boolean.Parse(grid.Rows[i].Cells[14].Value.ToString()))
-                    grid.Rows[i].Cells[15].Style.BackColor = plotColors[i];
+                    grid.Rows[i].Cells[15].Style.BackColor = plotColors[i % plotColors.Length];
             }
         }
         private void addCheckBoxColumn(int displayIndex)
@@ -1465,7 +1469,7 @@ namespace AlmeNia
             column.Width = (int)(grid.Width * 0.15);
             column.FlatStyle = FlatStyle.Flat;
 
-            if (this.refSelected == 1)
+            if (this.refSelected == -1)
             { 
                  column.ReadOnly = false;
             }

@@ -551,10 +551,8 @@ namespace DATAVISUALIZATIONClass
                             {
                                 if (steps.getSetStepId == column0)
                                 {
-                                    // Unlike the other exports this row writes 2k+1 even when the
-                                    // factor is zero, so a curve without smoothing shows a running
-                                    // average of 1 here.
-                                    linea += "Running average:" + (steps.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
+                                    // Same 2k+1 rule as the other exports, zero marking no smoothing.
+                                    linea += "Running average:" + (steps.getSetStepRunnigAverageFactor == 0 ? 0 : steps.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
                                     break;
                                 }
                             }
@@ -602,14 +600,14 @@ namespace DATAVISUALIZATIONClass
                             // that factor; with factor 3, rows 0 to 2 get an empty cell and row 3
                             // writes smoothed point 0, keeping each smoothed value on the same row
                             // as the raw point it is centred on.
-                            if ((scd.getCurveSmoothingValues.Count > 0) && (index < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
                             // Normalized smoothed values follow the same offset as the smoothed
                             // ones, so both rely on being the raw curve minus the averaging edge
                             // at the start.
-                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveNormalizedSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
@@ -645,11 +643,11 @@ namespace DATAVISUALIZATIONClass
                                 linea += scd.getCurveValues[index].X + "\t" + scd.getCurveValues[index].Y + "\t";
                             else
                                 linea += spaces;
-                            if ((scd.getCurveSmoothingValues.Count > 0) && (index < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
-                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
+                            if ((scd.getCurveNormalizedSmoothingValues.Count > 0) && (index - scd.getSetStepRunnigAverageFactor < scd.getCurveNormalizedSmoothingValues.Count) && (index > scd.getSetStepRunnigAverageFactor - 1))
                                 linea += scd.getCurveNormalizedSmoothingValues[index - scd.getSetStepRunnigAverageFactor].Y + "\t";
                             else
                                 linea += "\t";
