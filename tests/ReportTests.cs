@@ -157,19 +157,20 @@ namespace AlmeNia.Tests
         [Fact]
         public void MultiselectionOfMoreThanAHundredCurvesGivesEachAPlotColour()
         {
-            // 101 lots of one product, each with a step measured for 2 s
+            // 101 lots of one product, each with a fitted step of 110 readings, enough to be shown
+            // without a warning
             TestDatabase.recreate();
-            string sql = "INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('AlmeNia-01', 'QCR-7731');" +
+            string sql = "BEGIN;INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('AlmeNia-01', 'QCR-7731');" +
                 "INSERT INTO t_ProcessTemplate (ProductName, LastUserMod, LastDateMod, Steps) VALUES ('Detergent A', 1, 1700000000, 1);" +
                 "INSERT INTO t_StepTemplate (TemplateId, CoupleId, StepName, StepNumber, tf) VALUES (1, 1, 'Wash', 1, 180);";
             for (int lot = 1; lot <= 101; lot++)
             {
                 sql += "INSERT INTO t_Process (UserRef, TemplateId, Lot, ProcessStart, ProcessEnd, isProcessEnd) VALUES (1, 1, 'L-" + lot + "', 1700000000, 1700003600, 1);" +
-                    "INSERT INTO t_Steps (ProcessId, TemplateStepId, t50, P, tf, isEnd) VALUES (" + lot + ", 1, 1, 2, 180, 1);";
-                for (int i = 0; i < 5; i++)
-                    sql += "INSERT INTO t_Value (ProcessId, StepId, xValue, yValue) VALUES (" + lot + ", " + lot + ", " + i * 0.5 + ", " + (900 - i * 100) + ");";
+                    "INSERT INTO t_Steps (ProcessId, TemplateStepId, t50, P, tf, isEnd, Vini, Vfinal, Regression, t99) VALUES (" + lot + ", 1, 1, 2, 180, 1, 900, 200, 0.99, 10);";
+                sql += "INSERT INTO t_Value (ProcessId, StepId, xValue, yValue) VALUES " +
+                    string.Join(", ", Enumerable.Range(0, 110).Select(i => "(" + lot + ", " + lot + ", " + i * 0.1 + ", " + (900 - i * 5) + ")")) + ";";
             }
-            TestDatabase.execute(sql);
+            TestDatabase.execute(sql + "COMMIT;");
             ParentForm parent = new ParentForm();
             parent.Show();
             frmCurveMultiSelection form = new frmCurveMultiSelection();
