@@ -93,9 +93,6 @@ namespace AlmeNia
             // needs one entry per blank row.
             if (this.refSelected == -1)
             {
-                // A new template's couples are picked in the grid, so its couple column is open.
-                if (this.gridSteps.Columns.Contains(Properties.Resources.ColumnCouple))
-                    this.gridSteps.Columns[Properties.Resources.ColumnCouple].ReadOnly = false;
                 this.fillStepTemplateList();
             }
         }
