@@ -365,7 +365,6 @@ namespace AlmeNia
             param.dataFilter(ref step);
             if (step.getCurveValues.Count > 0 && param.theresEnoughtData(step.getSetStepExcludedData, step.getSetStepRunnigAverageFactor, step.getCurveValues.Count))
             {
-                step.getCurveSmoothingValues = new List<PointF>();
                 param.smoothingAllRawData(ref step);
                 curveFitting2018 adjust = new curveFitting2018();
                 adjust.resolution = step.getSetStepSamplingInterval;
