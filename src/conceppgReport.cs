@@ -132,10 +132,6 @@ namespace AlmeNia {
             }
          }
             // A failed report is told and leaves no path, so no empty or broken file is shown.
-            catch (XsltCompileException e) {
-               htmFullPath = "";
-               MessageBox.Show(e.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-         }
             catch (Exception e) {
                htmFullPath = "";
                MessageBox.Show(e.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
