@@ -14,14 +14,10 @@ namespace AlmeNia
         {
             // Third-party libraries are packed as resources inside this executable and loaded from
             // there.
-            string doll1 = "AlmeNia.TeeChart.dll";
-            string doll2 = "AlmeNia.TeeChart.Languages.dll";
-            string doll3 = "AlmeNia.MathNet.Numerics.dll";
-
             //Init private resources
-            EmbeddedAssembly.Load(doll1, "TeeChart.dll");
-            EmbeddedAssembly.Load(doll2,  "TeeChart.Languages.dll");
-            EmbeddedAssembly.Load(doll3,  "MathNet.Numerics.dll");
+            EmbeddedAssembly.Load("AlmeNia.TeeChart.dll", "TeeChart.dll");
+            EmbeddedAssembly.Load("AlmeNia.TeeChart.Languages.dll", "TeeChart.Languages.dll");
+            EmbeddedAssembly.Load("AlmeNia.MathNet.Numerics.dll", "MathNet.Numerics.dll");
 
             // Must be hooked before any type from these libraries is used, or the runtime cannot
             // find them on disk.
