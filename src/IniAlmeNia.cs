@@ -12,8 +12,7 @@ namespace AlmeNia
      [STAThread]
      public static void Main() 
     {
-       ParentForm parentForm = new ParentForm();
-       System.Windows.Forms.Application.Run(parentForm);
+       System.Windows.Forms.Application.Run(new ParentForm());
     } 
     }
 
