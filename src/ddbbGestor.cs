@@ -416,8 +416,7 @@ namespace AlmeNia
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             epoch = epoch.AddSeconds(timestamp);
 
-            String hlp = epoch.ToShortDateString();
-            return hlp;
+            return epoch.ToShortDateString();
         }
 
         /// <summary>
@@ -434,8 +433,7 @@ namespace AlmeNia
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             epoch = epoch.AddSeconds(timestamp);
             CultureInfo ci = new CultureInfo(Thread.CurrentThread.CurrentCulture.Name);
-            String hlp = epoch.ToString(ci);
-            return hlp;
+            return epoch.ToString(ci);
 
         }
 
@@ -446,8 +444,7 @@ namespace AlmeNia
             string format = "yyyyMMdd";
             string format1 = epoch.ToString(format);
 
-            String hlp = epoch.ToShortDateString() + " " + epoch.ToShortTimeString();
-            return hlp;
+            return epoch.ToShortDateString() + " " + epoch.ToShortTimeString();
 
 
         }
@@ -455,8 +452,7 @@ namespace AlmeNia
         internal long DateTimeToTimeStamp(DateTime ptime)
         {
             TimeSpan epoch = ptime - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long result = (long)epoch.TotalSeconds;
-            return result;
+            return (long)epoch.TotalSeconds;
         }
 
         /// <summary>
