@@ -2086,8 +2086,8 @@ namespace AlmeNia
                             sumaP = sumaP / widget;
                             sumaTf = sumaTf / widget;
                         }
-                        aList.Add(Math.Round((double)sumaT50, 1));
-                        aList.Add(Math.Round((double)sumaP, 2));
+                        aList.Add(Math.Round(sumaT50, 1));
+                        aList.Add(Math.Round(sumaP, 2));
                         aList.Add(sumaTf);
                     }
                     else
@@ -2157,8 +2157,8 @@ namespace AlmeNia
                         sumaP = sumaP / widget;
                         sumaTf = sumaTf / widget;
                     }
-                    aList.Add(Math.Round((double)sumaT50, 1));
-                    aList.Add(Math.Round((double)sumaP, 2));
+                    aList.Add(Math.Round(sumaT50, 1));
+                    aList.Add(Math.Round(sumaP, 2));
                     aList.Add(sumaTf);
                 }
                 else
@@ -2905,7 +2905,7 @@ namespace AlmeNia
                         PointF p = new PointF();
                         p.X = (float)myDataReader.GetDouble(0);
                         p.Y = (float)myDataReader.GetDouble(1);
-                        scd.getCurveValues.Add((PointF)p);
+                        scd.getCurveValues.Add(p);
 
 
                     }
@@ -2994,7 +2994,7 @@ namespace AlmeNia
                             PointF p = new PointF();
                             p.X = (float)myDataReader.GetDouble(0);
                             p.Y = (float)myDataReader.GetDouble(1);
-                            stepCurveList[i].getCurveValues.Add((PointF)p);
+                            stepCurveList[i].getCurveValues.Add(p);
 
 
                         }
@@ -3087,7 +3087,7 @@ namespace AlmeNia
                             PointF p = new PointF();
                             p.X = (float)myDataReader.GetDouble(0);
                             p.Y = (float)myDataReader.GetDouble(1);
-                            stepCurveList[i].getCurveValues.Add((PointF)p);
+                            stepCurveList[i].getCurveValues.Add(p);
 
 
                         }
@@ -3380,7 +3380,7 @@ namespace AlmeNia
                 {
                     while (myDataReader.Read() && i<30)
                     {
-                        ponts.Add(new PointF((float)i, (float)myDataReader.GetDouble(0)));
+                        ponts.Add(new PointF(i, (float)myDataReader.GetDouble(0)));
                         i++;
                     }
 
@@ -4923,7 +4923,7 @@ namespace AlmeNia
         /// </returns>
         private bool findStepTemplate(StepTemplate stemplate)
         {
-            if ((stemplate.stepNumber == (int)step) & ((int)stemplate.almeniaId[0] == couple))
+            if ((stemplate.stepNumber == step) & ((int)stemplate.almeniaId[0] == couple))
             {
                 return true;
             }
@@ -4939,7 +4939,7 @@ namespace AlmeNia
         /// </returns>
         private bool findStepTemplateByStep(StepTemplate stemplate)
         {
-            if ((stemplate.stepNumber == (int)step))
+            if ((stemplate.stepNumber == step))
             {
                 return true;
             }
