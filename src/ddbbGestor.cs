@@ -2013,7 +2013,7 @@ namespace AlmeNia
             float sumaT50 = 0;
             float sumaP = 0;
             int sumaTf = 0;
-            int widget = 0;
+            int curvesCount = 0;
             try
             {
 
@@ -2076,15 +2076,15 @@ namespace AlmeNia
                                 sumaT50 += (float)myDataReader.GetDouble(0);
                                 sumaP += (float)myDataReader.GetDouble(1);
                                 sumaTf += myDataReader.GetInt32(2);
-                                widget++;
+                                curvesCount++;
                             }
                        }
                       
-                        if (widget > 0)
+                        if (curvesCount > 0)
                         {
-                            sumaT50 = sumaT50 / widget;
-                            sumaP = sumaP / widget;
-                            sumaTf = sumaTf / widget;
+                            sumaT50 = sumaT50 / curvesCount;
+                            sumaP = sumaP / curvesCount;
+                            sumaTf = sumaTf / curvesCount;
                         }
                         aList.Add(Math.Round(sumaT50, 1));
                         aList.Add(Math.Round(sumaP, 2));
@@ -2131,7 +2131,7 @@ namespace AlmeNia
                 float sumaT50 = 0;
                 float sumaP = 0;
                 int sumaTf = 0;
-                int widget = 0;
+                int curvesCount = 0;
                 query = "SELECT t_Steps.t50, t_Steps.P, t_Steps.tf FROM t_Steps WHERE t_Steps.TemplateStepId =" + templateS;
                 query += " AND t_Steps.isTemplate =true";
 
@@ -2148,14 +2148,14 @@ namespace AlmeNia
                             sumaT50 += (float)myDataReader.GetDouble(0);
                             sumaP += (float)myDataReader.GetDouble(1);
                             sumaTf += myDataReader.GetInt32(2);
-                            widget++;
+                            curvesCount++;
                         }
                     }
-                    if (widget > 0)
+                    if (curvesCount > 0)
                     {
-                        sumaT50 = sumaT50 / widget;
-                        sumaP = sumaP / widget;
-                        sumaTf = sumaTf / widget;
+                        sumaT50 = sumaT50 / curvesCount;
+                        sumaP = sumaP / curvesCount;
+                        sumaTf = sumaTf / curvesCount;
                     }
                     aList.Add(Math.Round(sumaT50, 1));
                     aList.Add(Math.Round(sumaP, 2));
