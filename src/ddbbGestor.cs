@@ -528,9 +528,9 @@ namespace AlmeNia
         /// <summary>
         /// Método para alterar una tabla en concreto de la ddbb
         /// </summary>
-        /// <param name="todo">Query con la acción a tomar</param>
+        /// <param name="query">Query con la acción a tomar</param>
         /// <returns>Boolean con el resultado de la operación</returns>
-        internal Boolean alterTable(String todo)
+        internal Boolean alterTable(String query)
         {
 
             bool result = true;
@@ -538,7 +538,7 @@ namespace AlmeNia
             try
             {
                 setAConnection();
-                myCommand = new OleDbCommand(todo, myConnection);
+                myCommand = new OleDbCommand(query, myConnection);
                 myCommand.ExecuteNonQuery();
 
 
