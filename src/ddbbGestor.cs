@@ -3950,19 +3950,19 @@ namespace AlmeNia
         /// <param name="ref">
         /// La referència de l'usuari
         /// </param>
-        /// <param name="val_1">
+        /// <param name="usern">
         /// El nom d'usuari
         /// </param>
-        /// <param name="val_2">
+        /// <param name="passw">
         /// El password
         /// </param>
-        /// <param name="val_3">
+        /// <param name="adm">
         /// Si és adminisrtador o no
         /// </param>
         /// <returns>
         /// True si l'actualització ha estat correcte i false si no.
         /// </returns>
-        public bool updateAUser(int @ref, string val_1, string val_2, bool val_3)
+        public bool updateAUser(int @ref, string usern, string passw, bool adm)
         {
             string query = null;
             var res = System.Windows.Forms.DialogResult.None;
@@ -3971,16 +3971,16 @@ namespace AlmeNia
             bool result = false;
             try
             {
-                if (!userExits(val_1, @ref))
+                if (!userExits(usern, @ref))
                 {
                     query = "UPDATE t_User SET UserName = ?, PassW = ?, IsAdm = ? WHERE UserRef = ?";
                     this.openDDBB_NQ(query);
-                    myCommand.Parameters.AddWithValue("UserName", val_1);
-                    myCommand.Parameters.AddWithValue("PassW", val_2);
-                    myCommand.Parameters.AddWithValue("IsAdm", val_3);
+                    myCommand.Parameters.AddWithValue("UserName", usern);
+                    myCommand.Parameters.AddWithValue("PassW", passw);
+                    myCommand.Parameters.AddWithValue("IsAdm", adm);
                     myCommand.Parameters.AddWithValue("UserRef", @ref);
                     sqlResult = myCommand.ExecuteNonQuery();
-                    res = MessageBox.Show(Properties.Resources.QuestionUserBeModified + "(" + val_1 + ")",
+                    res = MessageBox.Show(Properties.Resources.QuestionUserBeModified + "(" + usern + ")",
                                         Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 
                     if (res == System.Windows.Forms.DialogResult.OK)
@@ -4021,16 +4021,16 @@ namespace AlmeNia
         /// <param name="ref">
         /// L'identificador de la parella
         /// </param>
-        /// <param name="val_1">
+        /// <param name="almenia">
         /// Nou valor de l'identificador del dispostiu Almenia
         /// </param>
-        /// <param name="val_2">
+        /// <param name="qcr">
         /// Nou valor de l'identificador de la QCR.
         /// </param>
         /// <returns>
         /// TRUE si l'actualització s'ha fet correctament i false si no.
         /// </returns>
-        public bool updateACouple(int @ref, string val_1, string val_2)
+        public bool updateACouple(int @ref, string almenia, string qcr)
         {
             string query = null;
             var res = System.Windows.Forms.DialogResult.None;
@@ -4039,16 +4039,16 @@ namespace AlmeNia
             bool result = false;
             try
             {
-                if (!coupleExits(val_1, val_2))
+                if (!coupleExits(almenia, qcr))
                 {
                     query = "UPDATE t_Couples SET AlmeNia = ?, QCR = ? WHERE coupleId = ?";
                     this.openDDBB_NQ(query);
-                    myCommand.Parameters.AddWithValue("AlmeNia", val_1);
-                    myCommand.Parameters.AddWithValue("QCR", val_2);
+                    myCommand.Parameters.AddWithValue("AlmeNia", almenia);
+                    myCommand.Parameters.AddWithValue("QCR", qcr);
                     myCommand.Parameters.AddWithValue("coupleId", @ref);
 
                     sqlResult = myCommand.ExecuteNonQuery();
-                    res = MessageBox.Show(Properties.Resources.QuestionUpdateCouple + "(" + val_1 + "-" + val_2 + ")",
+                    res = MessageBox.Show(Properties.Resources.QuestionUpdateCouple + "(" + almenia + "-" + qcr + ")",
                                                 Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 
                     if (res == System.Windows.Forms.DialogResult.OK)
