@@ -3295,9 +3295,9 @@ namespace AlmeNia
             for(int i=0; i<dt.Rows.Count;i++){
 
                 bool isStd = bool.Parse(dt.Rows[i]["Std"].ToString());
-                int row = int.Parse(dt.Rows[i]["Ref"].ToString());
+                int stepId = int.Parse(dt.Rows[i]["Ref"].ToString());
                 bool isFreez = bool.Parse(dt.Rows[i]["Freez"].ToString());
-                int l = int.Parse(dt.Rows[i]["StepTempId"].ToString());
+                int stepTemplateId = int.Parse(dt.Rows[i]["StepTempId"].ToString());
                 float t50 = float.Parse(dt.Rows[i][Properties.Resources.Columnt50].ToString());
                 float p = float.Parse(dt.Rows[i][Properties.Resources.ColumnP].ToString());
                 int tf = int.Parse(dt.Rows[i][Properties.Resources.Columntf].ToString());
@@ -3318,7 +3318,7 @@ namespace AlmeNia
                     myCommand.Parameters.AddWithValue("Vfinal", min);
                     myCommand.Parameters.AddWithValue("Regression", regression);
 
-                    myCommand.Parameters.AddWithValue("StepId", row);
+                    myCommand.Parameters.AddWithValue("StepId", stepId);
 
                     myCommand.ExecuteNonQuery();
 
@@ -3342,7 +3342,7 @@ namespace AlmeNia
                     myCommand.Parameters.AddWithValue("isFreez", isFreez);
                     myCommand.Parameters.AddWithValue("runningDataNumer", runningAverageFactor);
                     myCommand.Parameters.AddWithValue("dataExcluded", dataExcluded);
-                    myCommand.Parameters.AddWithValue("TemplateStepId", l);
+                    myCommand.Parameters.AddWithValue("TemplateStepId", stepTemplateId);
 
                     myCommand.ExecuteNonQuery();
 
