@@ -2626,11 +2626,11 @@ namespace AlmeNia
             {
                 ArrayList coupleCandidates = this.stringToArray(t.Rows[i][1].ToString());
                 int modelCandidate = int.Parse(coupleCandidates[0].ToString());
-                ArrayList tf = this.calculateCurveParametersStatistics(modelCandidate, short.Parse(t.Rows[i][2].ToString()), @ref);
+                ArrayList statistics = this.calculateCurveParametersStatistics(modelCandidate, short.Parse(t.Rows[i][2].ToString()), @ref);
 
                 if (int.Parse(t.Rows[i][7].ToString()) == 0)
                 {
-                    t.Rows[i][6] = (int)(int.Parse(tf[2].ToString()) * 0.1);
+                    t.Rows[i][6] = (int)(int.Parse(statistics[2].ToString()) * 0.1);
                 }
             }
 
