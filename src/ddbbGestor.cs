@@ -1276,7 +1276,7 @@ namespace AlmeNia
             List<StepCurveData> stepCurveData = param.getStepCurveData;
             DataRow dr = null;
             string query = "";
-            ArrayList scModelRef = new ArrayList();
+            ArrayList templateIds = new ArrayList();
             try
             {
                 query = "SELECT t_Steps.StepId, t_StepTemplate.CoupleId, t_StepTemplate.StepNumber, t_StepTemplate.StepName, t_Steps.t50, t_Steps.P, t_StepTemplate.tf, t_Steps.TemplateStepId, t_Couples.AlmeNia, t_StepTemplate.TemplateId,t_StepTemplate.triggerLevel, t_Steps.samplingRate, t_StepTemplate.runningDataNumber, t_StepTemplate.dataExcluded, t_Steps.Vini, t_Steps.Vfinal, t_Steps.Regression, t_Steps.t99 ";
@@ -1297,7 +1297,7 @@ namespace AlmeNia
                         dr[2] = myDataReader.GetInt16(2);
                         dr[3] = myDataReader.GetString(3);
                         scd.getSetWash = myDataReader.GetInt16(2);
-                        scModelRef.Add(myDataReader.GetInt32(9));
+                        templateIds.Add(myDataReader.GetInt32(9));
                         dr[4] = myDataReader.GetString(8); //model name
                         dr[5] = 0; //t50
                         dr[6] = 0; //P
@@ -1340,7 +1340,7 @@ namespace AlmeNia
                 int modelRef = (int)dt.Rows[i][1];
                 short stepNum = (short)dt.Rows[i][2];
 
-                ArrayList aList = this.calculateCurveParametersStatistics(modelRef, stepNum, (int)scModelRef[i]);
+                ArrayList aList = this.calculateCurveParametersStatistics(modelRef, stepNum, (int)templateIds[i]);
                 dt.Rows[i][5] = float.Parse(aList[0].ToString());
                 dt.Rows[i][6] = float.Parse(aList[1].ToString());
 
