@@ -2252,7 +2252,7 @@ namespace AlmeNia
         {
             List<StepTemplate> stepTemplateList = this.listOfStepTemplates(param);
 
-            List<devices> coolDeviceList = new List<devices>();
+            List<devices> deviceList = new List<devices>();
 
            
 
@@ -2271,26 +2271,26 @@ namespace AlmeNia
                 device.samplingRate = st.samplingRate;
                 device.templateStepId = st.stepId;
 
-                coolDeviceList.Add(device);
+                deviceList.Add(device);
 
             }
 
             Dictionary<short, List<devices>> coincidenceDeviceList = new Dictionary<short, List<devices>>();
-            if (coolDeviceList.Count > 0)
+            if (deviceList.Count > 0)
             {
-                for (int i = 0; i < coolDeviceList.Count; i++)
+                for (int i = 0; i < deviceList.Count; i++)
                 {
 
-                    devices aux = coolDeviceList[i];
+                    devices aux = deviceList[i];
                     short stepNumber = aux.stepNumber;
                     if (!coincidenceDeviceList.ContainsKey(stepNumber))
                     {
-                        bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                        bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
 
                         if (isRepeated && !aux.isRepeated)
                         {
 
-                            aux = coolDeviceList[i];
+                            aux = deviceList[i];
                             ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, param.getProcessTemplate.templateId);
                             aux.t50 = float.Parse(aList[0].ToString());
                             aux.p = float.Parse(aList[1].ToString());
@@ -2304,12 +2304,12 @@ namespace AlmeNia
                     }
                     else
                     {
-                        bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                        bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
                         if (!aux.isRepeated)
                         {
                             if (isRepeated)
                             {
-                                aux = coolDeviceList[i];
+                                aux = deviceList[i];
                                 ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, param.getProcessTemplate.templateId);
                                 aux.t50 = float.Parse(aList[0].ToString());
                                 aux.p = float.Parse(aList[1].ToString());
@@ -2479,7 +2479,7 @@ namespace AlmeNia
                 float t50 = 0;
                 float p = 0;
 
-                List<devices> coolDeviceList = new List<devices>();
+                List<devices> deviceList = new List<devices>();
                 Dictionary<short, List<devices>> coincidenceDeviceList = new Dictionary<short, List<devices>>();
 
                 if (myDataReader.HasRows)
@@ -2509,27 +2509,27 @@ namespace AlmeNia
                         d.t50 = t50;
                         d.isRepeated = false;
 
-                        coolDeviceList.Add(d);
+                        deviceList.Add(d);
 
                     }
 
 
 
                 }
-                if (coolDeviceList.Count > 0)
+                if (deviceList.Count > 0)
                 {
-                    for (int i = 0; i < coolDeviceList.Count; i++)
+                    for (int i = 0; i < deviceList.Count; i++)
                     {
-                        devices aux = coolDeviceList[i];
+                        devices aux = deviceList[i];
                         short stepNumber = aux.stepNumber;
                         if (!coincidenceDeviceList.ContainsKey(stepNumber))
                         {
-                            bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                            bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
 
                             if (isRepeated && !aux.isRepeated)
                             {
 
-                                aux = coolDeviceList[i];
+                                aux = deviceList[i];
                                 ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, @ref);
                                 aux.t50 = float.Parse(aList[0].ToString());
                                 aux.p = float.Parse(aList[1].ToString());
@@ -2543,12 +2543,12 @@ namespace AlmeNia
                         }
                         else
                         {
-                            bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                            bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
                             if (!aux.isRepeated)
                             {
                                 if (isRepeated)
                                 {
-                                    aux = coolDeviceList[i];
+                                    aux = deviceList[i];
                                     ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, @ref);
                                     aux.t50 = float.Parse(aList[0].ToString());
                                     aux.p = float.Parse(aList[1].ToString());
