@@ -2325,9 +2325,9 @@ namespace AlmeNia
             {
                 foreach (KeyValuePair<short, List<devices>> par in coincidenceDeviceList)
                 {
-                    List<devices> dll = par.Value;
+                    List<devices> stepDevices = par.Value;
 
-                    foreach (devices dls in dll)
+                    foreach (devices dls in stepDevices)
                     {
                         ArrayList aux = this.getSameModelDevices((int)dls.coupleId[0]);
                         if (aux.Count > dls.coupleId.Count)
@@ -2568,9 +2568,9 @@ namespace AlmeNia
                 {
                     foreach (KeyValuePair<short, List<devices>> par in coincidenceDeviceList)
                     {
-                        List<devices> dll = par.Value;
+                        List<devices> stepDevices = par.Value;
 
-                        foreach (devices dls in dll)
+                        foreach (devices dls in stepDevices)
                         {
                             ArrayList aux = this.getSameModelDevices((int)dls.coupleId[0]);
                             if (aux.Count > dls.coupleId.Count)
@@ -2591,9 +2591,9 @@ namespace AlmeNia
 
                     foreach (KeyValuePair<short, List<devices>> par in coincidenceDeviceList)
                     {
-                        List<devices> dll = par.Value;
+                        List<devices> stepDevices = par.Value;
 
-                        foreach (devices d in dll)
+                        foreach (devices d in stepDevices)
                         {
                             dr = t.NewRow();
                             dr[0] = d.templateStepId;
