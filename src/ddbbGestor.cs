@@ -3539,17 +3539,17 @@ namespace AlmeNia
 
                 foreach (StepTemplate aux in stl)
                 {
-                    bool f = false;
+                    bool found = false;
                     tList = this.getAllTemplatesForTheSameDevice(aux, param.getProcessTemplate.templateId);
                     foreach (int i in tList)
                     {
-                        if (i == stepTemplRef && !f)
+                        if (i == stepTemplRef && !found)
                         {
                             freez = aux.isFreez;
-                            f = true;
+                            found = true;
                         }
                     }
-                    if (f)
+                    if (found)
                     {
                         break;
                     }
