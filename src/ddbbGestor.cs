@@ -3815,7 +3815,7 @@ namespace AlmeNia
         public bool updateT50AndPAndTfValues(StepCurveData stepData)
         {
             string query = null;
-            bool isStd = true;
+            bool result = true;
             try
             {
                 query = "UPDATE t_Steps SET t50 = ? , P = ?, tf = ?, Vini= ?, Vfinal= ?, Regression= ?, t99= ? WHERE StepId = ?";
@@ -3842,7 +3842,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return isStd;
+            return result;
         }
 
         /// <summary>
@@ -3854,7 +3854,7 @@ namespace AlmeNia
         public bool updateStepTemplatRunningAverageValue(int stepTemplate, int runningValue)
         {
             string query = null;
-            bool isStd = true;
+            bool result = true;
             try
             {
                 query = "UPDATE t_StepTemplate SET runningDataNumber = ?  WHERE TemplateStepId = ?";
@@ -3875,7 +3875,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return isStd;
+            return result;
         }
 
         /// <summary>
@@ -3887,7 +3887,7 @@ namespace AlmeNia
         public bool updateStepTemplateExcludedValues(int stepTemplate, int excludedValue)
         {
             string query = null;
-            bool isStd = true;
+            bool result = true;
             try
             {
                 query = "UPDATE t_StepTemplate SET dataExcluded = ?  WHERE TemplateStepId = ?";
@@ -3908,7 +3908,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return isStd;
+            return result;
         }
         
         /// <summary>
