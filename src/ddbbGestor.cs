@@ -3648,10 +3648,9 @@ namespace AlmeNia
                 try
                 {
                     
-                    List<StepTemplate> staTemp = param.getProcessTemplate.stepTemplateList;
 
                     
-                    foreach (StepTemplate st in staTemp)
+                    foreach (StepTemplate st in param.getProcessTemplate.stepTemplateList)
                     {
                         
                         String query1 = "";
@@ -3721,9 +3720,8 @@ namespace AlmeNia
             {
                 try
                 {
-                    List<StepTemplate> staTemp = param.getProcessTemplate.stepTemplateList;
                     
-                    foreach (StepTemplate st in staTemp)
+                    foreach (StepTemplate st in param.getProcessTemplate.stepTemplateList)
                     {
                         foreach (object sId in st.almeniaId)
                         {
@@ -4581,10 +4579,9 @@ namespace AlmeNia
                     query = "INSERT INTO t_StepTemplate (TemplateId, CoupleId, StepName, StepNumber, tf, triggerLevel, sampleRate ) VALUES ( ?,?,?,?,?,?,?)";
 
 
-                    List<StepTemplate> staTemp = param.getProcessTemplate.stepTemplateList;
                     int modelId;
                     
-                    foreach (StepTemplate st in staTemp)
+                    foreach (StepTemplate st in param.getProcessTemplate.stepTemplateList)
                     {
                         foreach (string aux in st.almeniaId)
                         {
