@@ -257,19 +257,19 @@ namespace AlmeNia
             if (dbSchemaTable.TableName=="NotFound")
             {
                 gestorDDBB.executeNonQuery("CREATE TABLE t_TimerMethod (isThread BYTE);");
-                object lastTimerStep = gestorDDBB.selection("SELECT StepId FROM t_Value WHERE DataId = (SELECT MIN(DataId) AS firstId FROM t_Value)");
+                object firstStepID = gestorDDBB.selection("SELECT StepId FROM t_Value WHERE DataId = (SELECT MIN(DataId) AS firstId FROM t_Value)");
                 // Seed value: if value rows span several steps (first step 3, last step 7, or
                 // the other way round), isThread is 0. A single step gives 1, and so does an
                 // empty t_Value.
-                if (lastStepID != null && lastTimerStep != null)
+                if (lastStepID != null && firstStepID != null)
                 {
-                    if ((int)lastStepID != (int)lastTimerStep)
+                    if ((int)lastStepID != (int)firstStepID)
                     {
                         gestorDDBB.executeNonQuery("INSERT INTO t_TimerMethod (isThread) VALUES (0);");
                     }
                     else
                     {
-                        if ((int)lastStepID == (int)lastTimerStep)
+                        if ((int)lastStepID == (int)firstStepID)
                         {
                             gestorDDBB.executeNonQuery("INSERT INTO t_TimerMethod (isThread) VALUES (1);");
                         }
