@@ -57,20 +57,20 @@ namespace AlmeNia
                 // Only a positive step id is treated as a real step.
                 if (int.Parse(lastStepID.ToString()) > 0)
                 {
-                    int lastStepNumber = int.Parse(lastStepID.ToString());
-                    numberOfDataInStepId = (int)(gestorDDBB.selection("SELECT Count(*) AS TotalRows FROM t_Value WHERE StepId =" + lastStepNumber));
-                    isEnd = (bool)(gestorDDBB.selection("SELECT isEnd FROM t_Steps WHERE StepId =" + lastStepNumber));
+                    int stepId = int.Parse(lastStepID.ToString());
+                    numberOfDataInStepId = (int)(gestorDDBB.selection("SELECT Count(*) AS TotalRows FROM t_Value WHERE StepId =" + stepId));
+                    isEnd = (bool)(gestorDDBB.selection("SELECT isEnd FROM t_Steps WHERE StepId =" + stepId));
                     // A step not marked isEnd was interrupted. It is closed here so it does not
                     // stay open.
                     if (!isEnd)
                     {
-                        gestorDDBB.executeNonQuery("UPDATE t_Steps SET isEnd=true WHERE StepId =" + lastStepNumber);
+                        gestorDDBB.executeNonQuery("UPDATE t_Steps SET isEnd=true WHERE StepId =" + stepId);
                         // Steps with fewer than 31 values are discarded: t50 and P are reset and
                         // their values deleted. For example, 30 rows are removed and 31 are kept.
                         if (numberOfDataInStepId < 31)
                         {
-                            gestorDDBB.executeNonQuery("UPDATE t_Steps SET t50=0, P=0 WHERE StepId=" + lastStepNumber);
-                            gestorDDBB.executeNonQuery("DELETE * FROM t_Value WHERE StepId=" + lastStepNumber);
+                            gestorDDBB.executeNonQuery("UPDATE t_Steps SET t50=0, P=0 WHERE StepId=" + stepId);
+                            gestorDDBB.executeNonQuery("DELETE * FROM t_Value WHERE StepId=" + stepId);
                         }
                     }
                 }
