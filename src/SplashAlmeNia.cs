@@ -79,12 +79,12 @@ namespace AlmeNia
             DataTable dbSchemaTable;
             dbSchemaTable = gestorDDBB.getTableSchema("t_StepTemplate");
             DataColumn columnSchema = dbSchemaTable.Columns["ColumnName"];
-            bool isTable = false;
+            bool hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "Mean")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
                 
@@ -95,7 +95,7 @@ namespace AlmeNia
 
             // Mean stands for both columns. StandardDeviation is only attempted once Mean was
             // added.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_StepTemplate ADD COLUMN Mean DOUBLE DEFAULT 0 NOT NULL;"))
                 {
@@ -108,14 +108,14 @@ namespace AlmeNia
                 }
             }
 
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable = gestorDDBB.getTableSchema("t_StepTemplate");
             columnSchema = dbSchemaTable.Columns["ColumnName"];
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "triggerLevel")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
@@ -126,7 +126,7 @@ namespace AlmeNia
 
 
             // Each of the four columns is added only if the one before it was added.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_StepTemplate ADD COLUMN triggerLevel INTEGER DEFAULT 150 NOT NULL;"))
                 {
@@ -143,7 +143,7 @@ namespace AlmeNia
                     }
                 }
             }
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable.Clear();
             columnSchema = null;
             // The t_Steps schema is read once and reused by every check down to tf. Each check
@@ -156,14 +156,14 @@ namespace AlmeNia
             {
                 if (fieldRow[columnSchema].ToString() == "triggerLevel")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
             // triggerLevel also stands for samplingRate. Unlike the chain above, samplingRate is
             // attempted even if adding triggerLevel fails.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN triggerLevel INT DEFAULT 150 NOT NULL;"))
                 {
@@ -176,18 +176,18 @@ namespace AlmeNia
                 }
 
             }
-            isTable = false;
+            hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "Vini")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
             // Vini stands for Vfinal too, and the two are added independently.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN Vini INT DEFAULT 0 NOT NULL;"))
                 {
@@ -200,17 +200,17 @@ namespace AlmeNia
                 }
 
             }
-            isTable = false;
+            hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "Regression")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN Regression DOUBLE DEFAULT 0.00 NOT NULL;"))
                 {
@@ -218,17 +218,17 @@ namespace AlmeNia
                 }
 
             }
-            isTable = false;
+            hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "t99")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
-            if (!isTable)
+            if (!hasColumn)
             {
 
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN t99 INTEGER DEFAULT 0 NOT NULL;"))
@@ -250,7 +250,7 @@ namespace AlmeNia
                }
                 dbSchemaTable.Clear();
                 columnSchema = null;
-                isTable = false;
+                hasColumn = false;
             dbSchemaTable= gestorDDBB.getTableSchema("t_TimerMethod");
             // Relies on getTableSchema naming the table "NotFound" when it does not exist, so the
             // table is created and seeded only once.
@@ -282,7 +282,7 @@ namespace AlmeNia
             }
              
            
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable.Clear();
             columnSchema = null;
             // The schema is read again because t_TimerMethod may have just been created.
@@ -292,19 +292,19 @@ namespace AlmeNia
             {
                 if (fieldRow[columnSchema].ToString() == "samplingRateRevisionDone")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_TimerMethod ADD COLUMN samplingRateRevisionDone INTEGER DEFAULT 0 NOT NULL;"))
                 {
                     gestorDDBB.executeNonQuery("UPDATE t_TimerMethod SET samplingRateRevisionDone = 0 WHERE IsNull(samplingRateRevisionDone) ;");
                 }
             }
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable.Clear();
             columnSchema = null;
             // The flag column defaults to 0. The revision therefore runs on the first start after
