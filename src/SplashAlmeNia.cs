@@ -57,20 +57,20 @@ namespace AlmeNia
                 // Only a positive step id is treated as a real step.
                 if (int.Parse(lastStepID.ToString()) > 0)
                 {
-                    int lastStepNumber = int.Parse(lastStepID.ToString());
-                    numberOfDataInStepId = (int)(gestorDDBB.selection("SELECT Count(*) AS TotalRows FROM t_Value WHERE StepId =" + lastStepNumber));
-                    isEnd = (bool)(gestorDDBB.selection("SELECT isEnd FROM t_Steps WHERE StepId =" + lastStepNumber));
+                    int stepId = int.Parse(lastStepID.ToString());
+                    numberOfDataInStepId = (int)(gestorDDBB.selection("SELECT Count(*) AS TotalRows FROM t_Value WHERE StepId =" + stepId));
+                    isEnd = (bool)(gestorDDBB.selection("SELECT isEnd FROM t_Steps WHERE StepId =" + stepId));
                     // A step not marked isEnd was interrupted. It is closed here so it does not
                     // stay open.
                     if (!isEnd)
                     {
-                        gestorDDBB.executeNonQuery("UPDATE t_Steps SET isEnd=true WHERE StepId =" + lastStepNumber);
+                        gestorDDBB.executeNonQuery("UPDATE t_Steps SET isEnd=true WHERE StepId =" + stepId);
                         // Steps with fewer than 31 values are discarded: t50 and P are reset and
                         // their values deleted. For example, 30 rows are removed and 31 are kept.
                         if (numberOfDataInStepId < 31)
                         {
-                            gestorDDBB.executeNonQuery("UPDATE t_Steps SET t50=0, P=0 WHERE StepId=" + lastStepNumber);
-                            gestorDDBB.executeNonQuery("DELETE * FROM t_Value WHERE StepId=" + lastStepNumber);
+                            gestorDDBB.executeNonQuery("UPDATE t_Steps SET t50=0, P=0 WHERE StepId=" + stepId);
+                            gestorDDBB.executeNonQuery("DELETE * FROM t_Value WHERE StepId=" + stepId);
                         }
                     }
                 }
@@ -79,12 +79,12 @@ namespace AlmeNia
             DataTable dbSchemaTable;
             dbSchemaTable = gestorDDBB.getTableSchema("t_StepTemplate");
             DataColumn columnSchema = dbSchemaTable.Columns["ColumnName"];
-            bool isTable = false;
+            bool hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "Mean")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
                 
@@ -95,7 +95,7 @@ namespace AlmeNia
 
             // Mean stands for both columns. StandardDeviation is only attempted once Mean was
             // added.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_StepTemplate ADD COLUMN Mean DOUBLE DEFAULT 0 NOT NULL;"))
                 {
@@ -108,14 +108,14 @@ namespace AlmeNia
                 }
             }
 
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable = gestorDDBB.getTableSchema("t_StepTemplate");
             columnSchema = dbSchemaTable.Columns["ColumnName"];
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "triggerLevel")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
@@ -126,7 +126,7 @@ namespace AlmeNia
 
 
             // Each of the four columns is added only if the one before it was added.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_StepTemplate ADD COLUMN triggerLevel INTEGER DEFAULT 150 NOT NULL;"))
                 {
@@ -143,7 +143,7 @@ namespace AlmeNia
                     }
                 }
             }
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable.Clear();
             columnSchema = null;
             // The t_Steps schema is read once and reused by every check down to tf. Each check
@@ -156,14 +156,14 @@ namespace AlmeNia
             {
                 if (fieldRow[columnSchema].ToString() == "triggerLevel")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
             // triggerLevel also stands for samplingRate. Unlike the chain above, samplingRate is
             // attempted even if adding triggerLevel fails.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN triggerLevel INT DEFAULT 150 NOT NULL;"))
                 {
@@ -176,18 +176,18 @@ namespace AlmeNia
                 }
 
             }
-            isTable = false;
+            hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "Vini")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
             // Vini stands for Vfinal too, and the two are added independently.
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN Vini INT DEFAULT 0 NOT NULL;"))
                 {
@@ -200,17 +200,17 @@ namespace AlmeNia
                 }
 
             }
-            isTable = false;
+            hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "Regression")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN Regression DOUBLE DEFAULT 0.00 NOT NULL;"))
                 {
@@ -218,17 +218,17 @@ namespace AlmeNia
                 }
 
             }
-            isTable = false;
+            hasColumn = false;
             foreach (DataRow fieldRow in dbSchemaTable.Rows)
             {
                 if (fieldRow[columnSchema].ToString() == "t99")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
-            if (!isTable)
+            if (!hasColumn)
             {
 
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN t99 INTEGER DEFAULT 0 NOT NULL;"))
@@ -250,26 +250,26 @@ namespace AlmeNia
                }
                 dbSchemaTable.Clear();
                 columnSchema = null;
-                isTable = false;
+                hasColumn = false;
             dbSchemaTable= gestorDDBB.getTableSchema("t_TimerMethod");
             // Relies on getTableSchema naming the table "NotFound" when it does not exist, so the
             // table is created and seeded only once.
             if (dbSchemaTable.TableName=="NotFound")
             {
                 gestorDDBB.executeNonQuery("CREATE TABLE t_TimerMethod (isThread BYTE);");
-                object lastTimerStep = gestorDDBB.selection("SELECT StepId FROM t_Value WHERE DataId = (SELECT MIN(DataId) AS firstId FROM t_Value)");
+                object firstStepID = gestorDDBB.selection("SELECT StepId FROM t_Value WHERE DataId = (SELECT MIN(DataId) AS firstId FROM t_Value)");
                 // Seed value: if value rows span several steps (first step 3, last step 7, or
                 // the other way round), isThread is 0. A single step gives 1, and so does an
                 // empty t_Value.
-                if (lastStepID != null && lastTimerStep != null)
+                if (lastStepID != null && firstStepID != null)
                 {
-                    if ((int)lastStepID != (int)lastTimerStep)
+                    if ((int)lastStepID != (int)firstStepID)
                     {
                         gestorDDBB.executeNonQuery("INSERT INTO t_TimerMethod (isThread) VALUES (0);");
                     }
                     else
                     {
-                        if ((int)lastStepID == (int)lastTimerStep)
+                        if ((int)lastStepID == (int)firstStepID)
                         {
                             gestorDDBB.executeNonQuery("INSERT INTO t_TimerMethod (isThread) VALUES (1);");
                         }
@@ -282,7 +282,7 @@ namespace AlmeNia
             }
              
            
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable.Clear();
             columnSchema = null;
             // The schema is read again because t_TimerMethod may have just been created.
@@ -292,19 +292,19 @@ namespace AlmeNia
             {
                 if (fieldRow[columnSchema].ToString() == "samplingRateRevisionDone")
                 {
-                    isTable = true;
+                    hasColumn = true;
                     break;
                 }
 
             }
-            if (!isTable)
+            if (!hasColumn)
             {
                 if (gestorDDBB.alterTable("ALTER TABLE t_TimerMethod ADD COLUMN samplingRateRevisionDone INTEGER DEFAULT 0 NOT NULL;"))
                 {
                     gestorDDBB.executeNonQuery("UPDATE t_TimerMethod SET samplingRateRevisionDone = 0 WHERE IsNull(samplingRateRevisionDone) ;");
                 }
             }
-            isTable = false;
+            hasColumn = false;
             dbSchemaTable.Clear();
             columnSchema = null;
             // The flag column defaults to 0. The revision therefore runs on the first start after

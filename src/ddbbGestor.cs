@@ -416,8 +416,7 @@ namespace AlmeNia
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             epoch = epoch.AddSeconds(timestamp);
 
-            String hlp = epoch.ToShortDateString();
-            return hlp;
+            return epoch.ToShortDateString();
         }
 
         /// <summary>
@@ -434,8 +433,7 @@ namespace AlmeNia
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             epoch = epoch.AddSeconds(timestamp);
             CultureInfo ci = new CultureInfo(Thread.CurrentThread.CurrentCulture.Name);
-            String hlp = epoch.ToString(ci);
-            return hlp;
+            return epoch.ToString(ci);
 
         }
 
@@ -446,8 +444,7 @@ namespace AlmeNia
             string format = "yyyyMMdd";
             string format1 = epoch.ToString(format);
 
-            String hlp = epoch.ToShortDateString() + " " + epoch.ToShortTimeString();
-            return hlp;
+            return epoch.ToShortDateString() + " " + epoch.ToShortTimeString();
 
 
         }
@@ -455,8 +452,7 @@ namespace AlmeNia
         internal long DateTimeToTimeStamp(DateTime ptime)
         {
             TimeSpan epoch = ptime - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long result = (long)epoch.TotalSeconds;
-            return result;
+            return (long)epoch.TotalSeconds;
         }
 
         /// <summary>
@@ -532,9 +528,9 @@ namespace AlmeNia
         /// <summary>
         /// Método para alterar una tabla en concreto de la ddbb
         /// </summary>
-        /// <param name="todo">Query con la acción a tomar</param>
+        /// <param name="query">Query con la acción a tomar</param>
         /// <returns>Boolean con el resultado de la operación</returns>
-        internal Boolean alterTable(String todo)
+        internal Boolean alterTable(String query)
         {
 
             bool result = true;
@@ -542,7 +538,7 @@ namespace AlmeNia
             try
             {
                 setAConnection();
-                myCommand = new OleDbCommand(todo, myConnection);
+                myCommand = new OleDbCommand(query, myConnection);
                 myCommand.ExecuteNonQuery();
 
 
@@ -1280,7 +1276,7 @@ namespace AlmeNia
             List<StepCurveData> stepCurveData = param.getStepCurveData;
             DataRow dr = null;
             string query = "";
-            ArrayList scModelRef = new ArrayList();
+            ArrayList templateIds = new ArrayList();
             try
             {
                 query = "SELECT t_Steps.StepId, t_StepTemplate.CoupleId, t_StepTemplate.StepNumber, t_StepTemplate.StepName, t_Steps.t50, t_Steps.P, t_StepTemplate.tf, t_Steps.TemplateStepId, t_Couples.AlmeNia, t_StepTemplate.TemplateId,t_StepTemplate.triggerLevel, t_Steps.samplingRate, t_StepTemplate.runningDataNumber, t_StepTemplate.dataExcluded, t_Steps.Vini, t_Steps.Vfinal, t_Steps.Regression, t_Steps.t99 ";
@@ -1301,7 +1297,7 @@ namespace AlmeNia
                         dr[2] = myDataReader.GetInt16(2);
                         dr[3] = myDataReader.GetString(3);
                         scd.getSetWash = myDataReader.GetInt16(2);
-                        scModelRef.Add(myDataReader.GetInt32(9));
+                        templateIds.Add(myDataReader.GetInt32(9));
                         dr[4] = myDataReader.GetString(8); //model name
                         dr[5] = 0; //t50
                         dr[6] = 0; //P
@@ -1344,7 +1340,7 @@ namespace AlmeNia
                 int modelRef = (int)dt.Rows[i][1];
                 short stepNum = (short)dt.Rows[i][2];
 
-                ArrayList aList = this.calculateCurveParametersStatistics(modelRef, stepNum, (int)scModelRef[i]);
+                ArrayList aList = this.calculateCurveParametersStatistics(modelRef, stepNum, (int)templateIds[i]);
                 dt.Rows[i][5] = float.Parse(aList[0].ToString());
                 dt.Rows[i][6] = float.Parse(aList[1].ToString());
 
@@ -2017,7 +2013,7 @@ namespace AlmeNia
             float sumaT50 = 0;
             float sumaP = 0;
             int sumaTf = 0;
-            int widget = 0;
+            int curvesCount = 0;
             try
             {
 
@@ -2080,18 +2076,18 @@ namespace AlmeNia
                                 sumaT50 += (float)myDataReader.GetDouble(0);
                                 sumaP += (float)myDataReader.GetDouble(1);
                                 sumaTf += myDataReader.GetInt32(2);
-                                widget++;
+                                curvesCount++;
                             }
                        }
                       
-                        if (widget > 0)
+                        if (curvesCount > 0)
                         {
-                            sumaT50 = sumaT50 / widget;
-                            sumaP = sumaP / widget;
-                            sumaTf = sumaTf / widget;
+                            sumaT50 = sumaT50 / curvesCount;
+                            sumaP = sumaP / curvesCount;
+                            sumaTf = sumaTf / curvesCount;
                         }
-                        aList.Add(Math.Round((double)sumaT50, 1));
-                        aList.Add(Math.Round((double)sumaP, 2));
+                        aList.Add(Math.Round(sumaT50, 1));
+                        aList.Add(Math.Round(sumaP, 2));
                         aList.Add(sumaTf);
                     }
                     else
@@ -2135,7 +2131,7 @@ namespace AlmeNia
                 float sumaT50 = 0;
                 float sumaP = 0;
                 int sumaTf = 0;
-                int widget = 0;
+                int curvesCount = 0;
                 query = "SELECT t_Steps.t50, t_Steps.P, t_Steps.tf FROM t_Steps WHERE t_Steps.TemplateStepId =" + templateS;
                 query += " AND t_Steps.isTemplate =true";
 
@@ -2152,17 +2148,17 @@ namespace AlmeNia
                             sumaT50 += (float)myDataReader.GetDouble(0);
                             sumaP += (float)myDataReader.GetDouble(1);
                             sumaTf += myDataReader.GetInt32(2);
-                            widget++;
+                            curvesCount++;
                         }
                     }
-                    if (widget > 0)
+                    if (curvesCount > 0)
                     {
-                        sumaT50 = sumaT50 / widget;
-                        sumaP = sumaP / widget;
-                        sumaTf = sumaTf / widget;
+                        sumaT50 = sumaT50 / curvesCount;
+                        sumaP = sumaP / curvesCount;
+                        sumaTf = sumaTf / curvesCount;
                     }
-                    aList.Add(Math.Round((double)sumaT50, 1));
-                    aList.Add(Math.Round((double)sumaP, 2));
+                    aList.Add(Math.Round(sumaT50, 1));
+                    aList.Add(Math.Round(sumaP, 2));
                     aList.Add(sumaTf);
                 }
                 else
@@ -2256,7 +2252,7 @@ namespace AlmeNia
         {
             List<StepTemplate> stepTemplateList = this.listOfStepTemplates(param);
 
-            List<devices> coolDeviceList = new List<devices>();
+            List<devices> deviceList = new List<devices>();
 
            
 
@@ -2275,26 +2271,26 @@ namespace AlmeNia
                 device.samplingRate = st.samplingRate;
                 device.templateStepId = st.stepId;
 
-                coolDeviceList.Add(device);
+                deviceList.Add(device);
 
             }
 
             Dictionary<short, List<devices>> coincidenceDeviceList = new Dictionary<short, List<devices>>();
-            if (coolDeviceList.Count > 0)
+            if (deviceList.Count > 0)
             {
-                for (int i = 0; i < coolDeviceList.Count; i++)
+                for (int i = 0; i < deviceList.Count; i++)
                 {
 
-                    devices aux = coolDeviceList[i];
+                    devices aux = deviceList[i];
                     short stepNumber = aux.stepNumber;
                     if (!coincidenceDeviceList.ContainsKey(stepNumber))
                     {
-                        bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                        bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
 
                         if (isRepeated && !aux.isRepeated)
                         {
 
-                            aux = coolDeviceList[i];
+                            aux = deviceList[i];
                             ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, param.getProcessTemplate.templateId);
                             aux.t50 = float.Parse(aList[0].ToString());
                             aux.p = float.Parse(aList[1].ToString());
@@ -2308,12 +2304,12 @@ namespace AlmeNia
                     }
                     else
                     {
-                        bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                        bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
                         if (!aux.isRepeated)
                         {
                             if (isRepeated)
                             {
-                                aux = coolDeviceList[i];
+                                aux = deviceList[i];
                                 ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, param.getProcessTemplate.templateId);
                                 aux.t50 = float.Parse(aList[0].ToString());
                                 aux.p = float.Parse(aList[1].ToString());
@@ -2329,9 +2325,9 @@ namespace AlmeNia
             {
                 foreach (KeyValuePair<short, List<devices>> par in coincidenceDeviceList)
                 {
-                    List<devices> dll = par.Value;
+                    List<devices> stepDevices = par.Value;
 
-                    foreach (devices dls in dll)
+                    foreach (devices dls in stepDevices)
                     {
                         ArrayList aux = this.getSameModelDevices((int)dls.coupleId[0]);
                         if (aux.Count > dls.coupleId.Count)
@@ -2483,7 +2479,7 @@ namespace AlmeNia
                 float t50 = 0;
                 float p = 0;
 
-                List<devices> coolDeviceList = new List<devices>();
+                List<devices> deviceList = new List<devices>();
                 Dictionary<short, List<devices>> coincidenceDeviceList = new Dictionary<short, List<devices>>();
 
                 if (myDataReader.HasRows)
@@ -2513,27 +2509,27 @@ namespace AlmeNia
                         d.t50 = t50;
                         d.isRepeated = false;
 
-                        coolDeviceList.Add(d);
+                        deviceList.Add(d);
 
                     }
 
 
 
                 }
-                if (coolDeviceList.Count > 0)
+                if (deviceList.Count > 0)
                 {
-                    for (int i = 0; i < coolDeviceList.Count; i++)
+                    for (int i = 0; i < deviceList.Count; i++)
                     {
-                        devices aux = coolDeviceList[i];
+                        devices aux = deviceList[i];
                         short stepNumber = aux.stepNumber;
                         if (!coincidenceDeviceList.ContainsKey(stepNumber))
                         {
-                            bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                            bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
 
                             if (isRepeated && !aux.isRepeated)
                             {
 
-                                aux = coolDeviceList[i];
+                                aux = deviceList[i];
                                 ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, @ref);
                                 aux.t50 = float.Parse(aList[0].ToString());
                                 aux.p = float.Parse(aList[1].ToString());
@@ -2547,12 +2543,12 @@ namespace AlmeNia
                         }
                         else
                         {
-                            bool isRepeated = this.findModel(coolDeviceList[i].modelName, coolDeviceList, stepNumber);
+                            bool isRepeated = this.findModel(deviceList[i].modelName, deviceList, stepNumber);
                             if (!aux.isRepeated)
                             {
                                 if (isRepeated)
                                 {
-                                    aux = coolDeviceList[i];
+                                    aux = deviceList[i];
                                     ArrayList aList = this.calculateCurveParametersStatistics((int)aux.coupleId[0], aux.stepNumber, @ref);
                                     aux.t50 = float.Parse(aList[0].ToString());
                                     aux.p = float.Parse(aList[1].ToString());
@@ -2572,9 +2568,9 @@ namespace AlmeNia
                 {
                     foreach (KeyValuePair<short, List<devices>> par in coincidenceDeviceList)
                     {
-                        List<devices> dll = par.Value;
+                        List<devices> stepDevices = par.Value;
 
-                        foreach (devices dls in dll)
+                        foreach (devices dls in stepDevices)
                         {
                             ArrayList aux = this.getSameModelDevices((int)dls.coupleId[0]);
                             if (aux.Count > dls.coupleId.Count)
@@ -2595,9 +2591,9 @@ namespace AlmeNia
 
                     foreach (KeyValuePair<short, List<devices>> par in coincidenceDeviceList)
                     {
-                        List<devices> dll = par.Value;
+                        List<devices> stepDevices = par.Value;
 
-                        foreach (devices d in dll)
+                        foreach (devices d in stepDevices)
                         {
                             dr = t.NewRow();
                             dr[0] = d.templateStepId;
@@ -2630,11 +2626,11 @@ namespace AlmeNia
             {
                 ArrayList coupleCandidates = this.stringToArray(t.Rows[i][1].ToString());
                 int modelCandidate = int.Parse(coupleCandidates[0].ToString());
-                ArrayList tf = this.calculateCurveParametersStatistics(modelCandidate, short.Parse(t.Rows[i][2].ToString()), @ref);
+                ArrayList statistics = this.calculateCurveParametersStatistics(modelCandidate, short.Parse(t.Rows[i][2].ToString()), @ref);
 
                 if (int.Parse(t.Rows[i][7].ToString()) == 0)
                 {
-                    t.Rows[i][6] = (int)(int.Parse(tf[2].ToString()) * 0.1);
+                    t.Rows[i][6] = (int)(int.Parse(statistics[2].ToString()) * 0.1);
                 }
             }
 
@@ -2909,7 +2905,7 @@ namespace AlmeNia
                         PointF p = new PointF();
                         p.X = (float)myDataReader.GetDouble(0);
                         p.Y = (float)myDataReader.GetDouble(1);
-                        scd.getCurveValues.Add((PointF)p);
+                        scd.getCurveValues.Add(p);
 
 
                     }
@@ -2998,7 +2994,7 @@ namespace AlmeNia
                             PointF p = new PointF();
                             p.X = (float)myDataReader.GetDouble(0);
                             p.Y = (float)myDataReader.GetDouble(1);
-                            stepCurveList[i].getCurveValues.Add((PointF)p);
+                            stepCurveList[i].getCurveValues.Add(p);
 
 
                         }
@@ -3091,7 +3087,7 @@ namespace AlmeNia
                             PointF p = new PointF();
                             p.X = (float)myDataReader.GetDouble(0);
                             p.Y = (float)myDataReader.GetDouble(1);
-                            stepCurveList[i].getCurveValues.Add((PointF)p);
+                            stepCurveList[i].getCurveValues.Add(p);
 
 
                         }
@@ -3299,9 +3295,9 @@ namespace AlmeNia
             for(int i=0; i<dt.Rows.Count;i++){
 
                 bool isStd = bool.Parse(dt.Rows[i]["Std"].ToString());
-                int row = int.Parse(dt.Rows[i]["Ref"].ToString());
+                int stepId = int.Parse(dt.Rows[i]["Ref"].ToString());
                 bool isFreez = bool.Parse(dt.Rows[i]["Freez"].ToString());
-                int l = int.Parse(dt.Rows[i]["StepTempId"].ToString());
+                int stepTemplateId = int.Parse(dt.Rows[i]["StepTempId"].ToString());
                 float t50 = float.Parse(dt.Rows[i][Properties.Resources.Columnt50].ToString());
                 float p = float.Parse(dt.Rows[i][Properties.Resources.ColumnP].ToString());
                 int tf = int.Parse(dt.Rows[i][Properties.Resources.Columntf].ToString());
@@ -3322,7 +3318,7 @@ namespace AlmeNia
                     myCommand.Parameters.AddWithValue("Vfinal", min);
                     myCommand.Parameters.AddWithValue("Regression", regression);
 
-                    myCommand.Parameters.AddWithValue("StepId", row);
+                    myCommand.Parameters.AddWithValue("StepId", stepId);
 
                     myCommand.ExecuteNonQuery();
 
@@ -3346,7 +3342,7 @@ namespace AlmeNia
                     myCommand.Parameters.AddWithValue("isFreez", isFreez);
                     myCommand.Parameters.AddWithValue("runningDataNumer", runningAverageFactor);
                     myCommand.Parameters.AddWithValue("dataExcluded", dataExcluded);
-                    myCommand.Parameters.AddWithValue("TemplateStepId", l);
+                    myCommand.Parameters.AddWithValue("TemplateStepId", stepTemplateId);
 
                     myCommand.ExecuteNonQuery();
 
@@ -3384,7 +3380,7 @@ namespace AlmeNia
                 {
                     while (myDataReader.Read() && i<30)
                     {
-                        ponts.Add(new PointF((float)i, (float)myDataReader.GetDouble(0)));
+                        ponts.Add(new PointF(i, (float)myDataReader.GetDouble(0)));
                         i++;
                     }
 
@@ -3543,17 +3539,17 @@ namespace AlmeNia
 
                 foreach (StepTemplate aux in stl)
                 {
-                    bool f = false;
+                    bool found = false;
                     tList = this.getAllTemplatesForTheSameDevice(aux, param.getProcessTemplate.templateId);
                     foreach (int i in tList)
                     {
-                        if (i == stepTemplRef && !f)
+                        if (i == stepTemplRef && !found)
                         {
                             freez = aux.isFreez;
-                            f = true;
+                            found = true;
                         }
                     }
-                    if (f)
+                    if (found)
                     {
                         break;
                     }
@@ -3652,10 +3648,9 @@ namespace AlmeNia
                 try
                 {
                     
-                    List<StepTemplate> staTemp = param.getProcessTemplate.stepTemplateList;
 
                     
-                    foreach (StepTemplate st in staTemp)
+                    foreach (StepTemplate st in param.getProcessTemplate.stepTemplateList)
                     {
                         
                         String query1 = "";
@@ -3725,9 +3720,8 @@ namespace AlmeNia
             {
                 try
                 {
-                    List<StepTemplate> staTemp = param.getProcessTemplate.stepTemplateList;
                     
-                    foreach (StepTemplate st in staTemp)
+                    foreach (StepTemplate st in param.getProcessTemplate.stepTemplateList)
                     {
                         foreach (object sId in st.almeniaId)
                         {
@@ -3819,7 +3813,7 @@ namespace AlmeNia
         public bool updateT50AndPAndTfValues(StepCurveData stepData)
         {
             string query = null;
-            bool isStd = true;
+            bool result = true;
             try
             {
                 query = "UPDATE t_Steps SET t50 = ? , P = ?, tf = ?, Vini= ?, Vfinal= ?, Regression= ?, t99= ? WHERE StepId = ?";
@@ -3846,7 +3840,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return isStd;
+            return result;
         }
 
         /// <summary>
@@ -3858,7 +3852,7 @@ namespace AlmeNia
         public bool updateStepTemplatRunningAverageValue(int stepTemplate, int runningValue)
         {
             string query = null;
-            bool isStd = true;
+            bool result = true;
             try
             {
                 query = "UPDATE t_StepTemplate SET runningDataNumber = ?  WHERE TemplateStepId = ?";
@@ -3879,7 +3873,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return isStd;
+            return result;
         }
 
         /// <summary>
@@ -3891,7 +3885,7 @@ namespace AlmeNia
         public bool updateStepTemplateExcludedValues(int stepTemplate, int excludedValue)
         {
             string query = null;
-            bool isStd = true;
+            bool result = true;
             try
             {
                 query = "UPDATE t_StepTemplate SET dataExcluded = ?  WHERE TemplateStepId = ?";
@@ -3912,7 +3906,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
-            return isStd;
+            return result;
         }
         
         /// <summary>
@@ -3954,19 +3948,19 @@ namespace AlmeNia
         /// <param name="ref">
         /// La referència de l'usuari
         /// </param>
-        /// <param name="val_1">
+        /// <param name="usern">
         /// El nom d'usuari
         /// </param>
-        /// <param name="val_2">
+        /// <param name="passw">
         /// El password
         /// </param>
-        /// <param name="val_3">
+        /// <param name="adm">
         /// Si és adminisrtador o no
         /// </param>
         /// <returns>
         /// True si l'actualització ha estat correcte i false si no.
         /// </returns>
-        public bool updateAUser(int @ref, string val_1, string val_2, bool val_3)
+        public bool updateAUser(int @ref, string usern, string passw, bool adm)
         {
             string query = null;
             var res = System.Windows.Forms.DialogResult.None;
@@ -3975,16 +3969,16 @@ namespace AlmeNia
             bool result = false;
             try
             {
-                if (!userExits(val_1, @ref))
+                if (!userExits(usern, @ref))
                 {
                     query = "UPDATE t_User SET UserName = ?, PassW = ?, IsAdm = ? WHERE UserRef = ?";
                     this.openDDBB_NQ(query);
-                    myCommand.Parameters.AddWithValue("UserName", val_1);
-                    myCommand.Parameters.AddWithValue("PassW", val_2);
-                    myCommand.Parameters.AddWithValue("IsAdm", val_3);
+                    myCommand.Parameters.AddWithValue("UserName", usern);
+                    myCommand.Parameters.AddWithValue("PassW", passw);
+                    myCommand.Parameters.AddWithValue("IsAdm", adm);
                     myCommand.Parameters.AddWithValue("UserRef", @ref);
                     sqlResult = myCommand.ExecuteNonQuery();
-                    res = MessageBox.Show(Properties.Resources.QuestionUserBeModified + "(" + val_1 + ")",
+                    res = MessageBox.Show(Properties.Resources.QuestionUserBeModified + "(" + usern + ")",
                                         Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 
                     if (res == System.Windows.Forms.DialogResult.OK)
@@ -4025,16 +4019,16 @@ namespace AlmeNia
         /// <param name="ref">
         /// L'identificador de la parella
         /// </param>
-        /// <param name="val_1">
+        /// <param name="almenia">
         /// Nou valor de l'identificador del dispostiu Almenia
         /// </param>
-        /// <param name="val_2">
+        /// <param name="qcr">
         /// Nou valor de l'identificador de la QCR.
         /// </param>
         /// <returns>
         /// TRUE si l'actualització s'ha fet correctament i false si no.
         /// </returns>
-        public bool updateACouple(int @ref, string val_1, string val_2)
+        public bool updateACouple(int @ref, string almenia, string qcr)
         {
             string query = null;
             var res = System.Windows.Forms.DialogResult.None;
@@ -4043,16 +4037,16 @@ namespace AlmeNia
             bool result = false;
             try
             {
-                if (!coupleExits(val_1, val_2))
+                if (!coupleExits(almenia, qcr))
                 {
                     query = "UPDATE t_Couples SET AlmeNia = ?, QCR = ? WHERE coupleId = ?";
                     this.openDDBB_NQ(query);
-                    myCommand.Parameters.AddWithValue("AlmeNia", val_1);
-                    myCommand.Parameters.AddWithValue("QCR", val_2);
+                    myCommand.Parameters.AddWithValue("AlmeNia", almenia);
+                    myCommand.Parameters.AddWithValue("QCR", qcr);
                     myCommand.Parameters.AddWithValue("coupleId", @ref);
 
                     sqlResult = myCommand.ExecuteNonQuery();
-                    res = MessageBox.Show(Properties.Resources.QuestionUpdateCouple + "(" + val_1 + "-" + val_2 + ")",
+                    res = MessageBox.Show(Properties.Resources.QuestionUpdateCouple + "(" + almenia + "-" + qcr + ")",
                                                 Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 
                     if (res == System.Windows.Forms.DialogResult.OK)
@@ -4585,10 +4579,9 @@ namespace AlmeNia
                     query = "INSERT INTO t_StepTemplate (TemplateId, CoupleId, StepName, StepNumber, tf, triggerLevel, sampleRate ) VALUES ( ?,?,?,?,?,?,?)";
 
 
-                    List<StepTemplate> staTemp = param.getProcessTemplate.stepTemplateList;
                     int modelId;
                     
-                    foreach (StepTemplate st in staTemp)
+                    foreach (StepTemplate st in param.getProcessTemplate.stepTemplateList)
                     {
                         foreach (string aux in st.almeniaId)
                         {
@@ -4927,7 +4920,7 @@ namespace AlmeNia
         /// </returns>
         private bool findStepTemplate(StepTemplate stemplate)
         {
-            if ((stemplate.stepNumber == (int)step) & ((int)stemplate.almeniaId[0] == couple))
+            if ((stemplate.stepNumber == step) & ((int)stemplate.almeniaId[0] == couple))
             {
                 return true;
             }
@@ -4943,7 +4936,7 @@ namespace AlmeNia
         /// </returns>
         private bool findStepTemplateByStep(StepTemplate stemplate)
         {
-            if ((stemplate.stepNumber == (int)step))
+            if ((stemplate.stepNumber == step))
             {
                 return true;
             }
