@@ -29,9 +29,6 @@ namespace AlmeNia
         public ArrayList coupleId;
         public string modelName;
         public string stepName;
-        public float Time50Percent;
-        public float ProcessParameter;
-        public int TimeFrame;
         public int triggerLevel;
         public int samplingRate;
         public bool isFreez;
