@@ -22,8 +22,7 @@ namespace AlmeNia
 
             // Stored as whole seconds since 1970-01-01 taken from local time, not UTC.
             TimeSpan span = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long lastModification = (long)span.TotalSeconds;
-            lastDataMod = lastModification;
+            lastDataMod = (long)span.TotalSeconds;
 
             productName = "";
             templateId = 0;
