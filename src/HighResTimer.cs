@@ -53,7 +53,7 @@ namespace AlmeNia
 
             // Ticks divided by ticks per second gives seconds, e.g. 3000 ticks at a frequency of
             // 1000000 is 0.003 s.
-            duration = ((double)(endTime - startTime)) / ((double)(freq));
+            duration = ((double)(endTime - startTime)) / freq;
             timerStarted = false;
         }
 
