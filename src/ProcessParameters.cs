@@ -377,14 +377,13 @@ namespace AlmeNia
 
             foreach (StepCurveData pStepCurveData in stepCurvesData)
             {
-                StepCurveData current = pStepCurveData;
                 if (!allVmax)
                 {
-                    allVmax = calculeVmaxVminRegressionIfNecessary(current, parentDDBBGestor);
+                    allVmax = calculeVmaxVminRegressionIfNecessary(pStepCurveData, parentDDBBGestor);
                 }
                 else
                 {
-                    calculeVmaxVminRegressionIfNecessary(current, parentDDBBGestor);
+                    calculeVmaxVminRegressionIfNecessary(pStepCurveData, parentDDBBGestor);
                 }
             }
 
