@@ -373,13 +373,13 @@ namespace AlmeNia
         /// </summary>
         internal bool calculeVmaxVminRegressionIfNecessary(ddbbGestor parentDDBBGestor)
         {
-            bool allVmax = false;
+            bool anyCalculated = false;
 
             foreach (StepCurveData pStepCurveData in stepCurvesData)
             {
-                if (!allVmax)
+                if (!anyCalculated)
                 {
-                    allVmax = calculeVmaxVminRegressionIfNecessary(pStepCurveData, parentDDBBGestor);
+                    anyCalculated = calculeVmaxVminRegressionIfNecessary(pStepCurveData, parentDDBBGestor);
                 }
                 else
                 {
@@ -387,7 +387,7 @@ namespace AlmeNia
                 }
             }
 
-            return allVmax;
+            return anyCalculated;
         }
 
         /// <summary>
