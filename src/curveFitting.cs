@@ -700,7 +700,7 @@ namespace AlmeNia
             double initv2 = 0.0;
             double initt50 = 0.0;
             // The number of samples is the upper bound for tlim.
-            int initpobs = yValues.Count(); //INIT DATA
+            int length = yValues.Count(); //INIT DATA
             int i = 0;
             int i2 = 0;
             double det = 1;
@@ -733,9 +733,9 @@ namespace AlmeNia
             }
             // Tf is used here as a sample count.
             if (Tf != 0) { tlim = Tf; } else { tlim = i2; }
-            if (tlim > initpobs)
+            if (tlim > length)
             {
-                tlim = initpobs;
+                tlim = length;
             }
             p0 = pwait;
             // The trial steps are 1/dd of the initial range, half-way time and shape.
@@ -770,7 +770,7 @@ namespace AlmeNia
             double initv1 = 0.0;
             double initv2 = 0.0;
             double initt50 = 0.0;
-            int initpobs = yValues.Count(); //INIT DATA
+            int length = yValues.Count(); //INIT DATA
             int i = 0;
             int i2 = 0;
             double det = 1;
@@ -797,9 +797,9 @@ namespace AlmeNia
 
             }
             if (Tf != 0) { tlim = Tf; } else { tlim = i2; }
-            if (tlim > initpobs)
+            if (tlim > length)
             {
-                tlim = initpobs;
+                tlim = length;
             }
             p0 = pwait;
             dv = (initv1 - initv2) / dd;
