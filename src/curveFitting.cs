@@ -1006,13 +1006,13 @@ namespace AlmeNia
         {
             // This is the rule of Sarrus for a 3x3 determinant: three forward diagonals minus
             // three backward diagonals.
-            double xX = val[0, 0] * val[1, 1] * val[2, 2]
+            double forward = val[0, 0] * val[1, 1] * val[2, 2]
                         + val[0, 1] * val[1, 2] * val[2, 0]
                         + val[0, 2] * val[1, 0] * val[2, 1];
-            double xY = -(val[2, 0] * val[1, 1] * val[0, 2]) -
+            double backward = -(val[2, 0] * val[1, 1] * val[0, 2]) -
                          val[0, 0] * val[2, 1] * val[1, 2] -
                          val[1, 0] * val[0, 1] * val[2, 2];
-            return xX + xY;
+            return forward + backward;
         }
 
         /// <summary>
