@@ -956,12 +956,12 @@ namespace AlmeNia
             // This is the determinant of the matrix of rows [x², x, 1] for x = 0, 1, 2, which
             // equals -2. Cramer's rule then gives a parabola through the three residual sums.
             double det = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
-            // dArea is the quadratic coefficient of that parabola, and dt250 is its linear one.
-            double dArea = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma6, 2, 1 } }) / det;
-            double dt250 = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma6, 1 } }) / det;
+            // a is the quadratic coefficient of that parabola, and b is its linear one.
+            double a = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma6, 2, 1 } }) / det;
+            double b = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma6, 1 } }) / det;
             // m0 = -b / 2a is the vertex of the parabola, the step length with the lowest residual
             // along the downhill direction.
-            double m0 = -dt250 / 2 / dArea;
+            double m0 = -b / 2 / a;
 
             // Each parameter moves from its current value (the trial rows that leave it unchanged)
             // by m0 times its gradient share times half its trial step.
@@ -994,7 +994,7 @@ namespace AlmeNia
             fitCurve();
             // The quadratic coefficient is returned. A value of zero or less ends the refinement
             // loop.
-            return (dArea);
+            return (a);
         }
 
         /// <summary>
