@@ -1069,7 +1069,7 @@ namespace AlmeNia
         internal void calculateRegresion()
         {
             double sum = 0; //to calcule R^2
-            double sumnumerator = 0;
+            double mean = 0;
             double suma = 0;
             double mv1mv2 = v1 - v2;
             double dif;
@@ -1081,12 +1081,12 @@ namespace AlmeNia
             }
             for (int i = 0; i < xValues.Count; i++)
             {
-                sumnumerator += yValues[i];
+                mean += yValues[i];
             }
-            sumnumerator /= xValues.Count;
+            mean /= xValues.Count;
             for (int i = 0; i < xValues.Count; i++)
             {
-                sum += Math.Pow(yValues[i] - sumnumerator, 2);
+                sum += Math.Pow(yValues[i] - mean, 2);
             }
             // R² = 1 - SSres / SStot, rounded to four places. Constant data make SStot zero, which
             // gives an infinite or NaN result.
