@@ -1057,7 +1057,7 @@ namespace AlmeNia
         /// <summary>
         /// Method to calculate t99
         /// </summary>
-        internal void calculateT99AndTfinal()
+        internal void calculateT99()
         {
             //t99= t50 * 100^(1/p)
             t99 = (int)(t50obs * Math.Pow(100, (1 / pobs)));

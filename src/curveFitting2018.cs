@@ -197,7 +197,7 @@ namespace AlmeNia
                 }
                 steps++;
             }
-            calculateT99AndTfinal();
+            calculateT99();
             calculateRegresion();
         }
 
