@@ -349,7 +349,6 @@ namespace AlmeNia
             double prom = 0.0;
             double val = 0.0;
             int index = 0;
-            double diff = 0.0;
             // Converts the target time into a sample index. With resolution 100 the factor is 10,
             // so t50wait = 2.5 gives index 25.
             index = (int)(t50wait * timeToDataNumber);
@@ -376,8 +375,7 @@ namespace AlmeNia
             // lies half-way between them. For example, prom = 100 and Y = 60 give v2 = 20.
             val = prom - (2 * (prom - listPoints[index].Y));
             v2 = (float)val;
-            diff = prom - val;
-            return diff;
+            return prom - val;
         }
 
         private int firstFittingLimit()
