@@ -401,8 +401,7 @@ namespace AlmeNia
         /// <param name="val">Matrix to calcule the determinant.</param>
         internal override double calculeMatrixDeterminant(double[,] val)
         {
-            Matrix<double> m = MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(val);
-            return m.Determinant();
+            return MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(val).Determinant();
         }
 
         /// <summary>
