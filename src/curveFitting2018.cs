@@ -186,7 +186,7 @@ namespace AlmeNia
                         temp.Add(list[x]);
                     }
                     newArray = temp.ToArray();
-                    Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray.Select(x => (double)x));
+                    Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray.Select(x => x));
                     list2.Add(meanStd.Item2);
                     double RSD = (list2[steps-10] / list[list.Count - 1]);
                     if(Math.Abs(RSD) < 0.01)
