@@ -47,8 +47,8 @@ namespace AlmeNia
         /// </summary>
         internal override void sigmoidalFitting()
         {
-            double total = 0;
-            double sum2 = 0;
+            double initv1 = 0;
+            double initv2 = 0;
             int length = yValues.Count;
             int index = 0;
             int k2 = 0;
@@ -58,13 +58,13 @@ namespace AlmeNia
             double[] p = Fit.Polynomial(xx, yy, 1, DirectRegressionMethod.QR);
             // The intercept of a line through the first mm + 1 points estimates the start level;
             // the mean of the last mm + 1 points estimates the end level.
-            total = p[0];
+            initv1 = p[0];
             for (int i = yValues.Count - (mm + 1); i < yValues.Count; i++)
             {
-                sum2 += yValues[i];
+                initv2 += yValues[i];
             }
-            sum2 /= (mm + 1);
-            double ysigmoidal = (total + sum2) / 2;
+            initv2 /= (mm + 1);
+            double ysigmoidal = (initv1 + initv2) / 2;
             // index counts the leading values above the midpoint level, i.e. the first sample at
             // or below it, assuming a falling response.
             foreach (double y in this.yValues)
@@ -111,11 +111,11 @@ namespace AlmeNia
             p = Fit.Polynomial(temporalXvalue, temporalYvalue, 1, DirectRegressionMethod.QR);
             // Solving the local line p[0] + p[1]·x for the midpoint level gives the starting t50;
             // a zero slope makes this infinite.
-            t50obs = (float)(((total + sum2) / 2 - p[0]) / p[1]);
+            t50obs = (float)(((initv1 + initv2) / 2 - p[0]) / p[1]);
             // For this model the slope at the midpoint is -(v1 - v2)·p / (4·t50), so p is
             // recovered from the local slope; e.g. a slope of -1 with t50 = 2 and v1 - v2 = 8
             // gives p = 4.
-            pobs = (float)((-4 * p[1] * t50obs) / (total - sum2));
+            pobs = (float)((-4 * p[1] * t50obs) / (initv1 - initv2));
 
             // If t50wait is 0
             if (t50wait == 0)
@@ -125,7 +125,7 @@ namespace AlmeNia
             }
 
             // k2 stops at the first value not above the end level, or at the last index.
-            while (yValues[k2] > sum2 && k2 < yValues.Count - 1)
+            while (yValues[k2] > initv2 && k2 < yValues.Count - 1)
             {
                 k2++;
             }
@@ -158,11 +158,11 @@ namespace AlmeNia
             dd = 548.7873f;
             // Each parameter's probe step is its own starting scale divided by the same constant,
             // so the steps stay proportional to the magnitudes being fitted.
-            dv = (total - sum2) / dd;
+            dv = (initv1 - initv2) / dd;
             dt = t50obs / dd;
             dp = p0 / dd;
-            v1 = (float)total;
-            v2 = (float)sum2;
+            v1 = (float)initv1;
+            v2 = (float)initv2;
             pobs = p0;
             fitCurve();
             steps = 0;
