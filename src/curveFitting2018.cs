@@ -166,29 +166,29 @@ namespace AlmeNia
             pobs = p0;
             fitCurve();
             steps = 0;
-            List<double> list = new List<double>();
-            List<double> list2 = new List<double>();
+            List<double> coefficients = new List<double>();
+            List<double> deviations = new List<double>();
             int goodIterations = 0;
             while (steps < ITERATIONS)
             {
                 a = leastSquare();
-                list.Add(a);
+                coefficients.Add(a);
                 // Once more than ten coefficients exist, the standard deviation of the last eleven
                 // is divided by the newest one; the loop stops when that ratio falls below 1 %.
                 // With a coefficient near zero the ratio grows large and the loop runs on toward
                 // ITERATIONS.
-                if (list.Count > 10)
+                if (coefficients.Count > 10)
                 {
                     double[] newArray = new double[10];
                     List<double> temp = new List<double>();
-                    for (int x = steps - 10; x < list.Count; x++)
+                    for (int x = steps - 10; x < coefficients.Count; x++)
                     {
-                        temp.Add(list[x]);
+                        temp.Add(coefficients[x]);
                     }
                     newArray = temp.ToArray();
                     Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray.Select(x => x));
-                    list2.Add(meanStd.Item2);
-                    double RSD = (list2[steps-10] / list[list.Count - 1]);
+                    deviations.Add(meanStd.Item2);
+                    double RSD = (deviations[steps-10] / coefficients[coefficients.Count - 1]);
                     if(Math.Abs(RSD) < 0.01)
                     {
                         break;
