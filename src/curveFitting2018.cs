@@ -413,16 +413,16 @@ namespace AlmeNia
             // x = t50obs it is the midpoint (v1 + v2) / 2, and for large x it tends to v2. With x
             // = 2, t50obs = 2 and pobs = 4 the denominator is 2, so y sits halfway between the
             // levels.
-            double values = this.v1 - this.v2;
+            double difference = this.v1 - this.v2;
             int length = yValues.Count;
             lastSigmoidValues.Clear();
             for (int x = 0; x < length; x++)
             {
                 double val = 0;
-                double var = xValues[x];
-                double temporal = 1 + Math.Pow(var / this.t50obs, this.pobs);
-                val += this.v2 + (values / temporal);
-                lastSigmoidValues.Add(new PointF((float)var, (float)val));
+                double time = xValues[x];
+                double temporal = 1 + Math.Pow(time / this.t50obs, this.pobs);
+                val += this.v2 + (difference / temporal);
+                lastSigmoidValues.Add(new PointF((float)time, (float)val));
             }
         }
 
