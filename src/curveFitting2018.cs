@@ -487,13 +487,13 @@ namespace AlmeNia
             for (int x = excluded; x < totalPoints - excluded; x++)
             {
                 double val = 0;
-                double temp = curveData.getCurveSmoothingValues[x].X;
+                double time = curveData.getCurveSmoothingValues[x].X;
                 // The curve is drawn with t50 and slope taken from the parameters, combined with
                 // the fitted v1 and v2.
-                double temporal = 1 + Math.Pow(temp / double.Parse(parameters[0].ToString()), double.Parse(parameters[1].ToString()));
+                double temporal = 1 + Math.Pow(time / double.Parse(parameters[0].ToString()), double.Parse(parameters[1].ToString()));
                 val += (this.v2) + (difference / temporal);
-                chart.Series[serie].Add(temp, val);
-                lastSigmoidValues.Add(new PointF((float)temp, (float)val));
+                chart.Series[serie].Add(time, val);
+                lastSigmoidValues.Add(new PointF((float)time, (float)val));
             }
         }
     }
