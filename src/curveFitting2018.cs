@@ -234,8 +234,8 @@ namespace AlmeNia
             double x = 0;
             double x2 = 0;
             double x3 = 0;
-            double supportc = 0;
-            double supportcSum=0;
+            double residual = 0;
+            double vertex=0;
 
             double[,] SSDArray = new double[4, 4];              // Matrix for setting the different posibles values of the four variables
             double firstDerrive = 0;                     // First derrive value
@@ -317,36 +317,36 @@ namespace AlmeNia
             float pobstemp = pobs;
             
             // Calculation of the unitary vector of the direction in which the SSD increases most rapidly.
-            double[] supportArray = { val2 - val, val3 - val, val4 - val, val5 - val };
-            double supportVariable = 0;
-            for (int x1 = 0; x1 < supportArray.Length; x1++)
+            double[] direction = { val2 - val, val3 - val, val4 - val, val5 - val };
+            double norm = 0;
+            for (int x1 = 0; x1 < direction.Length; x1++)
             {
-                supportVariable += Math.Pow(supportArray[x1], 2);
+                norm += Math.Pow(direction[x1], 2);
             }
-            supportVariable = Math.Sqrt(supportVariable);
-            for (int x1 = 0; x1 < supportArray.Length; x1++)
+            norm = Math.Sqrt(norm);
+            for (int x1 = 0; x1 < direction.Length; x1++)
             {
                 // Negating the normalised gradient turns it into a unit vector of steepest
                 // descent; if all four differences are zero the norm is zero and every component
                 // becomes NaN.
-                supportArray[x1] = supportArray[x1] * -1 / supportVariable;
+                direction[x1] = direction[x1] * -1 / norm;
             }
 
             // Calculation of v1, v2, t50obs and po 
             x = val;
-            v1 = (float)(v1 + dv * supportArray[0]);
-            v2 = (float)(v2 + dv * supportArray[1]);
-            t50obs = (float)(t50obs + dt * supportArray[2]);
-            pobs = (float)(pobs + dp * supportArray[3]);
+            v1 = (float)(v1 + dv * direction[0]);
+            v2 = (float)(v2 + dv * direction[1]);
+            t50obs = (float)(t50obs + dt * direction[2]);
+            pobs = (float)(pobs + dp * direction[3]);
             fitCurve();
             for (int i = 0; i < length; i++)
             {
                 x2 += Math.Pow((yValues[i] - lastSigmoidValues[i].Y), 2);
             }
-            v1 = (float)(v1 + dv * supportArray[0]);
-            v2 = (float)(v2 + dv * supportArray[1]);
-            t50obs = (float)(t50obs + dt * supportArray[2]);
-            pobs = (float)(pobs + dp * supportArray[3]);
+            v1 = (float)(v1 + dv * direction[0]);
+            v2 = (float)(v2 + dv * direction[1]);
+            t50obs = (float)(t50obs + dt * direction[2]);
+            pobs = (float)(pobs + dp * direction[3]);
             fitCurve();
             for (int i = 0; i < length; i++)
             {
@@ -363,17 +363,17 @@ namespace AlmeNia
             // The vertex -b / 2a of the parabola gives the step count along the direction with the
             // smallest sum of squares; if the parabola is flat (a = 0) this becomes infinite or
             // NaN, which the NaN checks below partly absorb.
-            supportcSum = (-thirdDerrive / 2 / secondDerrive);
+            vertex = (-thirdDerrive / 2 / secondDerrive);
 
             // Calculation of results
             v1 = v1temp;
             v2 = v2temp;
             t50obs = t50obstemp;
             pobs = pobstemp;
-            v1 = (float)(v1 + supportcSum * supportArray[0] * dv);
-            v2 = (float)(v2 + supportcSum * supportArray[1] * dv);
-            t50obs = (float)(t50obs + supportcSum * supportArray[2] * dt);
-            pobs = (float)(pobs + supportcSum * supportArray[3] * dp);
+            v1 = (float)(v1 + vertex * direction[0] * dv);
+            v2 = (float)(v2 + vertex * direction[1] * dv);
+            t50obs = (float)(t50obs + vertex * direction[2] * dt);
+            pobs = (float)(pobs + vertex * direction[3] * dp);
             if (float.IsNaN(t50obs))
                 t50obs = 0;
             if (float.IsNaN(pobs))
@@ -387,7 +387,7 @@ namespace AlmeNia
             fitCurve();
             for (int i = 0; i < length; i++)
             {
-                supportc += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
+                residual += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
             }
             
             // The quadratic coefficient is returned, not the residual; the caller uses its
