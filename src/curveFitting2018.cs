@@ -238,9 +238,9 @@ namespace AlmeNia
             double vertex=0;
 
             double[,] SSDArray = new double[4, 4];              // Matrix for setting the different posibles values of the four variables
-            double firstDerrive = 0;                     // First derrive value
-            double secondDerrive = 0;                    // Second derrive value
-            double thirdDerrive = 0;                     // Third derrive value
+            double det = 0;                              // Determinant value
+            double quadratic = 0;                        // Quadratic coefficient value
+            double linear = 0;                           // Linear coefficient value
             int length = yValues.Count;
             // Each row perturbs exactly one parameter by its step (dv, dv, dt, dp), giving four
             // probe points for a forward-difference estimate of the gradient.
@@ -354,16 +354,16 @@ namespace AlmeNia
             }
             
             // Fit a parabola through the three sums of squares (Cramer's rule) and take its vertex (-b / 2a)
-            firstDerrive = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
+            det = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
             // The three sums were taken at step offsets 0, 1 and 2 along the descent direction, so
             // the rows of this matrix are (s², s, 1) for s = 0, 1, 2; its determinant is -2 and is
             // never zero, so the divisions below are always defined.
-            secondDerrive = this.calculeMatrixDeterminant(new double[,] { { x, 0, 1 }, { x2, 1, 1 }, { x3, 2, 1 } }) / firstDerrive;
-            thirdDerrive = this.calculeMatrixDeterminant(new double[,] { { 0, x, 1 }, { 1, x2, 1 }, { 4, x3, 1 } }) / firstDerrive;
+            quadratic = this.calculeMatrixDeterminant(new double[,] { { x, 0, 1 }, { x2, 1, 1 }, { x3, 2, 1 } }) / det;
+            linear = this.calculeMatrixDeterminant(new double[,] { { 0, x, 1 }, { 1, x2, 1 }, { 4, x3, 1 } }) / det;
             // The vertex -b / 2a of the parabola gives the step count along the direction with the
             // smallest sum of squares; if the parabola is flat (a = 0) this becomes infinite or
             // NaN, which the NaN checks below partly absorb.
-            vertex = (-thirdDerrive / 2 / secondDerrive);
+            vertex = (-linear / 2 / quadratic);
 
             // Calculation of results
             v1 = v1temp;
@@ -392,7 +392,7 @@ namespace AlmeNia
             
             // The quadratic coefficient is returned, not the residual; the caller uses its
             // relative spread across iterations as the stopping test.
-            return secondDerrive;
+            return quadratic;
         }
 
         /// <summary>
