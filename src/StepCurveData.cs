@@ -26,7 +26,7 @@ namespace AlmeNia
         private bool isNormalized;
 
         private int stepId;
-        private int stepTemplate;
+        private int stepTemplateId;
         private string coupleName;
 
         private int triggerLevel;
@@ -64,7 +64,7 @@ namespace AlmeNia
             isNormalized = false;
 
             // -1 marks a step with no template or database id yet.
-            stepTemplate = -1;
+            stepTemplateId = -1;
             stepId = -1; 
 
             coupleName = "";
@@ -247,8 +247,8 @@ namespace AlmeNia
 
         public int getSetStepTemplateId
         {
-            get { return stepTemplate; }
-            set { stepTemplate = value; }
+            get { return stepTemplateId; }
+            set { stepTemplateId = value; }
         }
     }
 }
