@@ -373,22 +373,21 @@ namespace AlmeNia
         /// </summary>
         internal bool calculeVmaxVminRegressionIfNecessary(ddbbGestor parentDDBBGestor)
         {
-            bool allVmax = false;
+            bool anyCalculated = false;
 
             foreach (StepCurveData pStepCurveData in stepCurvesData)
             {
-                StepCurveData current = pStepCurveData;
-                if (!allVmax)
+                if (!anyCalculated)
                 {
-                    allVmax = calculeVmaxVminRegressionIfNecessary(current, parentDDBBGestor);
+                    anyCalculated = calculeVmaxVminRegressionIfNecessary(pStepCurveData, parentDDBBGestor);
                 }
                 else
                 {
-                    calculeVmaxVminRegressionIfNecessary(current, parentDDBBGestor);
+                    calculeVmaxVminRegressionIfNecessary(pStepCurveData, parentDDBBGestor);
                 }
             }
 
-            return allVmax;
+            return anyCalculated;
         }
 
         /// <summary>

@@ -349,7 +349,6 @@ namespace AlmeNia
             double prom = 0.0;
             double val = 0.0;
             int index = 0;
-            double diff = 0.0;
             // Converts the target time into a sample index. With resolution 100 the factor is 10,
             // so t50wait = 2.5 gives index 25.
             index = (int)(t50wait * timeToDataNumber);
@@ -376,8 +375,7 @@ namespace AlmeNia
             // lies half-way between them. For example, prom = 100 and Y = 60 give v2 = 20.
             val = prom - (2 * (prom - listPoints[index].Y));
             v2 = (float)val;
-            diff = prom - val;
-            return diff;
+            return prom - val;
         }
 
         private int firstFittingLimit()
@@ -700,7 +698,7 @@ namespace AlmeNia
             double initv2 = 0.0;
             double initt50 = 0.0;
             // The number of samples is the upper bound for tlim.
-            int initpobs = yValues.Count(); //INIT DATA
+            int length = yValues.Count(); //INIT DATA
             int i = 0;
             int i2 = 0;
             double det = 1;
@@ -733,9 +731,9 @@ namespace AlmeNia
             }
             // Tf is used here as a sample count.
             if (Tf != 0) { tlim = Tf; } else { tlim = i2; }
-            if (tlim > initpobs)
+            if (tlim > length)
             {
-                tlim = initpobs;
+                tlim = length;
             }
             p0 = pwait;
             // The trial steps are 1/dd of the initial range, half-way time and shape.
@@ -770,7 +768,7 @@ namespace AlmeNia
             double initv1 = 0.0;
             double initv2 = 0.0;
             double initt50 = 0.0;
-            int initpobs = yValues.Count(); //INIT DATA
+            int length = yValues.Count(); //INIT DATA
             int i = 0;
             int i2 = 0;
             double det = 1;
@@ -797,9 +795,9 @@ namespace AlmeNia
 
             }
             if (Tf != 0) { tlim = Tf; } else { tlim = i2; }
-            if (tlim > initpobs)
+            if (tlim > length)
             {
-                tlim = initpobs;
+                tlim = length;
             }
             p0 = pwait;
             dv = (initv1 - initv2) / dd;
@@ -956,12 +954,12 @@ namespace AlmeNia
             // This is the determinant of the matrix of rows [x², x, 1] for x = 0, 1, 2, which
             // equals -2. Cramer's rule then gives a parabola through the three residual sums.
             double det = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
-            // dArea is the quadratic coefficient of that parabola, and dt250 is its linear one.
-            double dArea = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma6, 2, 1 } }) / det;
-            double dt250 = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma6, 1 } }) / det;
+            // a is the quadratic coefficient of that parabola, and b is its linear one.
+            double a = calculeMatrixDeterminant(new double[,] { { val1, 0, 1 }, { suma5, 1, 1 }, { suma6, 2, 1 } }) / det;
+            double b = calculeMatrixDeterminant(new double[,] { { 0, val1, 1 }, { 1, suma5, 1 }, { 4, suma6, 1 } }) / det;
             // m0 = -b / 2a is the vertex of the parabola, the step length with the lowest residual
             // along the downhill direction.
-            double m0 = -dt250 / 2 / dArea;
+            double m0 = -b / 2 / a;
 
             // Each parameter moves from its current value (the trial rows that leave it unchanged)
             // by m0 times its gradient share times half its trial step.
@@ -994,7 +992,7 @@ namespace AlmeNia
             fitCurve();
             // The quadratic coefficient is returned. A value of zero or less ends the refinement
             // loop.
-            return (dArea);
+            return (a);
         }
 
         /// <summary>
@@ -1006,13 +1004,13 @@ namespace AlmeNia
         {
             // This is the rule of Sarrus for a 3x3 determinant: three forward diagonals minus
             // three backward diagonals.
-            double xX = val[0, 0] * val[1, 1] * val[2, 2]
+            double forward = val[0, 0] * val[1, 1] * val[2, 2]
                         + val[0, 1] * val[1, 2] * val[2, 0]
                         + val[0, 2] * val[1, 0] * val[2, 1];
-            double xY = -(val[2, 0] * val[1, 1] * val[0, 2]) -
+            double backward = -(val[2, 0] * val[1, 1] * val[0, 2]) -
                          val[0, 0] * val[2, 1] * val[1, 2] -
                          val[1, 0] * val[0, 1] * val[2, 2];
-            return xX + xY;
+            return forward + backward;
         }
 
         /// <summary>
@@ -1057,7 +1055,7 @@ namespace AlmeNia
         /// <summary>
         /// Method to calculate t99
         /// </summary>
-        internal void calculateT99AndTfinal()
+        internal void calculateT99()
         {
             //t99= t50 * 100^(1/p)
             t99 = (int)(t50obs * Math.Pow(100, (1 / pobs)));
@@ -1069,7 +1067,7 @@ namespace AlmeNia
         internal void calculateRegresion()
         {
             double sum = 0; //to calcule R^2
-            double sumnumerator = 0;
+            double mean = 0;
             double suma = 0;
             double mv1mv2 = v1 - v2;
             double dif;
@@ -1081,12 +1079,12 @@ namespace AlmeNia
             }
             for (int i = 0; i < xValues.Count; i++)
             {
-                sumnumerator += yValues[i];
+                mean += yValues[i];
             }
-            sumnumerator /= xValues.Count;
+            mean /= xValues.Count;
             for (int i = 0; i < xValues.Count; i++)
             {
-                sum += Math.Pow(yValues[i] - sumnumerator, 2);
+                sum += Math.Pow(yValues[i] - mean, 2);
             }
             // R² = 1 - SSres / SStot, rounded to four places. Constant data make SStot zero, which
             // gives an infinite or NaN result.

@@ -47,8 +47,8 @@ namespace AlmeNia
         /// </summary>
         internal override void sigmoidalFitting()
         {
-            double total = 0;
-            double sum2 = 0;
+            double initv1 = 0;
+            double initv2 = 0;
             int length = yValues.Count;
             int index = 0;
             int k2 = 0;
@@ -58,13 +58,13 @@ namespace AlmeNia
             double[] p = Fit.Polynomial(xx, yy, 1, DirectRegressionMethod.QR);
             // The intercept of a line through the first mm + 1 points estimates the start level;
             // the mean of the last mm + 1 points estimates the end level.
-            total = p[0];
+            initv1 = p[0];
             for (int i = yValues.Count - (mm + 1); i < yValues.Count; i++)
             {
-                sum2 += yValues[i];
+                initv2 += yValues[i];
             }
-            sum2 /= (mm + 1);
-            double ysigmoidal = (total + sum2) / 2;
+            initv2 /= (mm + 1);
+            double ysigmoidal = (initv1 + initv2) / 2;
             // index counts the leading values above the midpoint level, i.e. the first sample at
             // or below it, assuming a falling response.
             foreach (double y in this.yValues)
@@ -111,11 +111,11 @@ namespace AlmeNia
             p = Fit.Polynomial(temporalXvalue, temporalYvalue, 1, DirectRegressionMethod.QR);
             // Solving the local line p[0] + p[1]·x for the midpoint level gives the starting t50;
             // a zero slope makes this infinite.
-            t50obs = (float)(((total + sum2) / 2 - p[0]) / p[1]);
+            t50obs = (float)(((initv1 + initv2) / 2 - p[0]) / p[1]);
             // For this model the slope at the midpoint is -(v1 - v2)·p / (4·t50), so p is
             // recovered from the local slope; e.g. a slope of -1 with t50 = 2 and v1 - v2 = 8
             // gives p = 4.
-            pobs = (float)((-4 * p[1] * t50obs) / (total - sum2));
+            pobs = (float)((-4 * p[1] * t50obs) / (initv1 - initv2));
 
             // If t50wait is 0
             if (t50wait == 0)
@@ -125,7 +125,7 @@ namespace AlmeNia
             }
 
             // k2 stops at the first value not above the end level, or at the last index.
-            while (yValues[k2] > sum2 && k2 < yValues.Count - 1)
+            while (yValues[k2] > initv2 && k2 < yValues.Count - 1)
             {
                 k2++;
             }
@@ -158,37 +158,37 @@ namespace AlmeNia
             dd = 548.7873f;
             // Each parameter's probe step is its own starting scale divided by the same constant,
             // so the steps stay proportional to the magnitudes being fitted.
-            dv = (total - sum2) / dd;
+            dv = (initv1 - initv2) / dd;
             dt = t50obs / dd;
             dp = p0 / dd;
-            v1 = (float)total;
-            v2 = (float)sum2;
+            v1 = (float)initv1;
+            v2 = (float)initv2;
             pobs = p0;
             fitCurve();
             steps = 0;
-            List<double> list = new List<double>();
-            List<double> list2 = new List<double>();
+            List<double> coefficients = new List<double>();
+            List<double> deviations = new List<double>();
             int goodIterations = 0;
             while (steps < ITERATIONS)
             {
                 a = leastSquare();
-                list.Add(a);
+                coefficients.Add(a);
                 // Once more than ten coefficients exist, the standard deviation of the last eleven
                 // is divided by the newest one; the loop stops when that ratio falls below 1 %.
                 // With a coefficient near zero the ratio grows large and the loop runs on toward
                 // ITERATIONS.
-                if (list.Count > 10)
+                if (coefficients.Count > 10)
                 {
                     double[] newArray = new double[10];
                     List<double> temp = new List<double>();
-                    for (int x = steps - 10; x < list.Count; x++)
+                    for (int x = steps - 10; x < coefficients.Count; x++)
                     {
-                        temp.Add(list[x]);
+                        temp.Add(coefficients[x]);
                     }
                     newArray = temp.ToArray();
-                    Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray.Select(x => (double)x));
-                    list2.Add(meanStd.Item2);
-                    double RSD = (list2[steps-10] / list[list.Count - 1]);
+                    Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray.Select(x => x));
+                    deviations.Add(meanStd.Item2);
+                    double RSD = (deviations[steps-10] / coefficients[coefficients.Count - 1]);
                     if(Math.Abs(RSD) < 0.01)
                     {
                         break;
@@ -197,7 +197,7 @@ namespace AlmeNia
                 }
                 steps++;
             }
-            calculateT99AndTfinal();
+            calculateT99();
             calculateRegresion();
         }
 
@@ -234,13 +234,13 @@ namespace AlmeNia
             double x = 0;
             double x2 = 0;
             double x3 = 0;
-            double supportc = 0;
-            double supportcSum=0;
+            double residual = 0;
+            double vertex=0;
 
             double[,] SSDArray = new double[4, 4];              // Matrix for setting the different posibles values of the four variables
-            double firstDerrive = 0;                     // First derrive value
-            double secondDerrive = 0;                    // Second derrive value
-            double thirdDerrive = 0;                     // Third derrive value
+            double det = 0;                              // Determinant value
+            double quadratic = 0;                        // Quadratic coefficient value
+            double linear = 0;                           // Linear coefficient value
             int length = yValues.Count;
             // Each row perturbs exactly one parameter by its step (dv, dv, dt, dp), giving four
             // probe points for a forward-difference estimate of the gradient.
@@ -317,36 +317,36 @@ namespace AlmeNia
             float pobstemp = pobs;
             
             // Calculation of the unitary vector of the direction in which the SSD increases most rapidly.
-            double[] supportArray = { val2 - val, val3 - val, val4 - val, val5 - val };
-            double supportVariable = 0;
-            for (int x1 = 0; x1 < supportArray.Length; x1++)
+            double[] direction = { val2 - val, val3 - val, val4 - val, val5 - val };
+            double norm = 0;
+            for (int x1 = 0; x1 < direction.Length; x1++)
             {
-                supportVariable += Math.Pow(supportArray[x1], 2);
+                norm += Math.Pow(direction[x1], 2);
             }
-            supportVariable = Math.Sqrt(supportVariable);
-            for (int x1 = 0; x1 < supportArray.Length; x1++)
+            norm = Math.Sqrt(norm);
+            for (int x1 = 0; x1 < direction.Length; x1++)
             {
                 // Negating the normalised gradient turns it into a unit vector of steepest
                 // descent; if all four differences are zero the norm is zero and every component
                 // becomes NaN.
-                supportArray[x1] = supportArray[x1] * -1 / supportVariable;
+                direction[x1] = direction[x1] * -1 / norm;
             }
 
             // Calculation of v1, v2, t50obs and po 
             x = val;
-            v1 = (float)(v1 + dv * supportArray[0]);
-            v2 = (float)(v2 + dv * supportArray[1]);
-            t50obs = (float)(t50obs + dt * supportArray[2]);
-            pobs = (float)(pobs + dp * supportArray[3]);
+            v1 = (float)(v1 + dv * direction[0]);
+            v2 = (float)(v2 + dv * direction[1]);
+            t50obs = (float)(t50obs + dt * direction[2]);
+            pobs = (float)(pobs + dp * direction[3]);
             fitCurve();
             for (int i = 0; i < length; i++)
             {
                 x2 += Math.Pow((yValues[i] - lastSigmoidValues[i].Y), 2);
             }
-            v1 = (float)(v1 + dv * supportArray[0]);
-            v2 = (float)(v2 + dv * supportArray[1]);
-            t50obs = (float)(t50obs + dt * supportArray[2]);
-            pobs = (float)(pobs + dp * supportArray[3]);
+            v1 = (float)(v1 + dv * direction[0]);
+            v2 = (float)(v2 + dv * direction[1]);
+            t50obs = (float)(t50obs + dt * direction[2]);
+            pobs = (float)(pobs + dp * direction[3]);
             fitCurve();
             for (int i = 0; i < length; i++)
             {
@@ -354,26 +354,26 @@ namespace AlmeNia
             }
             
             // Fit a parabola through the three sums of squares (Cramer's rule) and take its vertex (-b / 2a)
-            firstDerrive = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
+            det = calculeMatrixDeterminant(new double[,] { { 0, 0, 1 }, { 1, 1, 1 }, { 4, 2, 1 } });
             // The three sums were taken at step offsets 0, 1 and 2 along the descent direction, so
             // the rows of this matrix are (s², s, 1) for s = 0, 1, 2; its determinant is -2 and is
             // never zero, so the divisions below are always defined.
-            secondDerrive = this.calculeMatrixDeterminant(new double[,] { { x, 0, 1 }, { x2, 1, 1 }, { x3, 2, 1 } }) / firstDerrive;
-            thirdDerrive = this.calculeMatrixDeterminant(new double[,] { { 0, x, 1 }, { 1, x2, 1 }, { 4, x3, 1 } }) / firstDerrive;
+            quadratic = this.calculeMatrixDeterminant(new double[,] { { x, 0, 1 }, { x2, 1, 1 }, { x3, 2, 1 } }) / det;
+            linear = this.calculeMatrixDeterminant(new double[,] { { 0, x, 1 }, { 1, x2, 1 }, { 4, x3, 1 } }) / det;
             // The vertex -b / 2a of the parabola gives the step count along the direction with the
             // smallest sum of squares; if the parabola is flat (a = 0) this becomes infinite or
             // NaN, which the NaN checks below partly absorb.
-            supportcSum = (-thirdDerrive / 2 / secondDerrive);
+            vertex = (-linear / 2 / quadratic);
 
             // Calculation of results
             v1 = v1temp;
             v2 = v2temp;
             t50obs = t50obstemp;
             pobs = pobstemp;
-            v1 = (float)(v1 + supportcSum * supportArray[0] * dv);
-            v2 = (float)(v2 + supportcSum * supportArray[1] * dv);
-            t50obs = (float)(t50obs + supportcSum * supportArray[2] * dt);
-            pobs = (float)(pobs + supportcSum * supportArray[3] * dp);
+            v1 = (float)(v1 + vertex * direction[0] * dv);
+            v2 = (float)(v2 + vertex * direction[1] * dv);
+            t50obs = (float)(t50obs + vertex * direction[2] * dt);
+            pobs = (float)(pobs + vertex * direction[3] * dp);
             if (float.IsNaN(t50obs))
                 t50obs = 0;
             if (float.IsNaN(pobs))
@@ -387,12 +387,12 @@ namespace AlmeNia
             fitCurve();
             for (int i = 0; i < length; i++)
             {
-                supportc += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
+                residual += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
             }
             
             // The quadratic coefficient is returned, not the residual; the caller uses its
             // relative spread across iterations as the stopping test.
-            return secondDerrive;
+            return quadratic;
         }
 
         /// <summary>
@@ -401,8 +401,7 @@ namespace AlmeNia
         /// <param name="val">Matrix to calcule the determinant.</param>
         internal override double calculeMatrixDeterminant(double[,] val)
         {
-            Matrix<double> m = MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(val);
-            return m.Determinant();
+            return MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(val).Determinant();
         }
 
         /// <summary>
@@ -414,16 +413,16 @@ namespace AlmeNia
             // x = t50obs it is the midpoint (v1 + v2) / 2, and for large x it tends to v2. With x
             // = 2, t50obs = 2 and pobs = 4 the denominator is 2, so y sits halfway between the
             // levels.
-            double values = this.v1 - this.v2;
+            double difference = this.v1 - this.v2;
             int length = yValues.Count;
             lastSigmoidValues.Clear();
             for (int x = 0; x < length; x++)
             {
                 double val = 0;
-                double var = xValues[x];
-                double temporal = 1 + Math.Pow(var / this.t50obs, this.pobs);
-                val += this.v2 + (values / temporal);
-                lastSigmoidValues.Add(new PointF((float)var, (float)val));
+                double time = xValues[x];
+                double temporal = 1 + Math.Pow(time / this.t50obs, this.pobs);
+                val += this.v2 + (difference / temporal);
+                lastSigmoidValues.Add(new PointF((float)time, (float)val));
             }
         }
 
@@ -488,13 +487,13 @@ namespace AlmeNia
             for (int x = excluded; x < totalPoints - excluded; x++)
             {
                 double val = 0;
-                double temp = curveData.getCurveSmoothingValues[x].X;
+                double time = curveData.getCurveSmoothingValues[x].X;
                 // The curve is drawn with t50 and slope taken from the parameters, combined with
                 // the fitted v1 and v2.
-                double temporal = 1 + Math.Pow(temp / double.Parse(parameters[0].ToString()), double.Parse(parameters[1].ToString()));
+                double temporal = 1 + Math.Pow(time / double.Parse(parameters[0].ToString()), double.Parse(parameters[1].ToString()));
                 val += (this.v2) + (difference / temporal);
-                chart.Series[serie].Add(temp, val);
-                lastSigmoidValues.Add(new PointF((float)temp, (float)val));
+                chart.Series[serie].Add(time, val);
+                lastSigmoidValues.Add(new PointF((float)time, (float)val));
             }
         }
     }
