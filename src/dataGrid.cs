@@ -2295,10 +2295,10 @@ namespace AlmeNia
                             child3.userSelected = refSelected;
                             child3.btnUpdate.Enabled = true;
                             child3.btnDelete.Enabled = true;
-                            child3.txtLLnnnn.Text = this.grid.Rows[row].Cells[1].Value.ToString();
+                            child3.txtUserName.Text = this.grid.Rows[row].Cells[1].Value.ToString();
                             child3.userName = this.grid.Rows[row].Cells[1].Value.ToString();
                             child3.userNameOld = child3.userName;
-                            child3.txtName.Text = this.grid.Rows[row].Cells[2].Value.ToString();
+                            child3.txtPassword.Text = this.grid.Rows[row].Cells[2].Value.ToString();
                                 // An admin value of "Yes" selects entry 0 of the kind combo.
                                 // Anything else selects entry 1.
                                 if(this.grid.Rows[row].Cells[3].Value.ToString() == "Yes")

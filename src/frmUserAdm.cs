@@ -23,8 +23,8 @@ namespace AlmeNia
         private System.Windows.Forms.Label lblUserName;
         private System.Windows.Forms.Label lblPass;
         private System.Windows.Forms.Label lblUserPriv;
-        internal System.Windows.Forms.TextBox txtLLnnnn;
-        internal System.Windows.Forms.TextBox txtName;
+        internal System.Windows.Forms.TextBox txtUserName;
+        internal System.Windows.Forms.TextBox txtPassword;
         internal System.Windows.Forms.ComboBox cmbUserK;
         internal System.Windows.Forms.Button btnNew;
         internal System.Windows.Forms.Button btnUpdate;
@@ -65,8 +65,8 @@ namespace AlmeNia
             gridFiller = new dataGrid(parent);
             this.gridFiller.setDataGrid("users administration", GridUsers);
 
-            txtLLnnnn.Text = "";
-            txtName.Text = "";
+            txtUserName.Text = "";
+            txtPassword.Text = "";
             cmbUserK.SelectedIndex = 1;
             userName = "";
             userNameOld = "";
@@ -79,7 +79,7 @@ namespace AlmeNia
 
         private bool mandatoryFields()
         {
-            if (txtLLnnnn.Text.Trim() == "" || txtName.Text.Trim() == "")
+            if (txtUserName.Text.Trim() == "" || txtPassword.Text.Trim() == "")
             {
                 MessageBox.Show(Properties.Resources.MandatoryFiels, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
@@ -105,9 +105,9 @@ namespace AlmeNia
 
         internal void btnNew_Click(object sender, EventArgs e)
         {
-            if (mandatoryFields() && parent.getDataBase.addUser(txtLLnnnn.Text, txtName.Text, cmbUserK.SelectedIndex == 0))
+            if (mandatoryFields() && parent.getDataBase.addUser(txtUserName.Text, txtPassword.Text, cmbUserK.SelectedIndex == 0))
             {
-                parent.getDataBase.addAudit("User added: " + txtLLnnnn.Text, parent.getParameters.getSetUserRef);
+                parent.getDataBase.addAudit("User added: " + txtUserName.Text, parent.getParameters.getSetUserRef);
                 fillUsersGrid();
             }
         }
@@ -115,9 +115,9 @@ namespace AlmeNia
         internal void btnUpdate_Click(object sender, EventArgs e)
         {
             if (mandatoryFields() && !(cmbUserK.SelectedIndex == 1 && isLastAdm())
-                && parent.getDataBase.updateAUser(userSelected, txtLLnnnn.Text, txtName.Text, cmbUserK.SelectedIndex == 0))
+                && parent.getDataBase.updateAUser(userSelected, txtUserName.Text, txtPassword.Text, cmbUserK.SelectedIndex == 0))
             {
-                parent.getDataBase.addAudit("User modified: " + userNameOld + " -> " + txtLLnnnn.Text, parent.getParameters.getSetUserRef);
+                parent.getDataBase.addAudit("User modified: " + userNameOld + " -> " + txtUserName.Text, parent.getParameters.getSetUserRef);
                 fillUsersGrid();
             }
         }
@@ -141,8 +141,8 @@ namespace AlmeNia
             this.lblUserName = new System.Windows.Forms.Label();
             this.lblPass = new System.Windows.Forms.Label();
             this.lblUserPriv = new System.Windows.Forms.Label();
-            this.txtLLnnnn = new System.Windows.Forms.TextBox();
-            this.txtName = new System.Windows.Forms.TextBox();
+            this.txtUserName = new System.Windows.Forms.TextBox();
+            this.txtPassword = new System.Windows.Forms.TextBox();
             this.cmbUserK = new System.Windows.Forms.ComboBox();
             this.btnNew = new System.Windows.Forms.Button();
             this.btnUpdate = new System.Windows.Forms.Button();
@@ -166,8 +166,8 @@ namespace AlmeNia
             this.panel1.Controls.Add(this.lblUserName);
             this.panel1.Controls.Add(this.lblPass);
             this.panel1.Controls.Add(this.lblUserPriv);
-            this.panel1.Controls.Add(this.txtLLnnnn);
-            this.panel1.Controls.Add(this.txtName);
+            this.panel1.Controls.Add(this.txtUserName);
+            this.panel1.Controls.Add(this.txtPassword);
             this.panel1.Controls.Add(this.cmbUserK);
             this.panel1.Controls.Add(this.btnNew);
             this.panel1.Controls.Add(this.btnUpdate);
@@ -198,19 +198,19 @@ namespace AlmeNia
             this.lblUserPriv.Size = new System.Drawing.Size(150, 20);
             this.lblUserPriv.Text = Properties.Resources.LblUserPriv;
             // 
-            // txtLLnnnn
+            // txtUserName
             // 
-            this.txtLLnnnn.Location = new System.Drawing.Point(12, 35);
-            this.txtLLnnnn.Name = "txtLLnnnn";
-            this.txtLLnnnn.Size = new System.Drawing.Size(150, 20);
-            this.txtLLnnnn.TabIndex = 1;
+            this.txtUserName.Location = new System.Drawing.Point(12, 35);
+            this.txtUserName.Name = "txtUserName";
+            this.txtUserName.Size = new System.Drawing.Size(150, 20);
+            this.txtUserName.TabIndex = 1;
             // 
-            // txtName
+            // txtPassword
             // 
-            this.txtName.Location = new System.Drawing.Point(172, 35);
-            this.txtName.Name = "txtName";
-            this.txtName.Size = new System.Drawing.Size(150, 20);
-            this.txtName.TabIndex = 2;
+            this.txtPassword.Location = new System.Drawing.Point(172, 35);
+            this.txtPassword.Name = "txtPassword";
+            this.txtPassword.Size = new System.Drawing.Size(150, 20);
+            this.txtPassword.TabIndex = 2;
             // 
             // cmbUserK
             // 

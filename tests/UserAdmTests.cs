@@ -58,8 +58,8 @@ namespace AlmeNia.Tests
 
         void fill(string user, string password, int kind)
         {
-            form.txtLLnnnn.Text = user;
-            form.txtName.Text = password;
+            form.txtUserName.Text = user;
+            form.txtPassword.Text = password;
             form.cmbUserK.SelectedIndex = kind;
         }
 
