@@ -2327,9 +2327,9 @@ namespace AlmeNia
                         child4.refcouple = refSelected;
                         child4.btnUpdate.Enabled = true;
                         child4.btnAdd.Enabled = false;
-                        child4.txtLLnnnn.Text = this.grid.Rows[row].Cells[1].Value.ToString();
-                        child4.oldAlmenia = child4.txtLLnnnn.Text;
-                        child4.txtName.Text = this.grid.Rows[row].Cells[2].Value.ToString();
+                        child4.txtAlmenia.Text = this.grid.Rows[row].Cells[1].Value.ToString();
+                        child4.oldAlmenia = child4.txtAlmenia.Text;
+                        child4.txtQCR.Text = this.grid.Rows[row].Cells[2].Value.ToString();
                         break;
                 }
             }

@@ -22,8 +22,8 @@ namespace AlmeNia
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Label lblAlmenia;
         private System.Windows.Forms.Label lblQCR;
-        internal System.Windows.Forms.TextBox txtLLnnnn;
-        internal System.Windows.Forms.TextBox txtName;
+        internal System.Windows.Forms.TextBox txtAlmenia;
+        internal System.Windows.Forms.TextBox txtQCR;
         internal System.Windows.Forms.Button btnAdd;
         internal System.Windows.Forms.Button btnUpdate;
         internal System.Windows.Forms.Button btnClear;
@@ -66,7 +66,7 @@ namespace AlmeNia
 
         private bool mandatoryFields()
         {
-            if (txtLLnnnn.Text.Trim() == "" || txtName.Text.Trim() == "")
+            if (txtAlmenia.Text.Trim() == "" || txtQCR.Text.Trim() == "")
             {
                 MessageBox.Show(Properties.Resources.MandatoryFiels, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
@@ -76,18 +76,18 @@ namespace AlmeNia
 
         internal void btnAdd_Click(object sender, EventArgs e)
         {
-            if (mandatoryFields() && parent.getDataBase.addCouple(txtLLnnnn.Text, txtName.Text))
+            if (mandatoryFields() && parent.getDataBase.addCouple(txtAlmenia.Text, txtQCR.Text))
             {
-                parent.getDataBase.addAudit("Couple added: " + txtLLnnnn.Text + "-" + txtName.Text, parent.getParameters.getSetUserRef);
+                parent.getDataBase.addAudit("Couple added: " + txtAlmenia.Text + "-" + txtQCR.Text, parent.getParameters.getSetUserRef);
                 fillCouplesGrid();
             }
         }
 
         internal void btnUpdate_Click(object sender, EventArgs e)
         {
-            if (mandatoryFields() && parent.getDataBase.updateACouple(refcouple, txtLLnnnn.Text, txtName.Text))
+            if (mandatoryFields() && parent.getDataBase.updateACouple(refcouple, txtAlmenia.Text, txtQCR.Text))
             {
-                parent.getDataBase.addAudit("Couple modified: " + oldAlmenia + " -> " + txtLLnnnn.Text + "-" + txtName.Text, parent.getParameters.getSetUserRef);
+                parent.getDataBase.addAudit("Couple modified: " + oldAlmenia + " -> " + txtAlmenia.Text + "-" + txtQCR.Text, parent.getParameters.getSetUserRef);
                 fillCouplesGrid();
             }
         }
@@ -99,8 +99,8 @@ namespace AlmeNia
         {
             refcouple = -1;
             oldAlmenia = "";
-            txtLLnnnn.Text = "";
-            txtName.Text = "";
+            txtAlmenia.Text = "";
+            txtQCR.Text = "";
             btnAdd.Enabled = true;
             btnUpdate.Enabled = false;
         }
@@ -114,8 +114,8 @@ namespace AlmeNia
             this.panel1 = new System.Windows.Forms.Panel();
             this.lblAlmenia = new System.Windows.Forms.Label();
             this.lblQCR = new System.Windows.Forms.Label();
-            this.txtLLnnnn = new System.Windows.Forms.TextBox();
-            this.txtName = new System.Windows.Forms.TextBox();
+            this.txtAlmenia = new System.Windows.Forms.TextBox();
+            this.txtQCR = new System.Windows.Forms.TextBox();
             this.btnAdd = new System.Windows.Forms.Button();
             this.btnUpdate = new System.Windows.Forms.Button();
             this.btnClear = new System.Windows.Forms.Button();
@@ -137,8 +137,8 @@ namespace AlmeNia
             // 
             this.panel1.Controls.Add(this.lblAlmenia);
             this.panel1.Controls.Add(this.lblQCR);
-            this.panel1.Controls.Add(this.txtLLnnnn);
-            this.panel1.Controls.Add(this.txtName);
+            this.panel1.Controls.Add(this.txtAlmenia);
+            this.panel1.Controls.Add(this.txtQCR);
             this.panel1.Controls.Add(this.btnAdd);
             this.panel1.Controls.Add(this.btnUpdate);
             this.panel1.Controls.Add(this.btnClear);
@@ -161,19 +161,19 @@ namespace AlmeNia
             this.lblQCR.Size = new System.Drawing.Size(230, 20);
             this.lblQCR.Text = Properties.Resources.CouplesQCRId;
             // 
-            // txtLLnnnn
+            // txtAlmenia
             // 
-            this.txtLLnnnn.Location = new System.Drawing.Point(12, 35);
-            this.txtLLnnnn.Name = "txtLLnnnn";
-            this.txtLLnnnn.Size = new System.Drawing.Size(230, 20);
-            this.txtLLnnnn.TabIndex = 1;
+            this.txtAlmenia.Location = new System.Drawing.Point(12, 35);
+            this.txtAlmenia.Name = "txtAlmenia";
+            this.txtAlmenia.Size = new System.Drawing.Size(230, 20);
+            this.txtAlmenia.TabIndex = 1;
             // 
-            // txtName
+            // txtQCR
             // 
-            this.txtName.Location = new System.Drawing.Point(252, 35);
-            this.txtName.Name = "txtName";
-            this.txtName.Size = new System.Drawing.Size(230, 20);
-            this.txtName.TabIndex = 2;
+            this.txtQCR.Location = new System.Drawing.Point(252, 35);
+            this.txtQCR.Name = "txtQCR";
+            this.txtQCR.Size = new System.Drawing.Size(230, 20);
+            this.txtQCR.TabIndex = 2;
             // 
             // btnAdd
             // 

@@ -22,8 +22,8 @@ namespace AlmeNia.Tests
 
         void add(string almenia, string qcr)
         {
-            form.txtLLnnnn.Text = almenia;
-            form.txtName.Text = qcr;
+            form.txtAlmenia.Text = almenia;
+            form.txtQCR.Text = qcr;
             form.btnAdd_Click(null, null);
         }
 
@@ -35,7 +35,7 @@ namespace AlmeNia.Tests
 
             AdmForms.clickRow(form, form.GridCouples, "AlmeNiaT");
             Assert.True(form.btnUpdate.Enabled && !form.btnAdd.Enabled);
-            form.txtName.Text = "QCR-2";
+            form.txtQCR.Text = "QCR-2";
             TestDialogs.answering(() => form.btnUpdate_Click(null, null));
             Assert.Equal(new[] { "AlmeNiaT/QCR-2" }, gridCouples());
             Assert.Equal(2, parent.getDataBase.countRows("LogId", "t_Logs WHERE UserId = 1"));
