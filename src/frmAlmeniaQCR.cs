@@ -19,7 +19,7 @@ namespace AlmeNia
         internal string oldAlmenia;
 
         internal System.Windows.Forms.DataGridView GridCouples;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel panelFields;
         private System.Windows.Forms.Label lblAlmenia;
         private System.Windows.Forms.Label lblQCR;
         internal System.Windows.Forms.TextBox txtAlmenia;
@@ -111,7 +111,7 @@ namespace AlmeNia
         private void InitializeComponent()
         {
             this.GridCouples = new System.Windows.Forms.DataGridView();
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.panelFields = new System.Windows.Forms.Panel();
             this.lblAlmenia = new System.Windows.Forms.Label();
             this.lblQCR = new System.Windows.Forms.Label();
             this.txtAlmenia = new System.Windows.Forms.TextBox();
@@ -120,7 +120,7 @@ namespace AlmeNia
             this.btnUpdate = new System.Windows.Forms.Button();
             this.btnClear = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.GridCouples)).BeginInit();
-            this.panel1.SuspendLayout();
+            this.panelFields.SuspendLayout();
             this.SuspendLayout();
             // 
             // GridCouples
@@ -133,19 +133,19 @@ namespace AlmeNia
             this.GridCouples.ReadOnly = true;
             this.GridCouples.TabIndex = 1;
             // 
-            // panel1
+            // panelFields
             // 
-            this.panel1.Controls.Add(this.lblAlmenia);
-            this.panel1.Controls.Add(this.lblQCR);
-            this.panel1.Controls.Add(this.txtAlmenia);
-            this.panel1.Controls.Add(this.txtQCR);
-            this.panel1.Controls.Add(this.btnAdd);
-            this.panel1.Controls.Add(this.btnUpdate);
-            this.panel1.Controls.Add(this.btnClear);
-            this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(584, 100);
-            this.panel1.TabIndex = 0;
+            this.panelFields.Controls.Add(this.lblAlmenia);
+            this.panelFields.Controls.Add(this.lblQCR);
+            this.panelFields.Controls.Add(this.txtAlmenia);
+            this.panelFields.Controls.Add(this.txtQCR);
+            this.panelFields.Controls.Add(this.btnAdd);
+            this.panelFields.Controls.Add(this.btnUpdate);
+            this.panelFields.Controls.Add(this.btnClear);
+            this.panelFields.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panelFields.Name = "panelFields";
+            this.panelFields.Size = new System.Drawing.Size(584, 100);
+            this.panelFields.TabIndex = 0;
             // 
             // lblAlmenia
             // 
@@ -209,15 +209,15 @@ namespace AlmeNia
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(584, 400);
             this.Controls.Add(this.GridCouples);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.panelFields);
             this.Icon = Properties.Resources.almeniaIconR;
             this.MaximizeBox = false;
             this.Name = "frmAlmeniaQCR";
             this.Text = "Devices";
             this.Load += new System.EventHandler(this.frmAlmeniaQCR_Load);
             ((System.ComponentModel.ISupportInitialize)(this.GridCouples)).EndInit();
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
+            this.panelFields.ResumeLayout(false);
+            this.panelFields.PerformLayout();
             this.ResumeLayout(false);
 
         }

@@ -19,7 +19,7 @@ namespace AlmeNia
         internal string userName, userNameOld;
 
         internal System.Windows.Forms.DataGridView GridUsers;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel panelFields;
         private System.Windows.Forms.Label lblUserName;
         private System.Windows.Forms.Label lblPass;
         private System.Windows.Forms.Label lblUserPriv;
@@ -137,7 +137,7 @@ namespace AlmeNia
         private void InitializeComponent()
         {
             this.GridUsers = new System.Windows.Forms.DataGridView();
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.panelFields = new System.Windows.Forms.Panel();
             this.lblUserName = new System.Windows.Forms.Label();
             this.lblPass = new System.Windows.Forms.Label();
             this.lblUserPriv = new System.Windows.Forms.Label();
@@ -148,7 +148,7 @@ namespace AlmeNia
             this.btnUpdate = new System.Windows.Forms.Button();
             this.btnDelete = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.GridUsers)).BeginInit();
-            this.panel1.SuspendLayout();
+            this.panelFields.SuspendLayout();
             this.SuspendLayout();
             // 
             // GridUsers
@@ -161,21 +161,21 @@ namespace AlmeNia
             this.GridUsers.ReadOnly = true;
             this.GridUsers.TabIndex = 1;
             // 
-            // panel1
+            // panelFields
             // 
-            this.panel1.Controls.Add(this.lblUserName);
-            this.panel1.Controls.Add(this.lblPass);
-            this.panel1.Controls.Add(this.lblUserPriv);
-            this.panel1.Controls.Add(this.txtUserName);
-            this.panel1.Controls.Add(this.txtPassword);
-            this.panel1.Controls.Add(this.cmbUserK);
-            this.panel1.Controls.Add(this.btnNew);
-            this.panel1.Controls.Add(this.btnUpdate);
-            this.panel1.Controls.Add(this.btnDelete);
-            this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(584, 100);
-            this.panel1.TabIndex = 0;
+            this.panelFields.Controls.Add(this.lblUserName);
+            this.panelFields.Controls.Add(this.lblPass);
+            this.panelFields.Controls.Add(this.lblUserPriv);
+            this.panelFields.Controls.Add(this.txtUserName);
+            this.panelFields.Controls.Add(this.txtPassword);
+            this.panelFields.Controls.Add(this.cmbUserK);
+            this.panelFields.Controls.Add(this.btnNew);
+            this.panelFields.Controls.Add(this.btnUpdate);
+            this.panelFields.Controls.Add(this.btnDelete);
+            this.panelFields.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panelFields.Name = "panelFields";
+            this.panelFields.Size = new System.Drawing.Size(584, 100);
+            this.panelFields.TabIndex = 0;
             // 
             // lblUserName
             // 
@@ -256,15 +256,15 @@ namespace AlmeNia
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(584, 400);
             this.Controls.Add(this.GridUsers);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.panelFields);
             this.Icon = Properties.Resources.almeniaIconR;
             this.MaximizeBox = false;
             this.Name = "frmUserAdm";
             this.Text = "Users";
             this.Load += new System.EventHandler(this.frmUserAdm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.GridUsers)).EndInit();
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
+            this.panelFields.ResumeLayout(false);
+            this.panelFields.PerformLayout();
             this.ResumeLayout(false);
 
         }
