@@ -818,12 +818,12 @@ namespace AlmeNia
                 dtc = new DataColumn(Properties.Resources.Columnt99, Type.GetType("System.Int32"));
                 dtbl.Columns.Add(dtc);
 
-                // The curve selection window must be open. Its numberOfSteps and coupleRef narrow
+                // The curve selection window must be open. Its stepNumber and coupleRef narrow
                 // the query.
                 frmSelectCurve child = (frmSelectCurve)this.getChild();
 
                 dtbl = parent.getDataBase.getCurvesFromSelectedTemplate(parent.getParameters.getProcessTemplate.templateId,
-                                                                    child.numberOfSteps,
+                                                                    child.stepNumber,
                                                                     child.coupleRef, dtbl);
                
                 this.grid.DataSource = dtbl;

@@ -311,7 +311,7 @@ namespace AlmeNia
                 frmSelectCurve frm = new frmSelectCurve();
                 frm.caller = this;
                 frm.parent = this.parent;
-                frm.numberOfSteps = (short)this.numStepSelected;
+                frm.stepNumber = (short)this.numStepSelected;
                 frm.coupleRef = int.Parse(this.parent.getDataBase.stringToArray(row["CoupleId"].ToString())[0].ToString());
                 this.parent.openForm(frm);
             }

@@ -22,7 +22,7 @@ namespace AlmeNia
     {
         #region Properties
 
-        internal short numberOfSteps;
+        internal short stepNumber;
         internal int coupleRef, curveSelected;
         internal ParentForm parent;
         internal frmProcessTemplate caller;
@@ -93,7 +93,7 @@ namespace AlmeNia
                     this.cmbWash.Items.Add(step.stepNumber + " " + step.stepName);
                 }
             }
-            this.cmbWash.SelectedIndex = washSteps.FindIndex(x => x.stepNumber == numberOfSteps);
+            this.cmbWash.SelectedIndex = washSteps.FindIndex(x => x.stepNumber == stepNumber);
         }
 
         #endregion Default methods
@@ -102,12 +102,12 @@ namespace AlmeNia
 
         private void cmbWash_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.numberOfSteps = (short)washSteps[this.cmbWash.SelectedIndex].stepNumber;
+            this.stepNumber = (short)washSteps[this.cmbWash.SelectedIndex].stepNumber;
 
             // The couple shown is the one asked for, else the first one the step uses.
             this.comboCouples.SelectedIndexChanged -= comboCouples_SelectedIndexChanged;
             this.comboCouples.DataSource = null;
-            this.parent.getDataBase.getTemplateCouplesUsed(this.parent.getParameters.getProcessTemplate.templateId, this.numberOfSteps, this.comboCouples);
+            this.parent.getDataBase.getTemplateCouplesUsed(this.parent.getParameters.getProcessTemplate.templateId, this.stepNumber, this.comboCouples);
             DataTable couples = (DataTable)this.comboCouples.DataSource;
             if (couples != null)
             {
@@ -156,7 +156,7 @@ namespace AlmeNia
                 this.excludedData = (int)this.parent.getDataBase.selection("t_StepTemplate", "dataExcluded", "TemplateStepId", stepTemplate, "");
                 this.runningAverage = (int)this.parent.getDataBase.selection("t_StepTemplate", "runningDataNumber", "TemplateStepId", stepTemplate, "");
                 this.chkFreez.Checked = (bool)table.Rows[0]["Freez"];
-                this.stepReference = this.parent.getDataBase.calculateCurveParametersStatistics(this.coupleRef, this.numberOfSteps, parameters.getProcessTemplate.templateId);
+                this.stepReference = this.parent.getDataBase.calculateCurveParametersStatistics(this.coupleRef, this.stepNumber, parameters.getProcessTemplate.templateId);
             }
             this.txtExcluded.Text = this.excludedData.ToString();
             this.txtRunningAverage.Text = this.runningAverage.ToString();
