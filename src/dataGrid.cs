@@ -210,15 +210,15 @@ namespace AlmeNia
 
                     gridKind = kind;
                     grid.MouseUp -= GridGenData_MouseUp;
-                    // The summary grid uses grid_CellContentClick_2 (its Std check column is index
+                    // The summary grid uses gridStd_CellContentClick (its Std check column is index
                     // 11). The run grid uses grid_CellContentClick (its next-step column is index
                     // 10).
                     grid.CellEndEdit -= grid_CellEndEdit;
-                    grid.CellContentClick -= grid_CellContentClick_2;
+                    grid.CellContentClick -= gridStd_CellContentClick;
                     fillGridProcessParamSummary();
                     grid.MouseUp += GridGenData_MouseUp;
                     grid.CellEndEdit += grid_CellEndEdit;
-                    grid.CellContentClick += grid_CellContentClick_2;
+                    grid.CellContentClick += gridStd_CellContentClick;
                     break;
                 case "processes param run":
 
@@ -279,10 +279,10 @@ namespace AlmeNia
 
                     gridKind = kind;
                     grid.CellEndEdit -= grid_CellEndEdit;
-                    grid.CellContentClick -= grid_CellContentClick_2;
+                    grid.CellContentClick -= gridStd_CellContentClick;
                     fillCurvesMultiselection();
                     grid.CellEndEdit += grid_CellEndEdit;
-                    grid.CellContentClick += grid_CellContentClick_2;
+                    grid.CellContentClick += gridStd_CellContentClick;
                     break;
             }
         }
@@ -1580,7 +1580,7 @@ namespace AlmeNia
         /// <summary>
         /// Column positions: 0 Ref, 1 CoupleId, 2 wash number, 3 name, 4 couple, 5 and 6
         /// theoretical t50 and P, 7 and 8 measured t50 and P, 9 R, 10 plot colour, 11 Std.
-        /// grid_CellContentClick_2 toggles index 11.
+        /// gridStd_CellContentClick toggles index 11.
         /// </summary>
         private void fillGridProcessParamSummary()
         {
@@ -2501,7 +2501,7 @@ namespace AlmeNia
             if (checkBox != null)
                 checkBox.CheckedChanged -= checkBox_CheckedChanged;
         }
-        private void grid_CellContentClick_2(object sender, DataGridViewCellEventArgs e)
+        private void gridStd_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             // Column 7 is Std in the multiselection table. It is toggled by hand and only for
             // curves with tf above 0, then the colours and plot are refreshed.
