@@ -237,16 +237,16 @@ namespace AlmeNia
                 case "processes curves":
                     gridKind = kind;
                     // These handlers stay off during the fill. That way setCheckState writing
-                    // column 14 does not reach dataGridView1_CellValueChanged or the database.
+                    // column 14 does not reach grid_CellValueChanged or the database.
                     grid.MouseUp -= GridGenData_MouseUp;
-                    grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
-                    grid.CellValueChanged -= dataGridView1_CellValueChanged;
-                    grid.CellContentClick -= dataGridView1_CellContentClick;
+                    grid.CurrentCellDirtyStateChanged -= grid_CurrentCellDirtyStateChanged;
+                    grid.CellValueChanged -= grid_CellValueChanged;
+                    grid.CellContentClick -= gridInclude_CellContentClick;
                     fillCurvesFromTemplateSelected();
                     grid.MouseUp += GridGenData_MouseUp;
-                    grid.CellValueChanged += dataGridView1_CellValueChanged;
-                    grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
-                    grid.CellContentClick += dataGridView1_CellContentClick;
+                    grid.CellValueChanged += grid_CellValueChanged;
+                    grid.CurrentCellDirtyStateChanged += grid_CurrentCellDirtyStateChanged;
+                    grid.CellContentClick += gridInclude_CellContentClick;
                     break;
                 case "curves params":
                     gridKind = kind;
@@ -255,12 +255,12 @@ namespace AlmeNia
                     grid.CellEndEdit -= grid_CellEndEdit;
                     // Dirty-state tracking commits each combo pick at once, so the change reaches
                     // EndEdit and the step list without the user leaving the cell.
-                    grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
+                    grid.CurrentCellDirtyStateChanged -= grid_CurrentCellDirtyStateChanged;
                     fillCurvesParameters();
                     grid.MouseUp += GridGenData_MouseUp;
                     grid.EditingControlShowing += grid_EditingControlShowing;
                     grid.CellEndEdit += grid_CellEndEdit;
-                    grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
+                    grid.CurrentCellDirtyStateChanged += grid_CurrentCellDirtyStateChanged;
                     break;
                 case "users administration":
                     gridKind = kind;
@@ -2559,7 +2559,7 @@ namespace AlmeNia
                 }
             }
         }
-        internal void dataGridView1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        internal void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             // Column 14 is the include check column. The dirty flag limits this to changes that
             // went through the dirty-state handler, and clearing it first keeps the handler's own
@@ -2696,7 +2696,7 @@ namespace AlmeNia
         /// Committing at once makes a check or combo change raise CellValueChanged immediately, not
         /// when the cell is left. This applies only to the template and curve-selection windows.
         /// </summary>
-        private void dataGridView1_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+        private void grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             if (grid.IsCurrentCellDirty)
             {
@@ -2721,7 +2721,7 @@ namespace AlmeNia
         /// Mono raises no CurrentCellDirtyStateChanged, so a click that changed the include check
         /// cell is marked dirty and committed here.
         /// </summary>
-        private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        private void gridInclude_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.ColumnIndex == 14 && !grid.CurrentCell.EditedFormattedValue.Equals(grid.CurrentCell.Value))
             {
