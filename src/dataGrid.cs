@@ -2224,8 +2224,8 @@ namespace AlmeNia
                         // Loads the template's steps into the shared parameters before the process
                         // window refreshes its lots.
                         parent.getDataBase.getStepTemplateFromASelectedTemplate(this.parent.getParameters); // The current step is uploaded
-                        ProcessForm child1 = (ProcessForm)this.getChild();
-                        child1.fillActiveLots(false);
+                        ProcessForm processChild = (ProcessForm)this.getChild();
+                        processChild.fillActiveLots(false);
                          break;
 
                         //--------------------------------------------------
@@ -2236,8 +2236,8 @@ namespace AlmeNia
                         try
                         {
                             refSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
-                            frmProcesses parentProcesses = (frmProcesses)this.getChild();
-                            parentProcesses.refSelected = refSelected;
+                            frmProcesses processesChild = (frmProcesses)this.getChild();
+                            processesChild.refSelected = refSelected;
 
                             parent.getParameters.iniValues();
                             parent.getParameters.getSetIdAlmeNiaProcess = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
@@ -2248,8 +2248,8 @@ namespace AlmeNia
                             parent.getParameters.getSetBatchName = this.grid.Rows[row].Cells[2].Value.ToString();
                             parent.getParameters.getSetIniProcess = this.parent.getDataBase.DateTimeToTimeStamp(DateTime.Parse(this.grid.Rows[row].Cells[5].Value.ToString()));
                             parent.getParameters.getSetEndProcess = this.parent.getDataBase.DateTimeToTimeStamp(DateTime.Parse(this.grid.Rows[row].Cells[6].Value.ToString()));
-                            parentProcesses.fillGridSteps();
-                            parentProcesses.viewData();
+                            processesChild.fillGridSteps();
+                            processesChild.viewData();
                         }
                         catch (Exception exception)
                         {
@@ -2278,10 +2278,10 @@ namespace AlmeNia
                     //--------------------------------------------------
                     case "curves params":
                         stepSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
-                        frmProcessTemplate child2 = (frmProcessTemplate)this.getChild();
+                        frmProcessTemplate templateChild = (frmProcessTemplate)this.getChild();
                             
-                        child2.refStepSelected = stepSelected;
-                        child2.numStepSelected = int.Parse(grid.Rows[row].Cells[Properties.Resources.ColumnWashingNum].Value.ToString());
+                        templateChild.refStepSelected = stepSelected;
+                        templateChild.numStepSelected = int.Parse(grid.Rows[row].Cells[Properties.Resources.ColumnWashingNum].Value.ToString());
                         break;
 
                     //--------------------------------------------------
@@ -2291,23 +2291,23 @@ namespace AlmeNia
                         try
                         {
                             refSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
-                            frmUserAdm child3 = (frmUserAdm)this.getChild();
-                            child3.userSelected = refSelected;
-                            child3.btnUpdate.Enabled = true;
-                            child3.btnDelete.Enabled = true;
-                            child3.txtUserName.Text = this.grid.Rows[row].Cells[1].Value.ToString();
-                            child3.userName = this.grid.Rows[row].Cells[1].Value.ToString();
-                            child3.userNameOld = child3.userName;
-                            child3.txtPassword.Text = this.grid.Rows[row].Cells[2].Value.ToString();
+                            frmUserAdm usersChild = (frmUserAdm)this.getChild();
+                            usersChild.userSelected = refSelected;
+                            usersChild.btnUpdate.Enabled = true;
+                            usersChild.btnDelete.Enabled = true;
+                            usersChild.txtUserName.Text = this.grid.Rows[row].Cells[1].Value.ToString();
+                            usersChild.userName = this.grid.Rows[row].Cells[1].Value.ToString();
+                            usersChild.userNameOld = usersChild.userName;
+                            usersChild.txtPassword.Text = this.grid.Rows[row].Cells[2].Value.ToString();
                                 // An admin value of "Yes" selects entry 0 of the kind combo.
                                 // Anything else selects entry 1.
                                 if(this.grid.Rows[row].Cells[3].Value.ToString() == "Yes")
                                 {                                
-                                    child3.cmbUserK.SelectedIndex = 0;
+                                    usersChild.cmbUserK.SelectedIndex = 0;
                                 }
                                 else
                                 {
-                                    child3.cmbUserK.SelectedIndex = 1;
+                                    usersChild.cmbUserK.SelectedIndex = 1;
                                 }
                                 
                         }
@@ -2323,13 +2323,13 @@ namespace AlmeNia
                     case "couples administration":
                         refSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
 
-                        frmAlmeniaQCR child4 = (frmAlmeniaQCR)this.getChild();
-                        child4.refcouple = refSelected;
-                        child4.btnUpdate.Enabled = true;
-                        child4.btnAdd.Enabled = false;
-                        child4.txtAlmenia.Text = this.grid.Rows[row].Cells[1].Value.ToString();
-                        child4.oldAlmenia = child4.txtAlmenia.Text;
-                        child4.txtQCR.Text = this.grid.Rows[row].Cells[2].Value.ToString();
+                        frmAlmeniaQCR couplesChild = (frmAlmeniaQCR)this.getChild();
+                        couplesChild.refcouple = refSelected;
+                        couplesChild.btnUpdate.Enabled = true;
+                        couplesChild.btnAdd.Enabled = false;
+                        couplesChild.txtAlmenia.Text = this.grid.Rows[row].Cells[1].Value.ToString();
+                        couplesChild.oldAlmenia = couplesChild.txtAlmenia.Text;
+                        couplesChild.txtQCR.Text = this.grid.Rows[row].Cells[2].Value.ToString();
                         break;
                 }
             }
@@ -2351,8 +2351,8 @@ namespace AlmeNia
 
                 try
                 {
-                    frmProcessTemplate xx = (frmProcessTemplate)this.getChild();
-                    if (xx != null && this.grid.CurrentCell.ColumnIndex == 3)
+                    frmProcessTemplate templateChild = (frmProcessTemplate)this.getChild();
+                    if (templateChild != null && this.grid.CurrentCell.ColumnIndex == 3)
                         (e.Control as TextBox).MaxLength = 20;
                     else
                         (e.Control as TextBox).MaxLength = 6;
@@ -2538,8 +2538,8 @@ namespace AlmeNia
 
                 if (grid.CurrentRow != null)
                 {
-                    frmProcesses allMDIProper = (frmProcesses)getChild();
-                    if (allMDIProper != null)
+                    frmProcesses processesChild = (frmProcesses)getChild();
+                    if (processesChild != null)
                     {
                         if (grid.Rows[grid.CurrentRow.Index].Cells[e.ColumnIndex].Value == null)
                             grid.Rows[grid.CurrentRow.Index].Cells[e.ColumnIndex].Value = false;
@@ -2554,7 +2554,7 @@ namespace AlmeNia
                                 break;
                         }
                         addColorColumnAtCurveMultiselection();
-                        allMDIProper.viewData();
+                        processesChild.viewData();
                     }
                 }
             }
@@ -2642,8 +2642,8 @@ namespace AlmeNia
         /// </summary>
         private void grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            ProcessForm parentForm = (ProcessForm)getChild();
-            if (parentForm != null)
+            ProcessForm processChild = (ProcessForm)getChild();
+            if (processChild != null)
             {
 
                 if (e.ColumnIndex == 10) // nextColumn = 10
