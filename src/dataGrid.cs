@@ -1913,17 +1913,17 @@ namespace AlmeNia
                 comboBoxCell.DataSource = parent.getDataBase.getCouplesAlmeniaQCRForStep(parent.getParameters, short.Parse(dataTable.Rows[k][3].ToString()));
                 comboBoxCell.DisplayMember = "coupleName";
                 comboBoxCell.ValueMember = "coupleId";
-                ArrayList temp = parent.getDataBase.stringToArray(rowGrid.Cells[1].Value.ToString());
+                ArrayList coupleIds = parent.getDataBase.stringToArray(rowGrid.Cells[1].Value.ToString());
                 // A first id of -1 means no couple is stored. The first couple offered is then
                 // picked and written back to CoupleId.
-                if (int.Parse(temp[0].ToString()) > -1)
+                if (int.Parse(coupleIds[0].ToString()) > -1)
                 {
                     // DataRowCollection.Find needs a primary key on the couples table returned for
                     // the step.
-                    DataRow find = ((DataTable)comboBoxCell.DataSource).Rows.Find(parent.getDataBase.arrayToString(temp));
-                    if (find != null)
+                    DataRow coupleRow = ((DataTable)comboBoxCell.DataSource).Rows.Find(parent.getDataBase.arrayToString(coupleIds));
+                    if (coupleRow != null)
                     {
-                        curveData[k].getSetCoupleName = find[1].ToString();
+                        curveData[k].getSetCoupleName = coupleRow[1].ToString();
                         comboBoxCell.Value = dataTable.Rows[k][1];
                         if (curveData[k].getSetIsEnd)
                         {
@@ -1939,10 +1939,10 @@ namespace AlmeNia
 
                         // When the stored ids are not offered, the entry for devices of the same
                         // model as the first stored id is used instead.
-                        string temp2 = parent.getDataBase.arrayToString(parent.getDataBase.getSameModelDevices(int.Parse(temp[0].ToString())));
-                        DataRow find2 = ((DataTable)comboBoxCell.DataSource).Rows.Find(temp2);
-                        curveData[k].getSetCoupleName = find2[1].ToString();
-                        comboBoxCell.Value = temp2;
+                        string sameModelIds = parent.getDataBase.arrayToString(parent.getDataBase.getSameModelDevices(int.Parse(coupleIds[0].ToString())));
+                        DataRow sameModelRow = ((DataTable)comboBoxCell.DataSource).Rows.Find(sameModelIds);
+                        curveData[k].getSetCoupleName = sameModelRow[1].ToString();
+                        comboBoxCell.Value = sameModelIds;
                         if (curveData[k].getSetIsEnd)
                         {
                             comboBoxCell.ReadOnly = true;
