@@ -1199,9 +1199,8 @@ namespace AlmeNia
             bool exit = false;
             for (int i = 0; i < dt.Rows.Count && !exit; i++)
             {
-                ArrayList tempL = this.parent.getDataBase.stringToArray(dt.Rows[i].ItemArray[0].ToString());
-                string[] tempValue = (string[])tempL.ToArray(typeof(string));
-                HashSet<string> others = new HashSet<string>(tempValue);
+                ArrayList entryIds = this.parent.getDataBase.stringToArray(dt.Rows[i].ItemArray[0].ToString());
+                HashSet<string> others = new HashSet<string>((string[])entryIds.ToArray(typeof(string)));
                 foreach (string s in almeniaArrayL)
                 {
                     if (others.Contains(s))
