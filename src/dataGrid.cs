@@ -2673,10 +2673,10 @@ namespace AlmeNia
                                 {
                                     if (r.Index != grid.CurrentRow.Index)
                                     {
-                                        DataGridViewCheckBoxCell checkBoxCell1 = new DataGridViewCheckBoxCell();
-                                        checkBoxCell1 = (DataGridViewCheckBoxCell)r.Cells[e.ColumnIndex];
-                                        if (bool.Parse(checkBoxCell1.Value.ToString()))
-                                            checkBoxCell1.Value = false;
+                                        DataGridViewCheckBoxCell otherCheckBoxCell = new DataGridViewCheckBoxCell();
+                                        otherCheckBoxCell = (DataGridViewCheckBoxCell)r.Cells[e.ColumnIndex];
+                                        if (bool.Parse(otherCheckBoxCell.Value.ToString()))
+                                            otherCheckBoxCell.Value = false;
                                     }
                                     else
                                     {
