@@ -210,15 +210,15 @@ namespace AlmeNia
 
                     gridKind = kind;
                     grid.MouseUp -= GridGenData_MouseUp;
-                    // The summary grid uses grid_CellContentClick_2 (its Std check column is index
+                    // The summary grid uses gridStd_CellContentClick (its Std check column is index
                     // 11). The run grid uses grid_CellContentClick (its next-step column is index
                     // 10).
                     grid.CellEndEdit -= grid_CellEndEdit;
-                    grid.CellContentClick -= grid_CellContentClick_2;
+                    grid.CellContentClick -= gridStd_CellContentClick;
                     fillGridProcessParamSummary();
                     grid.MouseUp += GridGenData_MouseUp;
                     grid.CellEndEdit += grid_CellEndEdit;
-                    grid.CellContentClick += grid_CellContentClick_2;
+                    grid.CellContentClick += gridStd_CellContentClick;
                     break;
                 case "processes param run":
 
@@ -237,16 +237,16 @@ namespace AlmeNia
                 case "processes curves":
                     gridKind = kind;
                     // These handlers stay off during the fill. That way setCheckState writing
-                    // column 14 does not reach dataGridView1_CellValueChanged or the database.
+                    // column 14 does not reach grid_CellValueChanged or the database.
                     grid.MouseUp -= GridGenData_MouseUp;
-                    grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
-                    grid.CellValueChanged -= dataGridView1_CellValueChanged;
-                    grid.CellContentClick -= dataGridView1_CellContentClick;
+                    grid.CurrentCellDirtyStateChanged -= grid_CurrentCellDirtyStateChanged;
+                    grid.CellValueChanged -= grid_CellValueChanged;
+                    grid.CellContentClick -= gridInclude_CellContentClick;
                     fillCurvesFromTemplateSelected();
                     grid.MouseUp += GridGenData_MouseUp;
-                    grid.CellValueChanged += dataGridView1_CellValueChanged;
-                    grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
-                    grid.CellContentClick += dataGridView1_CellContentClick;
+                    grid.CellValueChanged += grid_CellValueChanged;
+                    grid.CurrentCellDirtyStateChanged += grid_CurrentCellDirtyStateChanged;
+                    grid.CellContentClick += gridInclude_CellContentClick;
                     break;
                 case "curves params":
                     gridKind = kind;
@@ -255,12 +255,12 @@ namespace AlmeNia
                     grid.CellEndEdit -= grid_CellEndEdit;
                     // Dirty-state tracking commits each combo pick at once, so the change reaches
                     // EndEdit and the step list without the user leaving the cell.
-                    grid.CurrentCellDirtyStateChanged -= dataGridView1_CurrentCellDirtyStateChanged;
+                    grid.CurrentCellDirtyStateChanged -= grid_CurrentCellDirtyStateChanged;
                     fillCurvesParameters();
                     grid.MouseUp += GridGenData_MouseUp;
                     grid.EditingControlShowing += grid_EditingControlShowing;
                     grid.CellEndEdit += grid_CellEndEdit;
-                    grid.CurrentCellDirtyStateChanged += dataGridView1_CurrentCellDirtyStateChanged;
+                    grid.CurrentCellDirtyStateChanged += grid_CurrentCellDirtyStateChanged;
                     break;
                 case "users administration":
                     gridKind = kind;
@@ -279,10 +279,10 @@ namespace AlmeNia
 
                     gridKind = kind;
                     grid.CellEndEdit -= grid_CellEndEdit;
-                    grid.CellContentClick -= grid_CellContentClick_2;
+                    grid.CellContentClick -= gridStd_CellContentClick;
                     fillCurvesMultiselection();
                     grid.CellEndEdit += grid_CellEndEdit;
-                    grid.CellContentClick += grid_CellContentClick_2;
+                    grid.CellContentClick += gridStd_CellContentClick;
                     break;
             }
         }
@@ -818,12 +818,12 @@ namespace AlmeNia
                 dtc = new DataColumn(Properties.Resources.Columnt99, Type.GetType("System.Int32"));
                 dtbl.Columns.Add(dtc);
 
-                // The curve selection window must be open. Its numberOfSteps and coupleRef narrow
+                // The curve selection window must be open. Its stepNumber and coupleRef narrow
                 // the query.
                 frmSelectCurve child = (frmSelectCurve)this.getChild();
 
                 dtbl = parent.getDataBase.getCurvesFromSelectedTemplate(parent.getParameters.getProcessTemplate.templateId,
-                                                                    child.numberOfSteps,
+                                                                    child.stepNumber,
                                                                     child.coupleRef, dtbl);
                
                 this.grid.DataSource = dtbl;
@@ -1199,9 +1199,8 @@ namespace AlmeNia
             bool exit = false;
             for (int i = 0; i < dt.Rows.Count && !exit; i++)
             {
-                ArrayList tempL = this.parent.getDataBase.stringToArray(dt.Rows[i].ItemArray[0].ToString());
-                string[] tempValue = (string[])tempL.ToArray(typeof(string));
-                HashSet<string> others = new HashSet<string>(tempValue);
+                ArrayList entryIds = this.parent.getDataBase.stringToArray(dt.Rows[i].ItemArray[0].ToString());
+                HashSet<string> others = new HashSet<string>((string[])entryIds.ToArray(typeof(string)));
                 foreach (string s in almeniaArrayL)
                 {
                     if (others.Contains(s))
@@ -1580,7 +1579,7 @@ namespace AlmeNia
         /// <summary>
         /// Column positions: 0 Ref, 1 CoupleId, 2 wash number, 3 name, 4 couple, 5 and 6
         /// theoretical t50 and P, 7 and 8 measured t50 and P, 9 R, 10 plot colour, 11 Std.
-        /// grid_CellContentClick_2 toggles index 11.
+        /// gridStd_CellContentClick toggles index 11.
         /// </summary>
         private void fillGridProcessParamSummary()
         {
@@ -1913,17 +1912,17 @@ namespace AlmeNia
                 comboBoxCell.DataSource = parent.getDataBase.getCouplesAlmeniaQCRForStep(parent.getParameters, short.Parse(dataTable.Rows[k][3].ToString()));
                 comboBoxCell.DisplayMember = "coupleName";
                 comboBoxCell.ValueMember = "coupleId";
-                ArrayList temp = parent.getDataBase.stringToArray(rowGrid.Cells[1].Value.ToString());
+                ArrayList coupleIds = parent.getDataBase.stringToArray(rowGrid.Cells[1].Value.ToString());
                 // A first id of -1 means no couple is stored. The first couple offered is then
                 // picked and written back to CoupleId.
-                if (int.Parse(temp[0].ToString()) > -1)
+                if (int.Parse(coupleIds[0].ToString()) > -1)
                 {
                     // DataRowCollection.Find needs a primary key on the couples table returned for
                     // the step.
-                    DataRow find = ((DataTable)comboBoxCell.DataSource).Rows.Find(parent.getDataBase.arrayToString(temp));
-                    if (find != null)
+                    DataRow coupleRow = ((DataTable)comboBoxCell.DataSource).Rows.Find(parent.getDataBase.arrayToString(coupleIds));
+                    if (coupleRow != null)
                     {
-                        curveData[k].getSetCoupleName = find[1].ToString();
+                        curveData[k].getSetCoupleName = coupleRow[1].ToString();
                         comboBoxCell.Value = dataTable.Rows[k][1];
                         if (curveData[k].getSetIsEnd)
                         {
@@ -1939,10 +1938,10 @@ namespace AlmeNia
 
                         // When the stored ids are not offered, the entry for devices of the same
                         // model as the first stored id is used instead.
-                        string temp2 = parent.getDataBase.arrayToString(parent.getDataBase.getSameModelDevices(int.Parse(temp[0].ToString())));
-                        DataRow find2 = ((DataTable)comboBoxCell.DataSource).Rows.Find(temp2);
-                        curveData[k].getSetCoupleName = find2[1].ToString();
-                        comboBoxCell.Value = temp2;
+                        string sameModelIds = parent.getDataBase.arrayToString(parent.getDataBase.getSameModelDevices(int.Parse(coupleIds[0].ToString())));
+                        DataRow sameModelRow = ((DataTable)comboBoxCell.DataSource).Rows.Find(sameModelIds);
+                        curveData[k].getSetCoupleName = sameModelRow[1].ToString();
+                        comboBoxCell.Value = sameModelIds;
                         if (curveData[k].getSetIsEnd)
                         {
                             comboBoxCell.ReadOnly = true;
@@ -2224,8 +2223,8 @@ namespace AlmeNia
                         // Loads the template's steps into the shared parameters before the process
                         // window refreshes its lots.
                         parent.getDataBase.getStepTemplateFromASelectedTemplate(this.parent.getParameters); // The current step is uploaded
-                        ProcessForm child1 = (ProcessForm)this.getChild();
-                        child1.fillActiveLots(false);
+                        ProcessForm processChild = (ProcessForm)this.getChild();
+                        processChild.fillActiveLots(false);
                          break;
 
                         //--------------------------------------------------
@@ -2236,8 +2235,8 @@ namespace AlmeNia
                         try
                         {
                             refSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
-                            frmProcesses parentProcesses = (frmProcesses)this.getChild();
-                            parentProcesses.refSelected = refSelected;
+                            frmProcesses processesChild = (frmProcesses)this.getChild();
+                            processesChild.refSelected = refSelected;
 
                             parent.getParameters.iniValues();
                             parent.getParameters.getSetIdAlmeNiaProcess = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
@@ -2248,8 +2247,8 @@ namespace AlmeNia
                             parent.getParameters.getSetBatchName = this.grid.Rows[row].Cells[2].Value.ToString();
                             parent.getParameters.getSetIniProcess = this.parent.getDataBase.DateTimeToTimeStamp(DateTime.Parse(this.grid.Rows[row].Cells[5].Value.ToString()));
                             parent.getParameters.getSetEndProcess = this.parent.getDataBase.DateTimeToTimeStamp(DateTime.Parse(this.grid.Rows[row].Cells[6].Value.ToString()));
-                            parentProcesses.fillGridSteps();
-                            parentProcesses.viewData();
+                            processesChild.fillGridSteps();
+                            processesChild.viewData();
                         }
                         catch (Exception exception)
                         {
@@ -2278,10 +2277,10 @@ namespace AlmeNia
                     //--------------------------------------------------
                     case "curves params":
                         stepSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
-                        frmProcessTemplate child2 = (frmProcessTemplate)this.getChild();
+                        frmProcessTemplate templateChild = (frmProcessTemplate)this.getChild();
                             
-                        child2.refStepSelected = stepSelected;
-                        child2.numStepSelected = int.Parse(grid.Rows[row].Cells[Properties.Resources.ColumnWashingNum].Value.ToString());
+                        templateChild.refStepSelected = stepSelected;
+                        templateChild.numStepSelected = int.Parse(grid.Rows[row].Cells[Properties.Resources.ColumnWashingNum].Value.ToString());
                         break;
 
                     //--------------------------------------------------
@@ -2291,23 +2290,23 @@ namespace AlmeNia
                         try
                         {
                             refSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
-                            frmUserAdm child3 = (frmUserAdm)this.getChild();
-                            child3.userSelected = refSelected;
-                            child3.btnUpdate.Enabled = true;
-                            child3.btnDelete.Enabled = true;
-                            child3.txtLLnnnn.Text = this.grid.Rows[row].Cells[1].Value.ToString();
-                            child3.userName = this.grid.Rows[row].Cells[1].Value.ToString();
-                            child3.userNameOld = child3.userName;
-                            child3.txtName.Text = this.grid.Rows[row].Cells[2].Value.ToString();
+                            frmUserAdm usersChild = (frmUserAdm)this.getChild();
+                            usersChild.userSelected = refSelected;
+                            usersChild.btnUpdate.Enabled = true;
+                            usersChild.btnDelete.Enabled = true;
+                            usersChild.txtUserName.Text = this.grid.Rows[row].Cells[1].Value.ToString();
+                            usersChild.userName = this.grid.Rows[row].Cells[1].Value.ToString();
+                            usersChild.userNameOld = usersChild.userName;
+                            usersChild.txtPassword.Text = this.grid.Rows[row].Cells[2].Value.ToString();
                                 // An admin value of "Yes" selects entry 0 of the kind combo.
                                 // Anything else selects entry 1.
                                 if(this.grid.Rows[row].Cells[3].Value.ToString() == "Yes")
                                 {                                
-                                    child3.cmbUserK.SelectedIndex = 0;
+                                    usersChild.cmbUserK.SelectedIndex = 0;
                                 }
                                 else
                                 {
-                                    child3.cmbUserK.SelectedIndex = 1;
+                                    usersChild.cmbUserK.SelectedIndex = 1;
                                 }
                                 
                         }
@@ -2323,13 +2322,13 @@ namespace AlmeNia
                     case "couples administration":
                         refSelected = int.Parse(this.grid.Rows[row].Cells[0].Value.ToString());
 
-                        frmAlmeniaQCR child4 = (frmAlmeniaQCR)this.getChild();
-                        child4.refcouple = refSelected;
-                        child4.btnUpdate.Enabled = true;
-                        child4.btnAdd.Enabled = false;
-                        child4.txtLLnnnn.Text = this.grid.Rows[row].Cells[1].Value.ToString();
-                        child4.oldAlmenia = child4.txtLLnnnn.Text;
-                        child4.txtName.Text = this.grid.Rows[row].Cells[2].Value.ToString();
+                        frmAlmeniaQCR couplesChild = (frmAlmeniaQCR)this.getChild();
+                        couplesChild.refcouple = refSelected;
+                        couplesChild.btnUpdate.Enabled = true;
+                        couplesChild.btnAdd.Enabled = false;
+                        couplesChild.txtAlmenia.Text = this.grid.Rows[row].Cells[1].Value.ToString();
+                        couplesChild.oldAlmenia = couplesChild.txtAlmenia.Text;
+                        couplesChild.txtQCR.Text = this.grid.Rows[row].Cells[2].Value.ToString();
                         break;
                 }
             }
@@ -2351,8 +2350,8 @@ namespace AlmeNia
 
                 try
                 {
-                    frmProcessTemplate xx = (frmProcessTemplate)this.getChild();
-                    if (xx != null && this.grid.CurrentCell.ColumnIndex == 3)
+                    frmProcessTemplate templateChild = (frmProcessTemplate)this.getChild();
+                    if (templateChild != null && this.grid.CurrentCell.ColumnIndex == 3)
                         (e.Control as TextBox).MaxLength = 20;
                     else
                         (e.Control as TextBox).MaxLength = 6;
@@ -2501,7 +2500,7 @@ namespace AlmeNia
             if (checkBox != null)
                 checkBox.CheckedChanged -= checkBox_CheckedChanged;
         }
-        private void grid_CellContentClick_2(object sender, DataGridViewCellEventArgs e)
+        private void gridStd_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             // Column 7 is Std in the multiselection table. It is toggled by hand and only for
             // curves with tf above 0, then the colours and plot are refreshed.
@@ -2538,8 +2537,8 @@ namespace AlmeNia
 
                 if (grid.CurrentRow != null)
                 {
-                    frmProcesses allMDIProper = (frmProcesses)getChild();
-                    if (allMDIProper != null)
+                    frmProcesses processesChild = (frmProcesses)getChild();
+                    if (processesChild != null)
                     {
                         if (grid.Rows[grid.CurrentRow.Index].Cells[e.ColumnIndex].Value == null)
                             grid.Rows[grid.CurrentRow.Index].Cells[e.ColumnIndex].Value = false;
@@ -2554,12 +2553,12 @@ namespace AlmeNia
                                 break;
                         }
                         addColorColumnAtCurveMultiselection();
-                        allMDIProper.viewData();
+                        processesChild.viewData();
                     }
                 }
             }
         }
-        internal void dataGridView1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        internal void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             // Column 14 is the include check column. The dirty flag limits this to changes that
             // went through the dirty-state handler, and clearing it first keeps the handler's own
@@ -2642,8 +2641,8 @@ namespace AlmeNia
         /// </summary>
         private void grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            ProcessForm parentForm = (ProcessForm)getChild();
-            if (parentForm != null)
+            ProcessForm processChild = (ProcessForm)getChild();
+            if (processChild != null)
             {
 
                 if (e.ColumnIndex == 10) // nextColumn = 10
@@ -2674,10 +2673,10 @@ namespace AlmeNia
                                 {
                                     if (r.Index != grid.CurrentRow.Index)
                                     {
-                                        DataGridViewCheckBoxCell checkBoxCell1 = new DataGridViewCheckBoxCell();
-                                        checkBoxCell1 = (DataGridViewCheckBoxCell)r.Cells[e.ColumnIndex];
-                                        if (bool.Parse(checkBoxCell1.Value.ToString()))
-                                            checkBoxCell1.Value = false;
+                                        DataGridViewCheckBoxCell otherCheckBoxCell = new DataGridViewCheckBoxCell();
+                                        otherCheckBoxCell = (DataGridViewCheckBoxCell)r.Cells[e.ColumnIndex];
+                                        if (bool.Parse(otherCheckBoxCell.Value.ToString()))
+                                            otherCheckBoxCell.Value = false;
                                     }
                                     else
                                     {
@@ -2696,7 +2695,7 @@ namespace AlmeNia
         /// Committing at once makes a check or combo change raise CellValueChanged immediately, not
         /// when the cell is left. This applies only to the template and curve-selection windows.
         /// </summary>
-        private void dataGridView1_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+        private void grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             if (grid.IsCurrentCellDirty)
             {
@@ -2721,7 +2720,7 @@ namespace AlmeNia
         /// Mono raises no CurrentCellDirtyStateChanged, so a click that changed the include check
         /// cell is marked dirty and committed here.
         /// </summary>
-        private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        private void gridInclude_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.ColumnIndex == 14 && !grid.CurrentCell.EditedFormattedValue.Equals(grid.CurrentCell.Value))
             {
