@@ -41,14 +41,14 @@ namespace AlmeNia
         private ToolTip ToolTip;
         private System.Windows.Forms.Timer timer1;
         private BackgroundWorker backgroundWorker1;
-        private ToolStripMenuItem toolStripMenuItem2;
+        private ToolStripMenuItem loginToolStripMenuItem;
         private ToolStripMenuItem administratorToolStripMenuItem;
-        private ToolStripMenuItem toolStripMenuItem1;
+        private ToolStripMenuItem processMonitoringToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripSeparator toolStripSeparator2;
         private ToolStripMenuItem processTemplatesToolStripMenuItem;
         private ToolStripMenuItem auditTrailsToolStripMenuItem;
-        private ToolStripMenuItem toolStripMenuItem3;
+        private ToolStripMenuItem devicesToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator3;
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace AlmeNia
         /// </summary>
         public ToolStripMenuItem getStripMenuItem
         {
-            get { return toolStripMenuItem2; }
+            get { return loginToolStripMenuItem; }
         }
 
         /// <summary>
@@ -393,7 +393,7 @@ namespace AlmeNia
         public ToolStripMenuItem[] getFileMenuItems
         {
             // Index 0 is Process Monitoring and index 1 is Retrieve Data.
-            get { return new ToolStripMenuItem[] { toolStripMenuItem1, openToolStripMenuItem }; }
+            get { return new ToolStripMenuItem[] { processMonitoringToolStripMenuItem, openToolStripMenuItem }; }
         }
         #endregion getters
 
@@ -670,10 +670,10 @@ namespace AlmeNia
         #endregion Child managment
 
         #region menú managment
-        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        private void loginToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The same item toggles between Login and Logout by its text.
-            if (toolStripMenuItem2.Text == "Login") //Both have the menu tool strip item on top: for logout the text is changed to login
+            if (loginToolStripMenuItem.Text == "Login") //Both have the menu tool strip item on top: for logout the text is changed to login
             {
                 login = new passwordForm();
                 login.PasswordTextBox.Text = "";
@@ -681,7 +681,7 @@ namespace AlmeNia
                 login.UsernameTextBox.Focus();
                 openForm(login);
             }
-            else if (toolStripMenuItem2.Text == "Logout")
+            else if (loginToolStripMenuItem.Text == "Logout")
             {
                 //Before the logout, it is required to test if all process are finished
                 if (!parameters.getSetIsProcessRunning && !isProcessRunning())
@@ -694,11 +694,11 @@ namespace AlmeNia
                         {
                             childForm.Dispose();
                         }
-                        toolStripMenuItem2.Text = "Login";
+                        loginToolStripMenuItem.Text = "Login";
                         ddbb.addAudit("Logout: " + parameters.getSetUserName, parameters.getSetUserRef);
                         getOpenProcess.Visible = false;
                         getMenuProcess[0].Visible = false;
-                        toolStripMenuItem1.Visible = false;
+                        processMonitoringToolStripMenuItem.Visible = false;
                         openToolStripMenuItem.Visible = false;
                         getUserAdm.Visible = false;  //Logout
                         parameters.iniValues();
@@ -753,12 +753,12 @@ namespace AlmeNia
             openForm(frm);
         }
 
-        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        private void processMonitoringToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ProcessForm form = new ProcessForm();
             openForm(form);
         }
-        private void toolStripMenuItem3_Click(object sender, EventArgs e)
+        private void devicesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             frmAlmeniaQCR form = new frmAlmeniaQCR();
             openForm(form);
@@ -826,16 +826,16 @@ namespace AlmeNia
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ParentForm));
             this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.fileMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.loginToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.processMonitoringToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.administratorToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.processTemplatesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripMenuItem();
+            this.devicesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.auditTrailsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip = new System.Windows.Forms.StatusStrip();
@@ -861,9 +861,9 @@ namespace AlmeNia
             // fileMenu
             // 
             this.fileMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem2,
+            this.loginToolStripMenuItem,
             this.toolStripSeparator1,
-            this.toolStripMenuItem1,
+            this.processMonitoringToolStripMenuItem,
             this.openToolStripMenuItem,
             this.toolStripSeparator2,
             this.exitToolStripMenuItem});
@@ -872,28 +872,28 @@ namespace AlmeNia
             this.fileMenu.Size = new System.Drawing.Size(63, 20);
             this.fileMenu.Text = "Measures";
             // 
-            // toolStripMenuItem2
+            // loginToolStripMenuItem
             // 
-            this.toolStripMenuItem2.ImageTransparentColor = System.Drawing.Color.Black;
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L)));
-            this.toolStripMenuItem2.Size = new System.Drawing.Size(222, 22);
-            this.toolStripMenuItem2.Text = "Login";
-            this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
+            this.loginToolStripMenuItem.ImageTransparentColor = System.Drawing.Color.Black;
+            this.loginToolStripMenuItem.Name = "loginToolStripMenuItem";
+            this.loginToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L)));
+            this.loginToolStripMenuItem.Size = new System.Drawing.Size(222, 22);
+            this.loginToolStripMenuItem.Text = "Login";
+            this.loginToolStripMenuItem.Click += new System.EventHandler(this.loginToolStripMenuItem_Click);
             // 
             // toolStripSeparator1
             // 
             this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.toolStripSeparator1.Size = new System.Drawing.Size(219, 6);
             // 
-            // toolStripMenuItem1
+            // processMonitoringToolStripMenuItem
             // 
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.M)));
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(222, 22);
-            this.toolStripMenuItem1.Text = "Process Monitoring";
-            this.toolStripMenuItem1.Visible = false;
-            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            this.processMonitoringToolStripMenuItem.Name = "processMonitoringToolStripMenuItem";
+            this.processMonitoringToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.M)));
+            this.processMonitoringToolStripMenuItem.Size = new System.Drawing.Size(222, 22);
+            this.processMonitoringToolStripMenuItem.Text = "Process Monitoring";
+            this.processMonitoringToolStripMenuItem.Visible = false;
+            this.processMonitoringToolStripMenuItem.Click += new System.EventHandler(this.processMonitoringToolStripMenuItem_Click);
             // 
             // openToolStripMenuItem
             // 
@@ -923,7 +923,7 @@ namespace AlmeNia
             this.toolsMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.administratorToolStripMenuItem,
             this.processTemplatesToolStripMenuItem,
-            this.toolStripMenuItem3,
+            this.devicesToolStripMenuItem,
             this.toolStripSeparator3,
             this.auditTrailsToolStripMenuItem});
             this.toolsMenu.Name = "toolsMenu";
@@ -948,13 +948,13 @@ namespace AlmeNia
             this.processTemplatesToolStripMenuItem.Text = "Add/Modify Processes";
             this.processTemplatesToolStripMenuItem.Click += new System.EventHandler(this.processTemplatesToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem3
+            // devicesToolStripMenuItem
             // 
-            this.toolStripMenuItem3.Name = "toolStripMenuItem3";
-            this.toolStripMenuItem3.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.D)));
-            this.toolStripMenuItem3.Size = new System.Drawing.Size(234, 22);
-            this.toolStripMenuItem3.Text = "Add/Modify Devices";
-            this.toolStripMenuItem3.Click += new System.EventHandler(this.toolStripMenuItem3_Click);
+            this.devicesToolStripMenuItem.Name = "devicesToolStripMenuItem";
+            this.devicesToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.D)));
+            this.devicesToolStripMenuItem.Size = new System.Drawing.Size(234, 22);
+            this.devicesToolStripMenuItem.Text = "Add/Modify Devices";
+            this.devicesToolStripMenuItem.Click += new System.EventHandler(this.devicesToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
