@@ -39,8 +39,8 @@ namespace AlmeNia
         private ToolStripMenuItem exitToolStripMenuItem;
         private ToolStripMenuItem toolsMenu;
         private ToolTip ToolTip;
-        private System.Windows.Forms.Timer timer1;
-        private BackgroundWorker backgroundWorker1;
+        private System.Windows.Forms.Timer loginTimer;
+        private BackgroundWorker deviceWorker;
         private ToolStripMenuItem loginToolStripMenuItem;
         private ToolStripMenuItem administratorToolStripMenuItem;
         private ToolStripMenuItem processMonitoringToolStripMenuItem;
@@ -91,7 +91,7 @@ namespace AlmeNia
         {
             // Starts the one-shot timer that opens the login dialog once the form exists, 2500 ms
             // later.
-            timer1.Enabled = true;
+            loginTimer.Enabled = true;
             IsDevicePresent = false;
             IsDeviceAttached = false;
             IsDeviceAttachedBroken = false;
@@ -157,10 +157,10 @@ namespace AlmeNia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void loginTimer_Tick(object sender, EventArgs e)
         {
             // Disabled first so the login dialog opens only once.
-            timer1.Enabled = false;
+            loginTimer.Enabled = false;
             login = new passwordForm();
             openForm(login);
         }
@@ -198,10 +198,10 @@ namespace AlmeNia
                 device.OpenReadWriteHandles(IsDevicePresent);
             // RunWorkerAsync throws InvalidOperationException if the worker is already busy, so
             // this must not be called again while it runs.
-            backgroundWorker1.RunWorkerAsync();
+            deviceWorker.RunWorkerAsync();
         }
 
-        private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        private void deviceWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             device.ReadWriteFromDevice();
         }
@@ -213,9 +213,9 @@ namespace AlmeNia
         internal void changeBackgroundWorkerStatus(bool enable)
         {
             if (enable)
-                backgroundWorker1.RunWorkerAsync();
+                deviceWorker.RunWorkerAsync();
             else if (!enable)
-                backgroundWorker1.CancelAsync();
+                deviceWorker.CancelAsync();
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace AlmeNia
         /// </summary>
         public BackgroundWorker getWorker
         {
-            get { return backgroundWorker1; }
+            get { return deviceWorker; }
         }
 
         /// <summary>
@@ -841,8 +841,8 @@ namespace AlmeNia
             this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.ToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.backgroundWorker1 = new System.ComponentModel.BackgroundWorker();
+            this.loginTimer = new System.Windows.Forms.Timer(this.components);
+            this.deviceWorker = new System.ComponentModel.BackgroundWorker();
             this.menuStrip.SuspendLayout();
             this.statusStrip.SuspendLayout();
             this.SuspendLayout();
@@ -985,15 +985,15 @@ namespace AlmeNia
             this.toolStripStatusLabel.Size = new System.Drawing.Size(39, 17);
             this.toolStripStatusLabel.Text = "Status";
             // 
-            // timer1
+            // loginTimer
             // 
-            this.timer1.Interval = 2500;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.loginTimer.Interval = 2500;
+            this.loginTimer.Tick += new System.EventHandler(this.loginTimer_Tick);
             // 
-            // backgroundWorker1
+            // deviceWorker
             // 
-            this.backgroundWorker1.WorkerSupportsCancellation = true;
-            this.backgroundWorker1.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker1_DoWork);
+            this.deviceWorker.WorkerSupportsCancellation = true;
+            this.deviceWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.deviceWorker_DoWork);
             // 
             // ParentForm
             // 
