@@ -170,12 +170,12 @@ namespace AlmeNia
         /// </summary>
         public void createDataBaseBackUp()
         {
-            string path_1 = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            string originalFile = path_1 + @"\Almenia\QCR\AlmeniaDDBBv2.mdb";
+            string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+            string originalFile = documentsPath + @"\Almenia\QCR\AlmeniaDDBBv2.mdb";
             // The copy overwrites the previous backup, so only the last copy is kept.
-            string destinationFile = path_1 + @"\Almenia\QCR\AlmeniaDDBBv2_lastCopy.mdb";
+            string destinationFile = documentsPath + @"\Almenia\QCR\AlmeniaDDBBv2_lastCopy.mdb";
             //Test if the path exist
-            if (!Directory.Exists(path_1 + @"\Almenia\QCR"))
+            if (!Directory.Exists(documentsPath + @"\Almenia\QCR"))
             {
                 // When the shared documents folder is absent, the database next to the executable
                 // is used, with a different file name.
@@ -457,7 +457,7 @@ namespace AlmeNia
         internal void getDeviceLetter()
         {
             bool isLetterFound = false;
-            string dependencyName = "";
+            string diskLetter = "";
             List<string> USB_Disk_List = device.getUSB_Disk_Letters();
             if (USB_Disk_List.Count > 0)
             {
@@ -465,11 +465,11 @@ namespace AlmeNia
                 {
                     // Drops the last two characters of each entry before appending the data file
                     // name.
-                    dependencyName = disk.Substring(0, disk.Length - 2);
-                    if (File.Exists(dependencyName + Properties.Resources.DataFile))
+                    diskLetter = disk.Substring(0, disk.Length - 2);
+                    if (File.Exists(diskLetter + Properties.Resources.DataFile))
                     {
                         // The first disk that holds the data file wins.
-                        parameters.getSetDeviceLetter = dependencyName;
+                        parameters.getSetDeviceLetter = diskLetter;
                         isLetterFound = true;
                         break;
                     }
