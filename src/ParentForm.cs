@@ -138,7 +138,7 @@ namespace AlmeNia
             Form[] forms = MdiChildren;
             // A ProcessForm waiting to start a measurement blocks exit just as a running process
             // does.
-            bool waitingStartMeasure = isProcessRunning();
+            bool waitingStartMeasure = isProcessFormWaiting();
             if (!parameters.getSetIsProcessRunning && !waitingStartMeasure)
             {
                 // The database is copied before Exit, and Dispose copies it again if no process is
@@ -488,7 +488,7 @@ namespace AlmeNia
         /// To indicate if a current process is open
         /// </summary>
         /// <param name="form"></param>
-        internal bool isProcessRunning()
+        internal bool isProcessFormWaiting()
         {
             bool waitingStartMeasure = false;
             foreach (Form childrenForm in MdiChildren)
@@ -535,7 +535,7 @@ namespace AlmeNia
             // array being iterated.
             Form[] forms = MdiChildren;
             bool processFormWaiting = false;
-            processFormWaiting = isProcessRunning();
+            processFormWaiting = isProcessFormWaiting();
             if (processFormWaiting)
             {
                 MessageBox.Show(Properties.Resources.InformationProcessRunning, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -684,7 +684,7 @@ namespace AlmeNia
             else if (loginToolStripMenuItem.Text == "Logout")
             {
                 //Before the logout, it is required to test if all process are finished
-                if (!parameters.getSetIsProcessRunning && !isProcessRunning())
+                if (!parameters.getSetIsProcessRunning && !isProcessFormWaiting())
                 {
                     #region Data cleaning
                     //It is necessary to remove both processes, process and accessory process templates
