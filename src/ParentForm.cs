@@ -135,7 +135,6 @@ namespace AlmeNia
         /// <param name="e"></param>
         private void ExitToolsStripMenuItem_Click(object sender, EventArgs e)
         {
-            Form[] forms = MdiChildren;
             // A ProcessForm waiting to start a measurement blocks exit just as a running process
             // does.
             bool waitingStartMeasure = isProcessFormWaiting();
@@ -407,10 +406,9 @@ namespace AlmeNia
             if (m.Msg == WmDeviceChange)
             {
                 //Get the device notify message
-                IntPtr Wparam = m.WParam;
                 // Device-change event codes. Only 0x8000, 0x8003, 0x8004 and 0x18 are forwarded to
                 // the device, and every message still reaches the base handler.
-                switch (Wparam.ToInt32())  //Read the device state change
+                switch (m.WParam.ToInt32())  //Read the device state change
                 {
                     case 0x8001:
                         {
