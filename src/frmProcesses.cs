@@ -595,13 +595,13 @@ namespace AlmeNia
         /// </summary>
         private void addSteps()
         {
-            int pflag = prepareChartSeries();
+            int seriesCount = prepareChartSeries();
             int tel = 0;
             //###################################################SERIES LOOP############################################
             int refPos = 0;
             // Steps are walked in the same order and with the same exclusion list as
             // prepareChartSeries, because tChart1[tel] addresses series by that creation order.
-            for (int i = 0; i < this.parent.getParameters.getStepCurveData.Count && tel < pflag; i++)
+            for (int i = 0; i < this.parent.getParameters.getStepCurveData.Count && tel < seriesCount; i++)
             {
                 StepCurveData step = this.parent.getParameters.getStepCurveData[i];
                 if (!itemsToRemove.Exists(x => x == step.getSetStepId))
@@ -771,11 +771,11 @@ namespace AlmeNia
                             if (!dataVisualizer.chBoxViewReferences.Checked)
                             {
                                 tel++;
-                                ArrayList cPanelValues = new ArrayList();
+                                ArrayList referenceValues = new ArrayList();
                                 // Columns 5 and 6 of the current gridParams row are read by
                                 // position, as the scale and exponent of the reference curve.
-                                cPanelValues.Add(this.gridParams[5, refPos].Value);
-                                cPanelValues.Add(this.gridParams[6, refPos].Value);
+                                referenceValues.Add(this.gridParams[5, refPos].Value);
+                                referenceValues.Add(this.gridParams[6, refPos].Value);
                                 double difMaxMin = step.getSetMaximum - step.getSetMinimum;
                                 double maxDispyAux = this.graphDataNormalize ? 100.0 : difMaxMin;
                                 List<System.Drawing.PointF> data = this.graphDataNormalize ? step.getCurveNormalizedSmoothingValues : step.getCurveSmoothingValues;
@@ -791,11 +791,11 @@ namespace AlmeNia
                                     // The reference curve is maxDisp / (1 + (x / c5)^c6). For
                                     // example, with c5 = 50, c6 = 2 and x = 50, the denominator is
                                     // 2, so the curve sits at 50 on the normalized 0–100 scale.
-                                    double denotre = 1 + Math.Pow(x / double.Parse(cPanelValues[0].ToString()), double.Parse(cPanelValues[1].ToString()));
+                                    double denominator = 1 + Math.Pow(x / double.Parse(referenceValues[0].ToString()), double.Parse(referenceValues[1].ToString()));
                                     // In raw mode the curve is shifted up by the step minimum, so
                                     // that it spans getSetMinimum to getSetMaximum like the data
                                     // does.
-                                    motherStepP = this.graphDataNormalize ? (maxDispyAux / denotre) : step.getSetMinimum + (maxDispyAux / denotre);
+                                    motherStepP = this.graphDataNormalize ? (maxDispyAux / denominator) : step.getSetMinimum + (maxDispyAux / denominator);
                                     tChart1[tel].Add(x, motherStepP);
                                 }
                             }
@@ -823,8 +823,8 @@ namespace AlmeNia
                                     // placed at 1.
                                     if (double.Parse(fitValues[0].ToString()) > 0 && double.Parse(fitValues[1].ToString()) > 0)
                                     {
-                                        double denotre = 1 + Math.Pow(x / double.Parse(fitValues[0].ToString()), double.Parse(fitValues[1].ToString()));
-                                        setP = this.graphDataNormalize ? (maxDisp / denotre) : step.getSetMinimum + (maxDisp / denotre);
+                                        double denominator = 1 + Math.Pow(x / double.Parse(fitValues[0].ToString()), double.Parse(fitValues[1].ToString()));
+                                        setP = this.graphDataNormalize ? (maxDisp / denominator) : step.getSetMinimum + (maxDisp / denominator);
                                     }
                                     else
                                     {
