@@ -526,7 +526,6 @@ namespace AlmeNia
             // itemsToRemove is refreshed here and then reused by addSteps, so both methods skip
             // the same steps.
             itemsToRemove = getItemsToRemove();
-            int nplots = 0;
            
             for (int i = 0; i < this.parent.getParameters.getStepCurveData.Count; i++)
             {
@@ -586,8 +585,7 @@ namespace AlmeNia
 
             // The returned count is the total number of series added, not the number of steps.
             // addSteps uses it as an upper bound for tel.
-            nplots = this.tChart1.Series.Count;
-            return nplots;
+            return this.tChart1.Series.Count;
         }
 
         /// <summary>
