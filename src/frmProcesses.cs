@@ -885,17 +885,17 @@ namespace AlmeNia
         /// Get the chart, standartize, save as a JPG file on the application root
         /// </summary>
         /// <param name="chartNumber"></param>
-        private void saveChartAsJPG(Steema.TeeChart.TChart tchByvalAux, int chartNumber)
+        private void saveChartAsJPG(Steema.TeeChart.TChart chart, int chartNumber)
         {
             string appPath = Application.StartupPath;
             Bitmap bit = null;
 
             // The chart size is saved before rendering and set back afterwards.
-            Size sTemp = tchByvalAux.Size; // To save chart original size
+            Size sTemp = chart.Size; // To save chart original size
             Steema.TeeChart.TChart ch2save = null;
             FileStream strmWriter = null;
 
-            ch2save = tchByvalAux;
+            ch2save = chart;
             ch2save.BackColor = System.Drawing.Color.White;
             ch2save.Size = sTemp;
             bit = ch2save.Bitmap;  // picture to bitmap
