@@ -51,7 +51,7 @@ namespace AlmeNia
             this.tChart1 = new Steema.TeeChart.TChart();
             this.checkBoxHide = new System.Windows.Forms.CheckBox();
             this.btnClose = new System.Windows.Forms.Button();
-            this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.exportFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.tableLayoutPanel1.SuspendLayout();
             this.tableLayoutPanel2.SuspendLayout();
             this.tableLayoutPanel6.SuspendLayout();
@@ -403,6 +403,6 @@ namespace AlmeNia
         private System.Windows.Forms.Button btnClose;
         internal Steema.TeeChart.TChart tChart1;
         private System.Windows.Forms.CheckedListBox checkedLBProducts;
-        private System.Windows.Forms.SaveFileDialog saveFileDialog1;
+        private System.Windows.Forms.SaveFileDialog exportFileDialog;
     }
 }

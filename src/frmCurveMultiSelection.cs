@@ -624,15 +624,15 @@ namespace AlmeNia
             {
                 string tempFile = "";
 
-                saveFileDialog1.InitialDirectory = @"c:\";
-                saveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+                exportFileDialog.InitialDirectory = @"c:\";
+                exportFileDialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
                 // FilterIndex is 1-based, so 2 preselects the .xls filter.
-                saveFileDialog1.FilterIndex = 2;
-                saveFileDialog1.RestoreDirectory = true;
+                exportFileDialog.FilterIndex = 2;
+                exportFileDialog.RestoreDirectory = true;
 
-                if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (exportFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    tempFile = saveFileDialog1.FileName;
+                    tempFile = exportFileDialog.FileName;
 
                 }
                 

@@ -33,7 +33,7 @@ namespace AlmeNia
         private bool graphDataNormalize;
 
         private System.ComponentModel.IContainer components = null;
-        internal System.Windows.Forms.SaveFileDialog SaveFileDialog1;
+        internal System.Windows.Forms.SaveFileDialog exportFileDialog;
         internal System.Windows.Forms.Panel Panel1;
         internal System.Windows.Forms.Button Btnview;
         internal System.Windows.Forms.Button btnClose;
@@ -351,14 +351,14 @@ namespace AlmeNia
             else
             {
                 string fileExportname = "";
-                SaveFileDialog1.InitialDirectory = "c:\\";
-                SaveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
-                SaveFileDialog1.FilterIndex = 2;
-                SaveFileDialog1.RestoreDirectory = true;
+                exportFileDialog.InitialDirectory = "c:\\";
+                exportFileDialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+                exportFileDialog.FilterIndex = 2;
+                exportFileDialog.RestoreDirectory = true;
 
-                if (SaveFileDialog1.ShowDialog() == DialogResult.OK)
+                if (exportFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    fileExportname = SaveFileDialog1.FileName;
+                    fileExportname = exportFileDialog.FileName;
 
                 }
                 // Cancelling the dialog leaves the name empty, so nothing is written.
@@ -1033,7 +1033,7 @@ namespace AlmeNia
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmProcesses));
-            this.SaveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.exportFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.Panel1 = new System.Windows.Forms.Panel();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
@@ -1046,9 +1046,9 @@ namespace AlmeNia
             ((System.ComponentModel.ISupportInitialize)(this.GridGenData)).BeginInit();
             this.SuspendLayout();
             // 
-            // SaveFileDialog1
+            // exportFileDialog
             // 
-            this.SaveFileDialog1.DefaultExt = "*.txt,*.xls";
+            this.exportFileDialog.DefaultExt = "*.txt,*.xls";
             // 
             // Panel1
             // 
