@@ -124,7 +124,7 @@ namespace AlmeNia
             this.checkLBLots.Size = new System.Drawing.Size(95, 81);
             this.checkLBLots.TabIndex = 1;
             this.checkLBLots.SelectedIndexChanged += new System.EventHandler(this.checkLBLots_SelectedIndexChanged);
-            this.checkLBLots.DoubleClick += new System.EventHandler(this.checkLBLots_DoubleClick_1);
+            this.checkLBLots.DoubleClick += new System.EventHandler(this.checkLBLots_DoubleClick);
             // 
             // label2
             // 

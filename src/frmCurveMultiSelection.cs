@@ -276,7 +276,7 @@ namespace AlmeNia
         /// </summary>
         /// <param name="sender">Control checkLBLots.</param>
         /// <param name="e">Parameters for the event.</param>
-        private void checkLBLots_DoubleClick_1(object sender, EventArgs e)
+        private void checkLBLots_DoubleClick(object sender, EventArgs e)
         {
             uncheckAll(this.checkLBLots);
             //removes the current item steps selection
