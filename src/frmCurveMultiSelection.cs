@@ -940,10 +940,10 @@ namespace AlmeNia
 
         private void saveGraph()
         {
-            if ((object)this.tChart1 != null)
+            if (this.tChart1 != null)
             {
                 // Undoing the zoom makes the saved image show the full range.
-                if((object)this.tChart1.Zoom != null)this.tChart1.Zoom.Undo();
+                if(this.tChart1.Zoom != null)this.tChart1.Zoom.Undo();
 
                 string destino;
                 destino = Application.StartupPath;
@@ -973,7 +973,7 @@ namespace AlmeNia
 
         private void IniPlot()
         {
-            if ((object)this.tChart1 != null && this.tChart1.Series.Count > 0)
+            if (this.tChart1 != null && this.tChart1.Series.Count > 0)
             {
                 this.tChart1.Series.Clear();
             }
