@@ -1225,7 +1225,7 @@ namespace AlmeNia
                             serieCount++;
                             //Plot points (raw data)
 
-                            Steema.TeeChart.Styles.Points serieX = serieX = new Steema.TeeChart.Styles.Points();
+                            Steema.TeeChart.Styles.Points serieX = new Steema.TeeChart.Styles.Points();
 
                             serieX.Pointer.Style = PointerStyles.Circle;
                             serieX.Pointer.VertSize = 2;
