@@ -380,9 +380,7 @@ namespace AlmeNia
         /// </summary>
         private int lotIsInTheList()
         {
-            int position = -1;
-            position = selectionList.FindIndex(findLot);
-            return position;
+            return selectionList.FindIndex(findLot);
         }
 
         /// <summary>
@@ -827,8 +825,7 @@ namespace AlmeNia
                                 }
                                 else
                                 {
-                                    int auxCountSelection = itemsToRemove.IndexOf(item);
-                                    if ((auxCountSelection) == itemsToRemove.Count - 1)
+                                    if (itemsToRemove.IndexOf(item) == itemsToRemove.Count - 1)
                                     {
                                         removeMessage = removeMessage + row[2].ToString() + " ";
                                     }
@@ -892,9 +889,7 @@ namespace AlmeNia
         /// </summary>
         private void btnClose_Click(object sender, EventArgs e)
         {
-            Form[] MyChildForms = parent.MdiChildren;
-
-            foreach (Form item in MyChildForms)
+            foreach (Form item in parent.MdiChildren)
             {
                 if (item.Name.Equals("FrmReportMultiSelection"))
                 {
@@ -1044,9 +1039,7 @@ namespace AlmeNia
             List<int> itemsToRemove = getItemsToRemove();
             foreach (ProcessParameters pp in selectionList)
             {
-                List<StepCurveData> auxListStepCurveData = pp.getStepCurveData;
-
-                foreach (StepCurveData item in auxListStepCurveData)
+                foreach (StepCurveData item in pp.getStepCurveData)
                 {
                     bool excludedThisitem = false;
                     foreach (int element in itemsToRemove)
