@@ -1138,12 +1138,12 @@ namespace AlmeNia
 
                             }
                             //Plot fitting curve
-                            Steema.TeeChart.Styles.Line serie1 = new Line();
+                            Steema.TeeChart.Styles.Line fitSeries = new Line();
 
-                            serie1.Brush.Color = newColor;
-                            serie1.Color = newColor;
+                            fitSeries.Brush.Color = newColor;
+                            fitSeries.Color = newColor;
 
-                            tChart1.Series.Add(serie1);
+                            tChart1.Series.Add(fitSeries);
 
 
                             //Instancie the array with the parameter list
@@ -1197,14 +1197,14 @@ namespace AlmeNia
 
                             //plot the curve
 
-                            Steema.TeeChart.Styles.Line serie2 = new Line();
+                            Steema.TeeChart.Styles.Line smoothSeries = new Line();
 
-                            serie2.Brush.Color = newColor;
-                            serie2.Color = newColor;
-                            serie2.OutLine.Color = newColor;
-                            serie2.OutLine.Visible = true;
-                            serie2.OutLine.Transparency = 50;
-                            tChart1.Series.Add(serie2);
+                            smoothSeries.Brush.Color = newColor;
+                            smoothSeries.Color = newColor;
+                            smoothSeries.OutLine.Color = newColor;
+                            smoothSeries.OutLine.Visible = true;
+                            smoothSeries.OutLine.Transparency = 50;
+                            tChart1.Series.Add(smoothSeries);
 
                             serieCount++;
                             //add points to series
@@ -1218,18 +1218,18 @@ namespace AlmeNia
                             serieCount++;
                             //Plot points (raw data)
 
-                            Steema.TeeChart.Styles.Points serieX = new Steema.TeeChart.Styles.Points();
+                            Steema.TeeChart.Styles.Points rawSeries = new Steema.TeeChart.Styles.Points();
 
-                            serieX.Pointer.Style = PointerStyles.Circle;
-                            serieX.Pointer.VertSize = 2;
-                            serieX.Pointer.HorizSize = 2;
-                            serieX.Pointer.Pen.Color = newColor;
-                            serieX.Pointer.Brush.Color = newColor;
-                            serieX.Pointer.Color = newColor;
-                            serieX.Color = newColor;
-                            serieX.Pointer.Transparency = 50;
+                            rawSeries.Pointer.Style = PointerStyles.Circle;
+                            rawSeries.Pointer.VertSize = 2;
+                            rawSeries.Pointer.HorizSize = 2;
+                            rawSeries.Pointer.Pen.Color = newColor;
+                            rawSeries.Pointer.Brush.Color = newColor;
+                            rawSeries.Pointer.Color = newColor;
+                            rawSeries.Color = newColor;
+                            rawSeries.Pointer.Transparency = 50;
 
-                            tChart1.Series.Add(serieX);
+                            tChart1.Series.Add(rawSeries);
 
                             // Raw points use the same tf limit as the smoothed line, but they are
                             // read from the raw or normalised raw list.
