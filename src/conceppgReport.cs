@@ -106,13 +106,13 @@ namespace AlmeNia {
       /// This method uses the XML and XRSL documents already specified to create an HMTL document.
       /// </summary>
       public void createHTMLDocument() {
-         DataSet om = new DataSet();
+         DataSet dataSet = new DataSet();
          try {
             string path = Application.StartupPath;
             string testpath = "";
 
-            om = createDataSet();
-            XmlDataDocument mob = new XmlDataDocument(om);
+            dataSet = createDataSet();
+            XmlDataDocument xmlDocument = new XmlDataDocument(dataSet);
             XmlTextWriter writer = null;
             XslTransform xform = new XslTransform();
             testpath = setTemplatePath();
@@ -126,7 +126,7 @@ namespace AlmeNia {
             // The output always goes to the same file name in the startup folder, so each report
             // replaces the previous one.
             using (writer = new XmlTextWriter(htmFullPath, System.Text.Encoding.UTF8)) {
-               xform.Transform(mob, null, writer, null);
+               xform.Transform(xmlDocument, null, writer, null);
 
                writer.Close();
             }
