@@ -82,24 +82,24 @@ namespace AlmeNia {
       /// template file is written.
       /// </summary>
       private string setTemplatePath() {
-         string testpath = "";
+         string templatePath = "";
 
          switch (myCaller) {
 
             case "frmCurveMultiSelection" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_MULTISELECTION);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_MULTISELECTION);
                break;
             case "frmSelectCurve" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_SELECTCURVE);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_SELECTCURVE);
                break;
             case "ProcessForm" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_ONLINEPROCESS);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_ONLINEPROCESS);
                break;
             case "frmProcesses" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_RETRIEVEDATA);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_RETRIEVEDATA);
                break;
          }
-         return testpath;
+         return templatePath;
       }
 
       /// <summary>
@@ -109,18 +109,18 @@ namespace AlmeNia {
          DataSet dataSet = new DataSet();
          try {
             string path = Application.StartupPath;
-            string testpath = "";
+            string templatePath = "";
 
             dataSet = createDataSet();
             XmlDataDocument xmlDocument = new XmlDataDocument(dataSet);
             XmlTextWriter writer = null;
             XslTransform xform = new XslTransform();
-            testpath = setTemplatePath();
+            templatePath = setTemplatePath();
 
             // With no path the transform is left unloaded, and the Transform call below then
             // throws into the catch.
-            if (testpath != "")
-               xform.Load(testpath);
+            if (templatePath != "")
+               xform.Load(templatePath);
 
             htmFullPath = path + M_REPORT_HTML_OUT;
             // The output always goes to the same file name in the startup folder, so each report
