@@ -257,8 +257,8 @@ namespace AlmeNia {
       /// Must be called before createHTMLDocument, since createDataSet reads the owner's MDI
       /// children.
       /// </summary>
-      internal void setOwner(ParentForm obj) {
-         myOwner = obj;
+      internal void setOwner(ParentForm owner) {
+         myOwner = owner;
       }
 
       /********* PROPIEDADES **********/
