@@ -161,40 +161,40 @@ namespace AlmeNia {
       /// that the style sheets are expected to match.
       /// </summary>
       private DataSet createDataSet() {
-         DataSet aS = null;
-         aS = new DataSet("aReportDataSet");
+         DataSet dataSet = null;
+         dataSet = new DataSet("aReportDataSet");
          int indexForm = getIndexForm(myCaller);
 
          try {
             /** creacion de las tablas **/
             if (myCaller.Equals("frmCurveMultiSelection")) {
-               aS.Tables.Add(((AlmeNia.frmCurveMultiSelection)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.frmCurveMultiSelection)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
             } else if (myCaller.Equals("frmSelectCurve")) {
-               aS.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
-               aS.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
-               aS.Tables[2].TableName = "header";
+               dataSet.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
+               dataSet.Tables[2].TableName = "header";
             } else if (myCaller.Equals("frmProcesses")) {
-               aS.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
-               aS.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
-               aS.Tables[2].TableName = "header";
-               aS.Tables.Add(createMultipleImageTable(1));
+               dataSet.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
+               dataSet.Tables[2].TableName = "header";
+               dataSet.Tables.Add(createMultipleImageTable(1));
             } else if (myCaller.Equals("ProcessForm")) {
-               aS.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
-               aS.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
-               aS.Tables[2].TableName = "header";
+               dataSet.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
+               dataSet.Tables[2].TableName = "header";
             }
          }catch (IndexOutOfRangeException) {
 
          }
-         return aS;
+         return dataSet;
       }
 
       /// <summary>
