@@ -491,8 +491,7 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
                             {
                                 if (steps.getSetStepId == column0)
                                 {
@@ -509,8 +508,7 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
                             {
                                 if (steps.getSetStepId == column0)
                                 {
@@ -527,8 +525,7 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
                             {
                                 if (steps.getSetStepId == column0)
                                 {
@@ -546,8 +543,7 @@ namespace DATAVISUALIZATIONClass
 
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
                             {
                                 if (steps.getSetStepId == column0)
                                 {
