@@ -207,7 +207,7 @@ namespace DATAVISUALIZATIONClass
             // becomes "run_copy.txt". Cutting the last four characters assumes a three-letter
             // extension with its dot; a longer extension keeps part of it twice, and a name with
             // no dot throws here before the writer is even opened.
-            string fileToSave2 = fileToSaveName.Substring(0, fileToSaveName.Length - 4) + "_copy" + fileToSaveName.Substring(fileToSaveName.LastIndexOf("."));
+            string copyFileName = fileToSaveName.Substring(0, fileToSaveName.Length - 4) + "_copy" + fileToSaveName.Substring(fileToSaveName.LastIndexOf("."));
             // Opening the target can fail with an IOException when the file is held open
             // elsewhere; the data then goes to the "_copy" file. Any failure opening the copy is
             // not caught and reaches the caller.
@@ -215,8 +215,8 @@ namespace DATAVISUALIZATIONClass
             { streamWriter = new StreamWriter(fileToSaveName); }
             catch (IOException e)             
             {
-                MessageBox.Show("IOException:\r\n\r\n" + e.Message + ". Your data will be save as " + fileToSave2);
-                streamWriter = new StreamWriter(fileToSave2);
+                MessageBox.Show("IOException:\r\n\r\n" + e.Message + ". Your data will be save as " + copyFileName);
+                streamWriter = new StreamWriter(copyFileName);
                 
             }
         }
