@@ -33,13 +33,13 @@ namespace AlmeNia
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel6 = new System.Windows.Forms.TableLayoutPanel();
             this.checkLBLots = new System.Windows.Forms.CheckedListBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.lblLots = new System.Windows.Forms.Label();
             this.tableLayoutPanel5 = new System.Windows.Forms.TableLayoutPanel();
-            this.label5 = new System.Windows.Forms.Label();
+            this.lblProducts = new System.Windows.Forms.Label();
             this.checkedLBProducts = new System.Windows.Forms.CheckedListBox();
             this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
             this.dataGridCurvesSummary = new System.Windows.Forms.DataGridView();
-            this.label4 = new System.Windows.Forms.Label();
+            this.lblCurvesSummary = new System.Windows.Forms.Label();
             this.tableLayoutPanel4 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel9 = new System.Windows.Forms.TableLayoutPanel();
             this.btnClear = new System.Windows.Forms.Button();
@@ -47,7 +47,7 @@ namespace AlmeNia
             this.btnRemove = new System.Windows.Forms.Button();
             this.tableLayoutPanel7 = new System.Windows.Forms.TableLayoutPanel();
             this.checkLBSteps = new System.Windows.Forms.CheckedListBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lblSteps = new System.Windows.Forms.Label();
             this.tChart1 = new Steema.TeeChart.TChart();
             this.checkBoxHide = new System.Windows.Forms.CheckBox();
             this.btnClose = new System.Windows.Forms.Button();
@@ -103,7 +103,7 @@ namespace AlmeNia
             this.tableLayoutPanel6.ColumnCount = 1;
             this.tableLayoutPanel6.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel6.Controls.Add(this.checkLBLots, 0, 1);
-            this.tableLayoutPanel6.Controls.Add(this.label2, 0, 0);
+            this.tableLayoutPanel6.Controls.Add(this.lblLots, 0, 0);
             this.tableLayoutPanel6.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel6.Location = new System.Drawing.Point(86, 3);
             this.tableLayoutPanel6.Name = "tableLayoutPanel6";
@@ -126,22 +126,22 @@ namespace AlmeNia
             this.checkLBLots.SelectedIndexChanged += new System.EventHandler(this.checkLBLots_SelectedIndexChanged);
             this.checkLBLots.DoubleClick += new System.EventHandler(this.checkLBLots_DoubleClick);
             // 
-            // label2
+            // lblLots
             // 
-            this.label2.AutoSize = true;
-            this.label2.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.label2.Location = new System.Drawing.Point(3, 0);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(95, 9);
-            this.label2.TabIndex = 0;
-            this.label2.Text = "Lots";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblLots.AutoSize = true;
+            this.lblLots.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.lblLots.Location = new System.Drawing.Point(3, 0);
+            this.lblLots.Name = "lblLots";
+            this.lblLots.Size = new System.Drawing.Size(95, 9);
+            this.lblLots.TabIndex = 0;
+            this.lblLots.Text = "Lots";
+            this.lblLots.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // tableLayoutPanel5
             // 
             this.tableLayoutPanel5.ColumnCount = 1;
             this.tableLayoutPanel5.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutPanel5.Controls.Add(this.label5, 0, 0);
+            this.tableLayoutPanel5.Controls.Add(this.lblProducts, 0, 0);
             this.tableLayoutPanel5.Controls.Add(this.checkedLBProducts, 0, 1);
             this.tableLayoutPanel5.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel5.Location = new System.Drawing.Point(3, 3);
@@ -152,16 +152,16 @@ namespace AlmeNia
             this.tableLayoutPanel5.Size = new System.Drawing.Size(77, 96);
             this.tableLayoutPanel5.TabIndex = 9;
             // 
-            // label5
+            // lblProducts
             // 
-            this.label5.AutoSize = true;
-            this.label5.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.label5.Location = new System.Drawing.Point(3, 0);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(71, 9);
-            this.label5.TabIndex = 0;
-            this.label5.Text = "Products";
-            this.label5.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblProducts.AutoSize = true;
+            this.lblProducts.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.lblProducts.Location = new System.Drawing.Point(3, 0);
+            this.lblProducts.Name = "lblProducts";
+            this.lblProducts.Size = new System.Drawing.Size(71, 9);
+            this.lblProducts.TabIndex = 0;
+            this.lblProducts.Text = "Products";
+            this.lblProducts.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // checkedLBProducts
             // 
@@ -179,7 +179,7 @@ namespace AlmeNia
             this.tableLayoutPanel3.ColumnCount = 1;
             this.tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel3.Controls.Add(this.dataGridCurvesSummary, 0, 1);
-            this.tableLayoutPanel3.Controls.Add(this.label4, 0, 0);
+            this.tableLayoutPanel3.Controls.Add(this.lblCurvesSummary, 0, 0);
             this.tableLayoutPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel3.Location = new System.Drawing.Point(366, 3);
             this.tableLayoutPanel3.Name = "tableLayoutPanel3";
@@ -201,16 +201,16 @@ namespace AlmeNia
             this.dataGridCurvesSummary.Size = new System.Drawing.Size(455, 81);
             this.dataGridCurvesSummary.TabIndex = 2;
             // 
-            // label4
+            // lblCurvesSummary
             // 
-            this.label4.AutoSize = true;
-            this.label4.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.label4.Location = new System.Drawing.Point(3, 0);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(455, 9);
-            this.label4.TabIndex = 0;
-            this.label4.Text = "Curves Summary";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblCurvesSummary.AutoSize = true;
+            this.lblCurvesSummary.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.lblCurvesSummary.Location = new System.Drawing.Point(3, 0);
+            this.lblCurvesSummary.Name = "lblCurvesSummary";
+            this.lblCurvesSummary.Size = new System.Drawing.Size(455, 9);
+            this.lblCurvesSummary.TabIndex = 0;
+            this.lblCurvesSummary.Text = "Curves Summary";
+            this.lblCurvesSummary.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // tableLayoutPanel4
             // 
@@ -281,7 +281,7 @@ namespace AlmeNia
             this.tableLayoutPanel7.ColumnCount = 1;
             this.tableLayoutPanel7.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel7.Controls.Add(this.checkLBSteps, 0, 1);
-            this.tableLayoutPanel7.Controls.Add(this.label1, 0, 0);
+            this.tableLayoutPanel7.Controls.Add(this.lblSteps, 0, 0);
             this.tableLayoutPanel7.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel7.Location = new System.Drawing.Point(193, 3);
             this.tableLayoutPanel7.Name = "tableLayoutPanel7";
@@ -303,16 +303,16 @@ namespace AlmeNia
             this.checkLBSteps.TabIndex = 1;
             this.checkLBSteps.DoubleClick += new System.EventHandler(this.checkLBSteps_DoubleClick);
             // 
-            // label1
+            // lblSteps
             // 
-            this.label1.AutoSize = true;
-            this.label1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.label1.Location = new System.Drawing.Point(3, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(95, 9);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "Steps";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
+            this.lblSteps.AutoSize = true;
+            this.lblSteps.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.lblSteps.Location = new System.Drawing.Point(3, 0);
+            this.lblSteps.Name = "lblSteps";
+            this.lblSteps.Size = new System.Drawing.Size(95, 9);
+            this.lblSteps.TabIndex = 0;
+            this.lblSteps.Text = "Steps";
+            this.lblSteps.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
             // 
             // tChart1
             // 
@@ -384,18 +384,18 @@ namespace AlmeNia
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.Button btnRemove;
         private System.Windows.Forms.Button btnAdd;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label lblCurvesSummary;
         private System.Windows.Forms.Button btnClear;
         private System.Windows.Forms.CheckBox checkBoxHide;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel5;
-        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label lblProducts;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
         internal System.Windows.Forms.DataGridView dataGridCurvesSummary;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lblSteps;
         private System.Windows.Forms.CheckedListBox checkLBLots;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel6;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label lblLots;
         private System.Windows.Forms.CheckedListBox checkLBSteps;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel7;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel4;
