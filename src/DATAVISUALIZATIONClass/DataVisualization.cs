@@ -491,11 +491,11 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
-                                    linea += "Maximum:" + steps.getSetMaximum + spaces;
+                                    linea += "Maximum:" + step.getSetMaximum + spaces;
                                     break;
                                 }
                             }
@@ -508,11 +508,11 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
-                                    linea += "Minimum:" + steps.getSetMinimum + spaces;
+                                    linea += "Minimum:" + step.getSetMinimum + spaces;
                                     break;
                                 }
                             }
@@ -525,11 +525,11 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
-                                    linea += "Excluded data:" + steps.getSetStepExcludedData + spaces;
+                                    linea += "Excluded data:" + step.getSetStepExcludedData + spaces;
                                     break;
                                 }
                             }
@@ -543,12 +543,12 @@ namespace DATAVISUALIZATIONClass
 
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            foreach (AlmeNia.StepCurveData steps in scurves.getStepCurveData)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
                                     // Same 2k+1 rule as the other exports, zero marking no smoothing.
-                                    linea += "Running average:" + (steps.getSetStepRunnigAverageFactor == 0 ? 0 : steps.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
+                                    linea += "Running average:" + (step.getSetStepRunnigAverageFactor == 0 ? 0 : step.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
                                     break;
                                 }
                             }
