@@ -389,8 +389,7 @@ namespace AlmeNia
         internal void closeMultiSelectionForm()
         {
             // Every open MDI child with this name is closed.
-            Form[] forms = this.parent.MdiChildren;
-            foreach (Form frm in forms)
+            foreach (Form frm in this.parent.MdiChildren)
             {
                 if (frm.Name.Equals("frmCurveMultiSelection"))
                 {
@@ -1011,8 +1010,7 @@ namespace AlmeNia
         {
             // Disposal is skipped entirely while a frmCurveMultiSelection window is open, because
             // that form keeps this one as its caller.
-            Form[] forms = this.parent.MdiChildren;
-            foreach (Form frm in forms)
+            foreach (Form frm in this.parent.MdiChildren)
             {
                 if (frm.Name.Equals("frmCurveMultiSelection"))
                 {
