@@ -39,16 +39,16 @@ namespace AlmeNia
         private ToolStripMenuItem exitToolStripMenuItem;
         private ToolStripMenuItem toolsMenu;
         private ToolTip ToolTip;
-        private System.Windows.Forms.Timer timer1;
-        private BackgroundWorker backgroundWorker1;
-        private ToolStripMenuItem toolStripMenuItem2;
+        private System.Windows.Forms.Timer loginTimer;
+        private BackgroundWorker deviceWorker;
+        private ToolStripMenuItem loginToolStripMenuItem;
         private ToolStripMenuItem administratorToolStripMenuItem;
-        private ToolStripMenuItem toolStripMenuItem1;
+        private ToolStripMenuItem processMonitoringToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripSeparator toolStripSeparator2;
         private ToolStripMenuItem processTemplatesToolStripMenuItem;
         private ToolStripMenuItem auditTrailsToolStripMenuItem;
-        private ToolStripMenuItem toolStripMenuItem3;
+        private ToolStripMenuItem devicesToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator3;
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace AlmeNia
         {
             // Starts the one-shot timer that opens the login dialog once the form exists, 2500 ms
             // later.
-            timer1.Enabled = true;
+            loginTimer.Enabled = true;
             IsDevicePresent = false;
             IsDeviceAttached = false;
             IsDeviceAttachedBroken = false;
@@ -135,10 +135,9 @@ namespace AlmeNia
         /// <param name="e"></param>
         private void ExitToolsStripMenuItem_Click(object sender, EventArgs e)
         {
-            Form[] forms = MdiChildren;
             // A ProcessForm waiting to start a measurement blocks exit just as a running process
             // does.
-            bool waitingStartMeasure = isProcessRunning();
+            bool waitingStartMeasure = isProcessFormWaiting();
             if (!parameters.getSetIsProcessRunning && !waitingStartMeasure)
             {
                 // The database is copied before Exit, and Dispose copies it again if no process is
@@ -157,10 +156,10 @@ namespace AlmeNia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void loginTimer_Tick(object sender, EventArgs e)
         {
             // Disabled first so the login dialog opens only once.
-            timer1.Enabled = false;
+            loginTimer.Enabled = false;
             login = new passwordForm();
             openForm(login);
         }
@@ -170,12 +169,12 @@ namespace AlmeNia
         /// </summary>
         public void createDataBaseBackUp()
         {
-            string path_1 = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            string originalFile = path_1 + @"\Almenia\QCR\AlmeniaDDBBv2.mdb";
+            string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+            string originalFile = documentsPath + @"\Almenia\QCR\AlmeniaDDBBv2.mdb";
             // The copy overwrites the previous backup, so only the last copy is kept.
-            string destinationFile = path_1 + @"\Almenia\QCR\AlmeniaDDBBv2_lastCopy.mdb";
+            string destinationFile = documentsPath + @"\Almenia\QCR\AlmeniaDDBBv2_lastCopy.mdb";
             //Test if the path exist
-            if (!Directory.Exists(path_1 + @"\Almenia\QCR"))
+            if (!Directory.Exists(documentsPath + @"\Almenia\QCR"))
             {
                 // When the shared documents folder is absent, the database next to the executable
                 // is used, with a different file name.
@@ -198,10 +197,10 @@ namespace AlmeNia
                 device.OpenReadWriteHandles(IsDevicePresent);
             // RunWorkerAsync throws InvalidOperationException if the worker is already busy, so
             // this must not be called again while it runs.
-            backgroundWorker1.RunWorkerAsync();
+            deviceWorker.RunWorkerAsync();
         }
 
-        private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        private void deviceWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             device.ReadWriteFromDevice();
         }
@@ -213,9 +212,9 @@ namespace AlmeNia
         internal void changeBackgroundWorkerStatus(bool enable)
         {
             if (enable)
-                backgroundWorker1.RunWorkerAsync();
+                deviceWorker.RunWorkerAsync();
             else if (!enable)
-                backgroundWorker1.CancelAsync();
+                deviceWorker.CancelAsync();
         }
 
         /// <summary>
@@ -333,7 +332,7 @@ namespace AlmeNia
         /// </summary>
         public BackgroundWorker getWorker
         {
-            get { return backgroundWorker1; }
+            get { return deviceWorker; }
         }
 
         /// <summary>
@@ -358,7 +357,7 @@ namespace AlmeNia
         /// </summary>
         public ToolStripMenuItem getStripMenuItem
         {
-            get { return toolStripMenuItem2; }
+            get { return loginToolStripMenuItem; }
         }
 
         /// <summary>
@@ -393,7 +392,7 @@ namespace AlmeNia
         public ToolStripMenuItem[] getFileMenuItems
         {
             // Index 0 is Process Monitoring and index 1 is Retrieve Data.
-            get { return new ToolStripMenuItem[] { toolStripMenuItem1, openToolStripMenuItem }; }
+            get { return new ToolStripMenuItem[] { processMonitoringToolStripMenuItem, openToolStripMenuItem }; }
         }
         #endregion getters
 
@@ -407,10 +406,9 @@ namespace AlmeNia
             if (m.Msg == WmDeviceChange)
             {
                 //Get the device notify message
-                IntPtr Wparam = m.WParam;
                 // Device-change event codes. Only 0x8000, 0x8003, 0x8004 and 0x18 are forwarded to
                 // the device, and every message still reaches the base handler.
-                switch (Wparam.ToInt32())  //Read the device state change
+                switch (m.WParam.ToInt32())  //Read the device state change
                 {
                     case 0x8001:
                         {
@@ -457,7 +455,7 @@ namespace AlmeNia
         internal void getDeviceLetter()
         {
             bool isLetterFound = false;
-            string dependencyName = "";
+            string diskLetter = "";
             List<string> USB_Disk_List = device.getUSB_Disk_Letters();
             if (USB_Disk_List.Count > 0)
             {
@@ -465,11 +463,11 @@ namespace AlmeNia
                 {
                     // Drops the last two characters of each entry before appending the data file
                     // name.
-                    dependencyName = disk.Substring(0, disk.Length - 2);
-                    if (File.Exists(dependencyName + Properties.Resources.DataFile))
+                    diskLetter = disk.Substring(0, disk.Length - 2);
+                    if (File.Exists(diskLetter + Properties.Resources.DataFile))
                     {
                         // The first disk that holds the data file wins.
-                        parameters.getSetDeviceLetter = dependencyName;
+                        parameters.getSetDeviceLetter = diskLetter;
                         isLetterFound = true;
                         break;
                     }
@@ -488,7 +486,7 @@ namespace AlmeNia
         /// To indicate if a current process is open
         /// </summary>
         /// <param name="form"></param>
-        internal bool isProcessRunning()
+        internal bool isProcessFormWaiting()
         {
             bool waitingStartMeasure = false;
             foreach (Form childrenForm in MdiChildren)
@@ -535,7 +533,7 @@ namespace AlmeNia
             // array being iterated.
             Form[] forms = MdiChildren;
             bool processFormWaiting = false;
-            processFormWaiting = isProcessRunning();
+            processFormWaiting = isProcessFormWaiting();
             if (processFormWaiting)
             {
                 MessageBox.Show(Properties.Resources.InformationProcessRunning, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -670,10 +668,10 @@ namespace AlmeNia
         #endregion Child managment
 
         #region menú managment
-        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        private void loginToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The same item toggles between Login and Logout by its text.
-            if (toolStripMenuItem2.Text == "Login") //Both have the menu tool strip item on top: for logout the text is changed to login
+            if (loginToolStripMenuItem.Text == "Login") //Both have the menu tool strip item on top: for logout the text is changed to login
             {
                 login = new passwordForm();
                 login.PasswordTextBox.Text = "";
@@ -681,10 +679,10 @@ namespace AlmeNia
                 login.UsernameTextBox.Focus();
                 openForm(login);
             }
-            else if (toolStripMenuItem2.Text == "Logout")
+            else if (loginToolStripMenuItem.Text == "Logout")
             {
                 //Before the logout, it is required to test if all process are finished
-                if (!parameters.getSetIsProcessRunning && !isProcessRunning())
+                if (!parameters.getSetIsProcessRunning && !isProcessFormWaiting())
                 {
                     #region Data cleaning
                     //It is necessary to remove both processes, process and accessory process templates
@@ -694,11 +692,11 @@ namespace AlmeNia
                         {
                             childForm.Dispose();
                         }
-                        toolStripMenuItem2.Text = "Login";
+                        loginToolStripMenuItem.Text = "Login";
                         ddbb.addAudit("Logout: " + parameters.getSetUserName, parameters.getSetUserRef);
                         getOpenProcess.Visible = false;
                         getMenuProcess[0].Visible = false;
-                        toolStripMenuItem1.Visible = false;
+                        processMonitoringToolStripMenuItem.Visible = false;
                         openToolStripMenuItem.Visible = false;
                         getUserAdm.Visible = false;  //Logout
                         parameters.iniValues();
@@ -753,12 +751,12 @@ namespace AlmeNia
             openForm(frm);
         }
 
-        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        private void processMonitoringToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ProcessForm form = new ProcessForm();
             openForm(form);
         }
-        private void toolStripMenuItem3_Click(object sender, EventArgs e)
+        private void devicesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             frmAlmeniaQCR form = new frmAlmeniaQCR();
             openForm(form);
@@ -826,23 +824,23 @@ namespace AlmeNia
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ParentForm));
             this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.fileMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.loginToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.processMonitoringToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.administratorToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.processTemplatesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripMenuItem();
+            this.devicesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.auditTrailsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.ToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.backgroundWorker1 = new System.ComponentModel.BackgroundWorker();
+            this.loginTimer = new System.Windows.Forms.Timer(this.components);
+            this.deviceWorker = new System.ComponentModel.BackgroundWorker();
             this.menuStrip.SuspendLayout();
             this.statusStrip.SuspendLayout();
             this.SuspendLayout();
@@ -861,9 +859,9 @@ namespace AlmeNia
             // fileMenu
             // 
             this.fileMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem2,
+            this.loginToolStripMenuItem,
             this.toolStripSeparator1,
-            this.toolStripMenuItem1,
+            this.processMonitoringToolStripMenuItem,
             this.openToolStripMenuItem,
             this.toolStripSeparator2,
             this.exitToolStripMenuItem});
@@ -872,28 +870,28 @@ namespace AlmeNia
             this.fileMenu.Size = new System.Drawing.Size(63, 20);
             this.fileMenu.Text = "Measures";
             // 
-            // toolStripMenuItem2
+            // loginToolStripMenuItem
             // 
-            this.toolStripMenuItem2.ImageTransparentColor = System.Drawing.Color.Black;
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L)));
-            this.toolStripMenuItem2.Size = new System.Drawing.Size(222, 22);
-            this.toolStripMenuItem2.Text = "Login";
-            this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
+            this.loginToolStripMenuItem.ImageTransparentColor = System.Drawing.Color.Black;
+            this.loginToolStripMenuItem.Name = "loginToolStripMenuItem";
+            this.loginToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L)));
+            this.loginToolStripMenuItem.Size = new System.Drawing.Size(222, 22);
+            this.loginToolStripMenuItem.Text = "Login";
+            this.loginToolStripMenuItem.Click += new System.EventHandler(this.loginToolStripMenuItem_Click);
             // 
             // toolStripSeparator1
             // 
             this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.toolStripSeparator1.Size = new System.Drawing.Size(219, 6);
             // 
-            // toolStripMenuItem1
+            // processMonitoringToolStripMenuItem
             // 
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.M)));
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(222, 22);
-            this.toolStripMenuItem1.Text = "Process Monitoring";
-            this.toolStripMenuItem1.Visible = false;
-            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            this.processMonitoringToolStripMenuItem.Name = "processMonitoringToolStripMenuItem";
+            this.processMonitoringToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.M)));
+            this.processMonitoringToolStripMenuItem.Size = new System.Drawing.Size(222, 22);
+            this.processMonitoringToolStripMenuItem.Text = "Process Monitoring";
+            this.processMonitoringToolStripMenuItem.Visible = false;
+            this.processMonitoringToolStripMenuItem.Click += new System.EventHandler(this.processMonitoringToolStripMenuItem_Click);
             // 
             // openToolStripMenuItem
             // 
@@ -923,7 +921,7 @@ namespace AlmeNia
             this.toolsMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.administratorToolStripMenuItem,
             this.processTemplatesToolStripMenuItem,
-            this.toolStripMenuItem3,
+            this.devicesToolStripMenuItem,
             this.toolStripSeparator3,
             this.auditTrailsToolStripMenuItem});
             this.toolsMenu.Name = "toolsMenu";
@@ -948,13 +946,13 @@ namespace AlmeNia
             this.processTemplatesToolStripMenuItem.Text = "Add/Modify Processes";
             this.processTemplatesToolStripMenuItem.Click += new System.EventHandler(this.processTemplatesToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem3
+            // devicesToolStripMenuItem
             // 
-            this.toolStripMenuItem3.Name = "toolStripMenuItem3";
-            this.toolStripMenuItem3.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.D)));
-            this.toolStripMenuItem3.Size = new System.Drawing.Size(234, 22);
-            this.toolStripMenuItem3.Text = "Add/Modify Devices";
-            this.toolStripMenuItem3.Click += new System.EventHandler(this.toolStripMenuItem3_Click);
+            this.devicesToolStripMenuItem.Name = "devicesToolStripMenuItem";
+            this.devicesToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.D)));
+            this.devicesToolStripMenuItem.Size = new System.Drawing.Size(234, 22);
+            this.devicesToolStripMenuItem.Text = "Add/Modify Devices";
+            this.devicesToolStripMenuItem.Click += new System.EventHandler(this.devicesToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
@@ -985,15 +983,15 @@ namespace AlmeNia
             this.toolStripStatusLabel.Size = new System.Drawing.Size(39, 17);
             this.toolStripStatusLabel.Text = "Status";
             // 
-            // timer1
+            // loginTimer
             // 
-            this.timer1.Interval = 2500;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.loginTimer.Interval = 2500;
+            this.loginTimer.Tick += new System.EventHandler(this.loginTimer_Tick);
             // 
-            // backgroundWorker1
+            // deviceWorker
             // 
-            this.backgroundWorker1.WorkerSupportsCancellation = true;
-            this.backgroundWorker1.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker1_DoWork);
+            this.deviceWorker.WorkerSupportsCancellation = true;
+            this.deviceWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.deviceWorker_DoWork);
             // 
             // ParentForm
             // 

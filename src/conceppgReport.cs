@@ -82,51 +82,51 @@ namespace AlmeNia {
       /// template file is written.
       /// </summary>
       private string setTemplatePath() {
-         string testpath = "";
+         string templatePath = "";
 
          switch (myCaller) {
 
             case "frmCurveMultiSelection" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_MULTISELECTION);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_MULTISELECTION);
                break;
             case "frmSelectCurve" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_SELECTCURVE);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_SELECTCURVE);
                break;
             case "ProcessForm" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_ONLINEPROCESS);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_ONLINEPROCESS);
                break;
             case "frmProcesses" :
-               testpath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_RETRIEVEDATA);
+               templatePath = createXmlTemplateFromResources(M_REPORT_STYLE_SHEET_RETRIEVEDATA);
                break;
          }
-         return testpath;
+         return templatePath;
       }
 
       /// <summary>
       /// This method uses the XML and XRSL documents already specified to create an HMTL document.
       /// </summary>
       public void createHTMLDocument() {
-         DataSet om = new DataSet();
+         DataSet dataSet = new DataSet();
          try {
             string path = Application.StartupPath;
-            string testpath = "";
+            string templatePath = "";
 
-            om = createDataSet();
-            XmlDataDocument mob = new XmlDataDocument(om);
+            dataSet = createDataSet();
+            XmlDataDocument xmlDocument = new XmlDataDocument(dataSet);
             XmlTextWriter writer = null;
             XslTransform xform = new XslTransform();
-            testpath = setTemplatePath();
+            templatePath = setTemplatePath();
 
             // With no path the transform is left unloaded, and the Transform call below then
             // throws into the catch.
-            if (testpath != "")
-               xform.Load(testpath);
+            if (templatePath != "")
+               xform.Load(templatePath);
 
             htmFullPath = path + M_REPORT_HTML_OUT;
             // The output always goes to the same file name in the startup folder, so each report
             // replaces the previous one.
             using (writer = new XmlTextWriter(htmFullPath, System.Text.Encoding.UTF8)) {
-               xform.Transform(mob, null, writer, null);
+               xform.Transform(xmlDocument, null, writer, null);
 
                writer.Close();
             }
@@ -161,40 +161,40 @@ namespace AlmeNia {
       /// that the style sheets are expected to match.
       /// </summary>
       private DataSet createDataSet() {
-         DataSet aS = null;
-         aS = new DataSet("aReportDataSet");
+         DataSet dataSet = null;
+         dataSet = new DataSet("aReportDataSet");
          int indexForm = getIndexForm(myCaller);
 
          try {
             /** creacion de las tablas **/
             if (myCaller.Equals("frmCurveMultiSelection")) {
-               aS.Tables.Add(((AlmeNia.frmCurveMultiSelection)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.frmCurveMultiSelection)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
             } else if (myCaller.Equals("frmSelectCurve")) {
-               aS.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
-               aS.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
-               aS.Tables[2].TableName = "header";
+               dataSet.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.frmSelectCurve)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
+               dataSet.Tables[2].TableName = "header";
             } else if (myCaller.Equals("frmProcesses")) {
-               aS.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
-               aS.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
-               aS.Tables[2].TableName = "header";
-               aS.Tables.Add(createMultipleImageTable(1));
+               dataSet.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.frmProcesses)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
+               dataSet.Tables[2].TableName = "header";
+               dataSet.Tables.Add(createMultipleImageTable(1));
             } else if (myCaller.Equals("ProcessForm")) {
-               aS.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableSummarySource());
-               aS.Tables[0].TableName = "summary";
-               aS.Tables.Add(createTable());
-               aS.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
-               aS.Tables[2].TableName = "header";
+               dataSet.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableSummarySource());
+               dataSet.Tables[0].TableName = "summary";
+               dataSet.Tables.Add(createTable());
+               dataSet.Tables.Add(((AlmeNia.ProcessForm)myOwner.MdiChildren[indexForm]).getTableHeaderSource());
+               dataSet.Tables[2].TableName = "header";
             }
          }catch (IndexOutOfRangeException) {
 
          }
-         return aS;
+         return dataSet;
       }
 
       /// <summary>
@@ -257,8 +257,8 @@ namespace AlmeNia {
       /// Must be called before createHTMLDocument, since createDataSet reads the owner's MDI
       /// children.
       /// </summary>
-      internal void setOwner(ParentForm obj) {
-         myOwner = obj;
+      internal void setOwner(ParentForm owner) {
+         myOwner = owner;
       }
 
       /********* PROPIEDADES **********/

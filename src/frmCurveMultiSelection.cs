@@ -276,7 +276,7 @@ namespace AlmeNia
         /// </summary>
         /// <param name="sender">Control checkLBLots.</param>
         /// <param name="e">Parameters for the event.</param>
-        private void checkLBLots_DoubleClick_1(object sender, EventArgs e)
+        private void checkLBLots_DoubleClick(object sender, EventArgs e)
         {
             uncheckAll(this.checkLBLots);
             //removes the current item steps selection
@@ -380,9 +380,7 @@ namespace AlmeNia
         /// </summary>
         private int lotIsInTheList()
         {
-            int position = -1;
-            position = selectionList.FindIndex(findLot);
-            return position;
+            return selectionList.FindIndex(findLot);
         }
 
         /// <summary>
@@ -624,15 +622,15 @@ namespace AlmeNia
             {
                 string tempFile = "";
 
-                saveFileDialog1.InitialDirectory = @"c:\";
-                saveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+                exportFileDialog.InitialDirectory = @"c:\";
+                exportFileDialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
                 // FilterIndex is 1-based, so 2 preselects the .xls filter.
-                saveFileDialog1.FilterIndex = 2;
-                saveFileDialog1.RestoreDirectory = true;
+                exportFileDialog.FilterIndex = 2;
+                exportFileDialog.RestoreDirectory = true;
 
-                if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (exportFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    tempFile = saveFileDialog1.FileName;
+                    tempFile = exportFileDialog.FileName;
 
                 }
                 
@@ -827,8 +825,7 @@ namespace AlmeNia
                                 }
                                 else
                                 {
-                                    int auxCountSelection = itemsToRemove.IndexOf(item);
-                                    if ((auxCountSelection) == itemsToRemove.Count - 1)
+                                    if (itemsToRemove.IndexOf(item) == itemsToRemove.Count - 1)
                                     {
                                         removeMessage = removeMessage + row[2].ToString() + " ";
                                     }
@@ -892,9 +889,7 @@ namespace AlmeNia
         /// </summary>
         private void btnClose_Click(object sender, EventArgs e)
         {
-            Form[] MyChildForms = parent.MdiChildren;
-
-            foreach (Form item in MyChildForms)
+            foreach (Form item in parent.MdiChildren)
             {
                 if (item.Name.Equals("FrmReportMultiSelection"))
                 {
@@ -940,10 +935,10 @@ namespace AlmeNia
 
         private void saveGraph()
         {
-            if ((object)this.tChart1 != null)
+            if (this.tChart1 != null)
             {
                 // Undoing the zoom makes the saved image show the full range.
-                if((object)this.tChart1.Zoom != null)this.tChart1.Zoom.Undo();
+                if(this.tChart1.Zoom != null)this.tChart1.Zoom.Undo();
 
                 string destino;
                 destino = Application.StartupPath;
@@ -973,7 +968,7 @@ namespace AlmeNia
 
         private void IniPlot()
         {
-            if ((object)this.tChart1 != null && this.tChart1.Series.Count > 0)
+            if (this.tChart1 != null && this.tChart1.Series.Count > 0)
             {
                 this.tChart1.Series.Clear();
             }
@@ -1044,9 +1039,7 @@ namespace AlmeNia
             List<int> itemsToRemove = getItemsToRemove();
             foreach (ProcessParameters pp in selectionList)
             {
-                List<StepCurveData> auxListStepCurveData = pp.getStepCurveData;
-
-                foreach (StepCurveData item in auxListStepCurveData)
+                foreach (StepCurveData item in pp.getStepCurveData)
                 {
                     bool excludedThisitem = false;
                     foreach (int element in itemsToRemove)
@@ -1145,12 +1138,12 @@ namespace AlmeNia
 
                             }
                             //Plot fitting curve
-                            Steema.TeeChart.Styles.Line serie1 = new Line();
+                            Steema.TeeChart.Styles.Line fitSeries = new Line();
 
-                            serie1.Brush.Color = newColor;
-                            serie1.Color = newColor;
+                            fitSeries.Brush.Color = newColor;
+                            fitSeries.Color = newColor;
 
-                            tChart1.Series.Add(serie1);
+                            tChart1.Series.Add(fitSeries);
 
 
                             //Instancie the array with the parameter list
@@ -1204,14 +1197,14 @@ namespace AlmeNia
 
                             //plot the curve
 
-                            Steema.TeeChart.Styles.Line serie2 = new Line();
+                            Steema.TeeChart.Styles.Line smoothSeries = new Line();
 
-                            serie2.Brush.Color = newColor;
-                            serie2.Color = newColor;
-                            serie2.OutLine.Color = newColor;
-                            serie2.OutLine.Visible = true;
-                            serie2.OutLine.Transparency = 50;
-                            tChart1.Series.Add(serie2);
+                            smoothSeries.Brush.Color = newColor;
+                            smoothSeries.Color = newColor;
+                            smoothSeries.OutLine.Color = newColor;
+                            smoothSeries.OutLine.Visible = true;
+                            smoothSeries.OutLine.Transparency = 50;
+                            tChart1.Series.Add(smoothSeries);
 
                             serieCount++;
                             //add points to series
@@ -1225,18 +1218,18 @@ namespace AlmeNia
                             serieCount++;
                             //Plot points (raw data)
 
-                            Steema.TeeChart.Styles.Points serieX = serieX = new Steema.TeeChart.Styles.Points();
+                            Steema.TeeChart.Styles.Points rawSeries = new Steema.TeeChart.Styles.Points();
 
-                            serieX.Pointer.Style = PointerStyles.Circle;
-                            serieX.Pointer.VertSize = 2;
-                            serieX.Pointer.HorizSize = 2;
-                            serieX.Pointer.Pen.Color = newColor;
-                            serieX.Pointer.Brush.Color = newColor;
-                            serieX.Pointer.Color = newColor;
-                            serieX.Color = newColor;
-                            serieX.Pointer.Transparency = 50;
+                            rawSeries.Pointer.Style = PointerStyles.Circle;
+                            rawSeries.Pointer.VertSize = 2;
+                            rawSeries.Pointer.HorizSize = 2;
+                            rawSeries.Pointer.Pen.Color = newColor;
+                            rawSeries.Pointer.Brush.Color = newColor;
+                            rawSeries.Pointer.Color = newColor;
+                            rawSeries.Color = newColor;
+                            rawSeries.Pointer.Transparency = 50;
 
-                            tChart1.Series.Add(serieX);
+                            tChart1.Series.Add(rawSeries);
 
                             // Raw points use the same tf limit as the smoothed line, but they are
                             // read from the raw or normalised raw list.

@@ -33,7 +33,7 @@ namespace AlmeNia
         private bool graphDataNormalize;
 
         private System.ComponentModel.IContainer components = null;
-        internal System.Windows.Forms.SaveFileDialog SaveFileDialog1;
+        internal System.Windows.Forms.SaveFileDialog exportFileDialog;
         internal System.Windows.Forms.Panel Panel1;
         internal System.Windows.Forms.Button Btnview;
         internal System.Windows.Forms.Button btnClose;
@@ -351,14 +351,14 @@ namespace AlmeNia
             else
             {
                 string fileExportname = "";
-                SaveFileDialog1.InitialDirectory = "c:\\";
-                SaveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
-                SaveFileDialog1.FilterIndex = 2;
-                SaveFileDialog1.RestoreDirectory = true;
+                exportFileDialog.InitialDirectory = "c:\\";
+                exportFileDialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+                exportFileDialog.FilterIndex = 2;
+                exportFileDialog.RestoreDirectory = true;
 
-                if (SaveFileDialog1.ShowDialog() == DialogResult.OK)
+                if (exportFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    fileExportname = SaveFileDialog1.FileName;
+                    fileExportname = exportFileDialog.FileName;
 
                 }
                 // Cancelling the dialog leaves the name empty, so nothing is written.
@@ -389,8 +389,7 @@ namespace AlmeNia
         internal void closeMultiSelectionForm()
         {
             // Every open MDI child with this name is closed.
-            Form[] forms = this.parent.MdiChildren;
-            foreach (Form frm in forms)
+            foreach (Form frm in this.parent.MdiChildren)
             {
                 if (frm.Name.Equals("frmCurveMultiSelection"))
                 {
@@ -526,7 +525,6 @@ namespace AlmeNia
             // itemsToRemove is refreshed here and then reused by addSteps, so both methods skip
             // the same steps.
             itemsToRemove = getItemsToRemove();
-            int nplots = 0;
            
             for (int i = 0; i < this.parent.getParameters.getStepCurveData.Count; i++)
             {
@@ -586,8 +584,7 @@ namespace AlmeNia
 
             // The returned count is the total number of series added, not the number of steps.
             // addSteps uses it as an upper bound for tel.
-            nplots = this.tChart1.Series.Count;
-            return nplots;
+            return this.tChart1.Series.Count;
         }
 
         /// <summary>
@@ -595,13 +592,13 @@ namespace AlmeNia
         /// </summary>
         private void addSteps()
         {
-            int pflag = prepareChartSeries();
+            int seriesCount = prepareChartSeries();
             int tel = 0;
             //###################################################SERIES LOOP############################################
             int refPos = 0;
             // Steps are walked in the same order and with the same exclusion list as
             // prepareChartSeries, because tChart1[tel] addresses series by that creation order.
-            for (int i = 0; i < this.parent.getParameters.getStepCurveData.Count && tel < pflag; i++)
+            for (int i = 0; i < this.parent.getParameters.getStepCurveData.Count && tel < seriesCount; i++)
             {
                 StepCurveData step = this.parent.getParameters.getStepCurveData[i];
                 if (!itemsToRemove.Exists(x => x == step.getSetStepId))
@@ -771,11 +768,11 @@ namespace AlmeNia
                             if (!dataVisualizer.chBoxViewReferences.Checked)
                             {
                                 tel++;
-                                ArrayList cPanelValues = new ArrayList();
+                                ArrayList referenceValues = new ArrayList();
                                 // Columns 5 and 6 of the current gridParams row are read by
                                 // position, as the scale and exponent of the reference curve.
-                                cPanelValues.Add(this.gridParams[5, refPos].Value);
-                                cPanelValues.Add(this.gridParams[6, refPos].Value);
+                                referenceValues.Add(this.gridParams[5, refPos].Value);
+                                referenceValues.Add(this.gridParams[6, refPos].Value);
                                 double difMaxMin = step.getSetMaximum - step.getSetMinimum;
                                 double maxDispyAux = this.graphDataNormalize ? 100.0 : difMaxMin;
                                 List<System.Drawing.PointF> data = this.graphDataNormalize ? step.getCurveNormalizedSmoothingValues : step.getCurveSmoothingValues;
@@ -791,11 +788,11 @@ namespace AlmeNia
                                     // The reference curve is maxDisp / (1 + (x / c5)^c6). For
                                     // example, with c5 = 50, c6 = 2 and x = 50, the denominator is
                                     // 2, so the curve sits at 50 on the normalized 0–100 scale.
-                                    double denotre = 1 + Math.Pow(x / double.Parse(cPanelValues[0].ToString()), double.Parse(cPanelValues[1].ToString()));
+                                    double denominator = 1 + Math.Pow(x / double.Parse(referenceValues[0].ToString()), double.Parse(referenceValues[1].ToString()));
                                     // In raw mode the curve is shifted up by the step minimum, so
                                     // that it spans getSetMinimum to getSetMaximum like the data
                                     // does.
-                                    motherStepP = this.graphDataNormalize ? (maxDispyAux / denotre) : step.getSetMinimum + (maxDispyAux / denotre);
+                                    motherStepP = this.graphDataNormalize ? (maxDispyAux / denominator) : step.getSetMinimum + (maxDispyAux / denominator);
                                     tChart1[tel].Add(x, motherStepP);
                                 }
                             }
@@ -823,8 +820,8 @@ namespace AlmeNia
                                     // placed at 1.
                                     if (double.Parse(fitValues[0].ToString()) > 0 && double.Parse(fitValues[1].ToString()) > 0)
                                     {
-                                        double denotre = 1 + Math.Pow(x / double.Parse(fitValues[0].ToString()), double.Parse(fitValues[1].ToString()));
-                                        setP = this.graphDataNormalize ? (maxDisp / denotre) : step.getSetMinimum + (maxDisp / denotre);
+                                        double denominator = 1 + Math.Pow(x / double.Parse(fitValues[0].ToString()), double.Parse(fitValues[1].ToString()));
+                                        setP = this.graphDataNormalize ? (maxDisp / denominator) : step.getSetMinimum + (maxDisp / denominator);
                                     }
                                     else
                                     {
@@ -887,17 +884,17 @@ namespace AlmeNia
         /// Get the chart, standartize, save as a JPG file on the application root
         /// </summary>
         /// <param name="chartNumber"></param>
-        private void saveChartAsJPG(Steema.TeeChart.TChart tchByvalAux, int chartNumber)
+        private void saveChartAsJPG(Steema.TeeChart.TChart chart, int chartNumber)
         {
             string appPath = Application.StartupPath;
             Bitmap bit = null;
 
             // The chart size is saved before rendering and set back afterwards.
-            Size sTemp = tchByvalAux.Size; // To save chart original size
+            Size sTemp = chart.Size; // To save chart original size
             Steema.TeeChart.TChart ch2save = null;
             FileStream strmWriter = null;
 
-            ch2save = tchByvalAux;
+            ch2save = chart;
             ch2save.BackColor = System.Drawing.Color.White;
             ch2save.Size = sTemp;
             bit = ch2save.Bitmap;  // picture to bitmap
@@ -1013,8 +1010,7 @@ namespace AlmeNia
         {
             // Disposal is skipped entirely while a frmCurveMultiSelection window is open, because
             // that form keeps this one as its caller.
-            Form[] forms = this.parent.MdiChildren;
-            foreach (Form frm in forms)
+            foreach (Form frm in this.parent.MdiChildren)
             {
                 if (frm.Name.Equals("frmCurveMultiSelection"))
                 {
@@ -1035,7 +1031,7 @@ namespace AlmeNia
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmProcesses));
-            this.SaveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.exportFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.Panel1 = new System.Windows.Forms.Panel();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
@@ -1048,9 +1044,9 @@ namespace AlmeNia
             ((System.ComponentModel.ISupportInitialize)(this.GridGenData)).BeginInit();
             this.SuspendLayout();
             // 
-            // SaveFileDialog1
+            // exportFileDialog
             // 
-            this.SaveFileDialog1.DefaultExt = "*.txt,*.xls";
+            this.exportFileDialog.DefaultExt = "*.txt,*.xls";
             // 
             // Panel1
             // 

@@ -207,7 +207,7 @@ namespace DATAVISUALIZATIONClass
             // becomes "run_copy.txt". Cutting the last four characters assumes a three-letter
             // extension with its dot; a longer extension keeps part of it twice, and a name with
             // no dot throws here before the writer is even opened.
-            string fileToSave2 = fileToSaveName.Substring(0, fileToSaveName.Length - 4) + "_copy" + fileToSaveName.Substring(fileToSaveName.LastIndexOf("."));
+            string copyFileName = fileToSaveName.Substring(0, fileToSaveName.Length - 4) + "_copy" + fileToSaveName.Substring(fileToSaveName.LastIndexOf("."));
             // Opening the target can fail with an IOException when the file is held open
             // elsewhere; the data then goes to the "_copy" file. Any failure opening the copy is
             // not caught and reaches the caller.
@@ -215,8 +215,8 @@ namespace DATAVISUALIZATIONClass
             { streamWriter = new StreamWriter(fileToSaveName); }
             catch (IOException e)             
             {
-                MessageBox.Show("IOException:\r\n\r\n" + e.Message + ". Your data will be save as " + fileToSave2);
-                streamWriter = new StreamWriter(fileToSave2);
+                MessageBox.Show("IOException:\r\n\r\n" + e.Message + ". Your data will be save as " + copyFileName);
+                streamWriter = new StreamWriter(copyFileName);
                 
             }
         }
@@ -491,12 +491,11 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
-                                    linea += "Maximum:" + steps.getSetMaximum + spaces;
+                                    linea += "Maximum:" + step.getSetMaximum + spaces;
                                     break;
                                 }
                             }
@@ -509,12 +508,11 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
-                                    linea += "Minimum:" + steps.getSetMinimum + spaces;
+                                    linea += "Minimum:" + step.getSetMinimum + spaces;
                                     break;
                                 }
                             }
@@ -527,12 +525,11 @@ namespace DATAVISUALIZATIONClass
                         int column0 = (int)((AlmeNia.frmCurveMultiSelection)parent).dataGridCurvesSummary[0, i].Value;
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
-                                    linea += "Excluded data:" + steps.getSetStepExcludedData + spaces;
+                                    linea += "Excluded data:" + step.getSetStepExcludedData + spaces;
                                     break;
                                 }
                             }
@@ -546,13 +543,12 @@ namespace DATAVISUALIZATIONClass
 
                         foreach (AlmeNia.ProcessParameters scurves in ((AlmeNia.frmCurveMultiSelection)parent).selectionList)
                         {
-                            List<AlmeNia.StepCurveData> sstepCRs = scurves.getStepCurveData;
-                            foreach (AlmeNia.StepCurveData steps in sstepCRs)
+                            foreach (AlmeNia.StepCurveData step in scurves.getStepCurveData)
                             {
-                                if (steps.getSetStepId == column0)
+                                if (step.getSetStepId == column0)
                                 {
                                     // Same 2k+1 rule as the other exports, zero marking no smoothing.
-                                    linea += "Running average:" + (steps.getSetStepRunnigAverageFactor == 0 ? 0 : steps.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
+                                    linea += "Running average:" + (step.getSetStepRunnigAverageFactor == 0 ? 0 : step.getSetStepRunnigAverageFactor * 2 + 1) + spaces;
                                     break;
                                 }
                             }
