@@ -27,7 +27,7 @@ namespace AlmeNia
         bool isFilling;
 
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutMain;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.FlowLayoutPanel panelFields;
         internal System.Windows.Forms.DataGridView GridTemplates;
         internal System.Windows.Forms.DataGridView gridSteps;
@@ -411,7 +411,7 @@ namespace AlmeNia
 
         private void InitializeComponent()
         {
-            this.tableLayoutMain = new System.Windows.Forms.TableLayoutPanel();
+            this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.panelFields = new System.Windows.Forms.FlowLayoutPanel();
             this.GridTemplates = new System.Windows.Forms.DataGridView();
             this.gridSteps = new System.Windows.Forms.DataGridView();
@@ -422,26 +422,26 @@ namespace AlmeNia
             this.btnNew = new System.Windows.Forms.Button();
             this.btnSave = new System.Windows.Forms.Button();
             this.btnCurves = new System.Windows.Forms.Button();
-            this.tableLayoutMain.SuspendLayout();
+            this.tableLayoutPanel1.SuspendLayout();
             this.panelFields.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.GridTemplates)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridSteps)).BeginInit();
             this.SuspendLayout();
             // 
-            // tableLayoutMain
+            // tableLayoutPanel1
             // 
-            this.tableLayoutMain.ColumnCount = 1;
-            this.tableLayoutMain.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutMain.Controls.Add(this.GridTemplates, 0, 0);
-            this.tableLayoutMain.Controls.Add(this.panelFields, 0, 1);
-            this.tableLayoutMain.Controls.Add(this.gridSteps, 0, 2);
-            this.tableLayoutMain.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tableLayoutMain.Name = "tableLayoutMain";
-            this.tableLayoutMain.Padding = new System.Windows.Forms.Padding(10);
-            this.tableLayoutMain.RowCount = 3;
-            this.tableLayoutMain.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 40F));
-            this.tableLayoutMain.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 40F));
-            this.tableLayoutMain.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 60F));
+            this.tableLayoutPanel1.ColumnCount = 1;
+            this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel1.Controls.Add(this.GridTemplates, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.panelFields, 0, 1);
+            this.tableLayoutPanel1.Controls.Add(this.gridSteps, 0, 2);
+            this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel1.Name = "tableLayoutPanel1";
+            this.tableLayoutPanel1.Padding = new System.Windows.Forms.Padding(10);
+            this.tableLayoutPanel1.RowCount = 3;
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 40F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 40F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 60F));
             // 
             // panelFields
             // 
@@ -525,13 +525,13 @@ namespace AlmeNia
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(900, 600);
-            this.Controls.Add(this.tableLayoutMain);
+            this.Controls.Add(this.tableLayoutPanel1);
             this.MaximizeBox = false;
             this.Name = "frmProcessTemplate";
             this.Text = "Process Templates";
             this.Load += new System.EventHandler(this.frmProcessTemplate_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmProcessTemplate_FormClosing);
-            this.tableLayoutMain.ResumeLayout(false);
+            this.tableLayoutPanel1.ResumeLayout(false);
             this.panelFields.ResumeLayout(false);
             this.panelFields.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.GridTemplates)).EndInit();

@@ -28,7 +28,7 @@ namespace AlmeNia
         internal frmProcessTemplate caller;
         dataGrid gridFiller;
         DataVisualization dataVisualizer;
-        private TChart chartCurves;
+        private TChart tChart1;
         private bool graphDataNormalize;
         // One entry per step number of the template, in the order of cmbWash.
         private List<StepTemplate> washSteps;
@@ -40,10 +40,10 @@ namespace AlmeNia
         private bool isFilling;
 
         private System.ComponentModel.IContainer components = null;
-        internal System.Windows.Forms.SaveFileDialog saveFileDialog;
-        internal System.Windows.Forms.Panel panelChart;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutMain;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutTop;
+        internal System.Windows.Forms.SaveFileDialog SaveFileDialog1;
+        internal System.Windows.Forms.Panel Panel1;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
         private System.Windows.Forms.FlowLayoutPanel panelControls;
         internal System.Windows.Forms.DataGridView gridWashCurves;
         private System.Windows.Forms.Label lblWash;
@@ -77,13 +77,13 @@ namespace AlmeNia
             }
             this.Size = new System.Drawing.Size((int)(this.parent.ClientSize.Width - this.parent.ClientSize.Width * 0.02),
                                           (int)(this.parent.ClientSize.Height - this.parent.ClientSize.Height * 0.08));
-            dataVisualizer = new DataVisualization(this, parent, tableLayoutMain);
+            dataVisualizer = new DataVisualization(this, parent, tableLayoutPanel1);
             dataVisualizer.setDataVisualization();
-            dataVisualizer.setGraphFrame(panelChart);
+            dataVisualizer.setGraphFrame(Panel1);
             gridFiller = new dataGrid(parent);
 
-            chartCurves = new TChart();
-            this.panelChart.Controls.Add(chartCurves);
+            tChart1 = new TChart();
+            this.Panel1.Controls.Add(tChart1);
 
             foreach (StepTemplate step in this.parent.getParameters.getProcessTemplate.stepTemplateList)
             {
@@ -309,8 +309,8 @@ namespace AlmeNia
         private void printData()
         {
             // The zoom is undone before saving, so the report image shows the full curves.
-            this.chartCurves.Zoom.Undo();
-            Bitmap bit = this.chartCurves.Bitmap;
+            this.tChart1.Zoom.Undo();
+            Bitmap bit = this.tChart1.Bitmap;
             using (FileStream strmWriter = System.IO.File.Create(Application.StartupPath + "\\plot.jpeg"))
             {
                 bit.Save(strmWriter, ImageFormat.Jpeg);
@@ -330,13 +330,13 @@ namespace AlmeNia
             }
             else
             {
-                saveFileDialog.InitialDirectory = "c:\\";
-                saveFileDialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
-                saveFileDialog.FilterIndex = 2;
-                saveFileDialog.RestoreDirectory = true;
-                if (saveFileDialog.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(saveFileDialog.FileName))
+                SaveFileDialog1.InitialDirectory = "c:\\";
+                SaveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+                SaveFileDialog1.FilterIndex = 2;
+                SaveFileDialog1.RestoreDirectory = true;
+                if (SaveFileDialog1.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(SaveFileDialog1.FileName))
                 {
-                    dataVisualizer.fileToSaveName = saveFileDialog.FileName;
+                    dataVisualizer.fileToSaveName = SaveFileDialog1.FileName;
                     dataVisualizer.iniWriter();
                     dataVisualizer.writeExporInformationLine("Steps");
                     dataVisualizer.writeExporInformationLine("DataHeader");
@@ -352,23 +352,23 @@ namespace AlmeNia
 
         private void setGeneralChartProperties()
         {
-            chartCurves.Series.Clear();
-            chartCurves.Aspect.View3D = false;
-            chartCurves.Aspect.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            chartCurves.Axes.Bottom.Title.Caption = Properties.Resources.labelXaxis;
-            chartCurves.Axes.Left.Title.Caption = graphDataNormalize ? Properties.Resources.labelYaxis_s : Properties.Resources.labelYaxis;
-            chartCurves.Axes.Left.Automatic = true;
-            chartCurves.Axes.Bottom.Automatic = false;
-            chartCurves.Axes.Bottom.Minimum = 0;
-            chartCurves.Axes.Bottom.AutomaticMaximum = true;
-            chartCurves.Axes.Bottom.Grid.Visible = true;
-            chartCurves.Axes.Left.Grid.Visible = true;
-            chartCurves.Axes.Top.Visible = false;
-            chartCurves.Axes.Right.Visible = false;
-            chartCurves.Header.Lines = new string[] { };
-            chartCurves.Legend.Visible = false;
-            chartCurves.Panel.Brush.Color = Color.FromArgb(250, 250, 250);
-            chartCurves.Dock = System.Windows.Forms.DockStyle.Fill;
+            tChart1.Series.Clear();
+            tChart1.Aspect.View3D = false;
+            tChart1.Aspect.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+            tChart1.Axes.Bottom.Title.Caption = Properties.Resources.labelXaxis;
+            tChart1.Axes.Left.Title.Caption = graphDataNormalize ? Properties.Resources.labelYaxis_s : Properties.Resources.labelYaxis;
+            tChart1.Axes.Left.Automatic = true;
+            tChart1.Axes.Bottom.Automatic = false;
+            tChart1.Axes.Bottom.Minimum = 0;
+            tChart1.Axes.Bottom.AutomaticMaximum = true;
+            tChart1.Axes.Bottom.Grid.Visible = true;
+            tChart1.Axes.Left.Grid.Visible = true;
+            tChart1.Axes.Top.Visible = false;
+            tChart1.Axes.Right.Visible = false;
+            tChart1.Header.Lines = new string[] { };
+            tChart1.Legend.Visible = false;
+            tChart1.Panel.Brush.Color = Color.FromArgb(250, 250, 250);
+            tChart1.Dock = System.Windows.Forms.DockStyle.Fill;
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace AlmeNia
                     setP.Pointer.Brush.Color = col;
                     setP.Pointer.Pen.Color = col;
                     setP.Color = col;
-                    this.chartCurves.Series.Add(setP);
+                    this.tChart1.Series.Add(setP);
                     foreach (PointF p in raw)
                     {
                         setP.Add(p.X, p.Y);
@@ -415,7 +415,7 @@ namespace AlmeNia
                     Steema.TeeChart.Styles.Line setPointsLines = new Steema.TeeChart.Styles.Line();
                     setPointsLines.Color = col;
                     setPointsLines.Brush.Color = col;
-                    this.chartCurves.Series.Add(setPointsLines);
+                    this.tChart1.Series.Add(setPointsLines);
                     for (int p = step.getSetStepRunnigAverageFactor; p < smooth.Count - step.getSetStepRunnigAverageFactor; p++)
                     {
                         setPointsLines.Add(smooth[p].X, smooth[p].Y);
@@ -443,7 +443,7 @@ namespace AlmeNia
             line.LinePen.Width = width;
             line.Color = col;
             line.Transparency = transparency;
-            this.chartCurves.Series.Add(line);
+            this.tChart1.Series.Add(line);
             double maxDisp = graphDataNormalize ? 100.0 : step.getSetMaximum - step.getSetMinimum;
             for (int i = step.getSetStepExcludedData; i < tf; i++)
             {
@@ -543,10 +543,10 @@ namespace AlmeNia
 
         private void InitializeComponent()
         {
-            this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
-            this.panelChart = new System.Windows.Forms.Panel();
-            this.tableLayoutMain = new System.Windows.Forms.TableLayoutPanel();
-            this.tableLayoutTop = new System.Windows.Forms.TableLayoutPanel();
+            this.SaveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.Panel1 = new System.Windows.Forms.Panel();
+            this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+            this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
             this.panelControls = new System.Windows.Forms.FlowLayoutPanel();
             this.gridWashCurves = new System.Windows.Forms.DataGridView();
             this.lblWash = new System.Windows.Forms.Label();
@@ -558,44 +558,44 @@ namespace AlmeNia
             this.txtExcluded = new System.Windows.Forms.TextBox();
             this.lblRunningAverage = new System.Windows.Forms.Label();
             this.txtRunningAverage = new System.Windows.Forms.TextBox();
-            this.tableLayoutMain.SuspendLayout();
-            this.tableLayoutTop.SuspendLayout();
+            this.tableLayoutPanel1.SuspendLayout();
+            this.tableLayoutPanel3.SuspendLayout();
             this.panelControls.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.gridWashCurves)).BeginInit();
             this.SuspendLayout();
             // 
-            // saveFileDialog
+            // SaveFileDialog1
             // 
-            this.saveFileDialog.DefaultExt = "*.txt,*.xls";
+            this.SaveFileDialog1.DefaultExt = "*.txt,*.xls";
             // 
-            // panelChart
+            // Panel1
             // 
-            this.panelChart.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.panelChart.Name = "panelChart";
+            this.Panel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.Panel1.Name = "Panel1";
             // 
-            // tableLayoutMain
+            // tableLayoutPanel1
             // 
-            this.tableLayoutMain.ColumnCount = 1;
-            this.tableLayoutMain.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutMain.Controls.Add(this.tableLayoutTop, 0, 0);
-            this.tableLayoutMain.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tableLayoutMain.Name = "tableLayoutMain";
-            this.tableLayoutMain.Padding = new System.Windows.Forms.Padding(10);
-            this.tableLayoutMain.RowCount = 2;
-            this.tableLayoutMain.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 30F));
-            this.tableLayoutMain.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 70F));
+            this.tableLayoutPanel1.ColumnCount = 1;
+            this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel1.Controls.Add(this.tableLayoutPanel3, 0, 0);
+            this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel1.Name = "tableLayoutPanel1";
+            this.tableLayoutPanel1.Padding = new System.Windows.Forms.Padding(10);
+            this.tableLayoutPanel1.RowCount = 2;
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 30F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 70F));
             // 
-            // tableLayoutTop
+            // tableLayoutPanel3
             // 
-            this.tableLayoutTop.ColumnCount = 2;
-            this.tableLayoutTop.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 230F));
-            this.tableLayoutTop.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutTop.Controls.Add(this.panelControls, 0, 0);
-            this.tableLayoutTop.Controls.Add(this.gridWashCurves, 1, 0);
-            this.tableLayoutTop.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tableLayoutTop.Name = "tableLayoutTop";
-            this.tableLayoutTop.RowCount = 1;
-            this.tableLayoutTop.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel3.ColumnCount = 2;
+            this.tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 230F));
+            this.tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel3.Controls.Add(this.panelControls, 0, 0);
+            this.tableLayoutPanel3.Controls.Add(this.gridWashCurves, 1, 0);
+            this.tableLayoutPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel3.Name = "tableLayoutPanel3";
+            this.tableLayoutPanel3.RowCount = 1;
+            this.tableLayoutPanel3.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             // 
             // panelControls
             // 
@@ -674,13 +674,13 @@ namespace AlmeNia
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1039, 591);
-            this.Controls.Add(this.tableLayoutMain);
+            this.Controls.Add(this.tableLayoutPanel1);
             this.MaximizeBox = false;
             this.Name = "frmSelectCurve";
             this.Text = "Reference Curves";
             this.Load += new System.EventHandler(this.frmSelectCurve_Load);
-            this.tableLayoutMain.ResumeLayout(false);
-            this.tableLayoutTop.ResumeLayout(false);
+            this.tableLayoutPanel1.ResumeLayout(false);
+            this.tableLayoutPanel3.ResumeLayout(false);
             this.panelControls.ResumeLayout(false);
             this.panelControls.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.gridWashCurves)).EndInit();
