@@ -40,7 +40,7 @@ namespace AlmeNia
         private bool isFilling;
 
         private System.ComponentModel.IContainer components = null;
-        internal System.Windows.Forms.SaveFileDialog SaveFileDialog1;
+        internal System.Windows.Forms.SaveFileDialog exportFileDialog;
         internal System.Windows.Forms.Panel Panel1;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
@@ -330,13 +330,13 @@ namespace AlmeNia
             }
             else
             {
-                SaveFileDialog1.InitialDirectory = "c:\\";
-                SaveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
-                SaveFileDialog1.FilterIndex = 2;
-                SaveFileDialog1.RestoreDirectory = true;
-                if (SaveFileDialog1.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(SaveFileDialog1.FileName))
+                exportFileDialog.InitialDirectory = "c:\\";
+                exportFileDialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+                exportFileDialog.FilterIndex = 2;
+                exportFileDialog.RestoreDirectory = true;
+                if (exportFileDialog.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(exportFileDialog.FileName))
                 {
-                    dataVisualizer.fileToSaveName = SaveFileDialog1.FileName;
+                    dataVisualizer.fileToSaveName = exportFileDialog.FileName;
                     dataVisualizer.iniWriter();
                     dataVisualizer.writeExporInformationLine("Steps");
                     dataVisualizer.writeExporInformationLine("DataHeader");
@@ -543,7 +543,7 @@ namespace AlmeNia
 
         private void InitializeComponent()
         {
-            this.SaveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.exportFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.Panel1 = new System.Windows.Forms.Panel();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
@@ -564,9 +564,9 @@ namespace AlmeNia
             ((System.ComponentModel.ISupportInitialize)(this.gridWashCurves)).BeginInit();
             this.SuspendLayout();
             // 
-            // SaveFileDialog1
+            // exportFileDialog
             // 
-            this.SaveFileDialog1.DefaultExt = "*.txt,*.xls";
+            this.exportFileDialog.DefaultExt = "*.txt,*.xls";
             // 
             // Panel1
             // 
