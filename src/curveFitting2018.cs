@@ -186,7 +186,7 @@ namespace AlmeNia
                         temp.Add(coefficients[x]);
                     }
                     newArray = temp.ToArray();
-                    Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray.Select(x => x));
+                    Tuple<double, double> meanStd = MathNet.Numerics.Statistics.Statistics.MeanStandardDeviation(newArray);
                     deviations.Add(meanStd.Item2);
                     double RSD = (deviations[steps-10] / coefficients[coefficients.Count - 1]);
                     if(Math.Abs(RSD) < 0.01)
