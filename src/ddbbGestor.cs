@@ -4221,7 +4221,7 @@ namespace AlmeNia
             return result;
         }
         
-        #region Actualitzacions d'usuaris i poises seasumag
+        #region Actualitzacions d'usuaris i parelles
 
 
         /// <summary>
