@@ -401,7 +401,7 @@ namespace AlmeNia
         /// <param name="val">Matrix to calcule the determinant.</param>
         internal override double calculeMatrixDeterminant(double[,] val)
         {
-            return MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(val).Determinant();
+            return Matrix<double>.Build.DenseOfArray(val).Determinant();
         }
 
         /// <summary>
